@@ -1,0 +1,34 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace JalbeFen.ZennoVo
+{
+	/// <summary>
+	/// CheckPage.xaml 的交互逻辑
+	/// </summary>
+	public partial class CheckPage : UserControl
+	{
+		public CheckPage()
+		{
+			InitializeComponent();
+
+			SetControls();
+		}
+		private void UserControl_Loaded(object sender, RoutedEventArgs e)
+		{
+			SetControls();
+		}
+
+		private void SetControls()
+		{
+			Tools.QualeLor.Instance.CheckDetailPage = detailPage;
+			Tools.QualeLor.Instance.WeekArticleGrid = gridArticles;
+		}
+
+		public void OpenFileSelection()
+		{
+			SetControls();
+			Tools.QualeLor.Instance.WeekArticleGrid.OpenFileSelection();
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace JalbeFen.MVVM
+{
+    public class Auth
+    {
+        public static bool Login;
+    }
+}

@@ -1,0 +1,44 @@
+using System.Windows;
+using System.Windows.Controls;
+
+using JalbeFen.Pages;
+using JalbeFen.Tools;
+
+namespace JalbeFen
+{
+    /// <summary>
+    /// CheckHistoryWindow.xaml 的交互逻辑
+    /// </summary>
+    public partial class CheckHistoryWindow : Window
+    {
+        private CheckHistoryPage ck;
+
+
+        public CheckHistoryWindow()
+        {
+            InitializeComponent();
+        }
+
+        public CheckHistoryPage CheckHistoryPage { get => ck; set => ck = value; }
+
+        private void WindowCheckHistory_Loaded(object sender, RoutedEventArgs e)
+        {
+            this.WindowStyle = WindowStyle.SingleBorderWindow;
+            CheckHistoryPage = new CheckHistoryPage() { Margin = new Thickness(3) };
+            windowCheckHistory.Content = this.CheckHistoryPage;
+            QualeLor.Instance.CheckHistoryPage = this.CheckHistoryPage;
+            QualeLor.Instance.richTextBoxCheckArticleInfo = this.CheckHistoryPage.richTextCheckHistory;
+
+
+        }
+
+        public void DisplayMessag(string message)
+        {
+            if (this.CheckHistoryPage != null )
+            {
+                this.CheckHistoryPage.DisplayCheckMessage(message);
+            }
+        }
+
+    }
+}

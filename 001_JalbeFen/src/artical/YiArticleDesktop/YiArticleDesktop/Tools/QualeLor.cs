@@ -1,0 +1,416 @@
+using System;
+using System.Windows;
+using System.Windows.Media.Imaging;
+using System.Diagnostics;
+using System.Management;
+using YiArticle.Tools;
+using JalbeFen.ZennoVo;
+using JalbeFen.Pages;
+using JalbeFen.Entity;
+using System.Windows.Controls;
+
+namespace JalbeFen.Tools
+{
+    public class QualeLor
+    {
+        public Frame FramePages { get; set; }
+        public WelcomePage WelcomePage { get; set; }
+        public CheckPage CheckPage { get; set; }
+        public CheckDetailPage CheckDetailPage { get; set; }
+        public HistoryArticlesPage HistoryArticlesPage { get; set; }
+        public ToolsPage ToolsPage { get; set; }
+        public ArticleGrid WeekArticleGrid { get; set; }
+        public ArticleGrid HistoryArticleGrid { get; set; }
+        public DataGrid CheckLogGrid { get; set; }
+        public Grid WeekSentencesGrid { get; set; }
+        public Grid HistorySentencesGrid { get; set; }
+        public DataGrid ArticleExportGrid { get; set; }
+        public ScrollViewer CheckRiskViewer { get; set; }
+        public ScrollViewer HistoryRiskViewer { get; set; }
+        public YiLeftPanel LeftPanel { get; set; }
+        public Label lblVersionBuyBar { get; set; }
+        public Label lblExpireDateBuyBar { get; set; }
+        public Label lblLeftCheckTimesBuyBar { get; set; }
+        public Label lblVersionLicWin { get; set; }
+        public Label lblExpireDateLicWin { get; set; }
+        public Label lblLeftCheckTimesLicWin { get; set; }
+
+        public YiTopBar YiTopBar { get; set; }
+        public bool IsWelcomePage { get; set; } = false;
+        public bool IsCheckPage { get; set; } = false;
+        public bool IsHistoryPage { get; set; } = false;
+        public bool IsLogPage { get; set; } = false;
+        public bool IsExportPage { get; set; } = false;
+        public bool IsToolPage { get; set; } = false;
+        public bool IsCheckRiskPage { get; set; } = false;
+        public bool IsHistoryRiskPage { get; set; } = false;
+        public bool IsCheckOriginPage { get; set; } = false;
+        public bool IsActivated { get; set; } = false;
+        public bool UserLoggedIn { get; set; } = false;
+
+        public string AppPath { get; set; }
+        public string IniFile { get; set; }
+        public MainWindow MainWindow { get; set; }
+        public void SwitchToWelcomePage()
+        {
+            IsWelcomePage = true;
+            IsCheckPage = false;
+            IsHistoryPage = false;
+            IsLogPage = false;
+            IsExportPage = false;
+            IsToolPage = false;
+            IsCheckRiskPage = false;
+            IsHistoryRiskPage = false;
+            IsCheckOriginPage = false;
+            FramePages.Content = WelcomePage;
+            ChangeLeftButtonImage(0);
+        }
+        public void SwitchToCheckPage()
+        {
+            IsWelcomePage = false;
+            IsCheckPage = true;
+            IsHistoryPage = false;
+            IsLogPage = false;
+            IsExportPage = false;
+            IsToolPage = false;
+            IsCheckRiskPage = false;
+            IsHistoryRiskPage = false;
+            IsCheckOriginPage = false;
+            FramePages.Content = CheckPage;
+
+            if (CheckPage.gridArticles != null && Instance.UserLoggedIn)
+            {
+                CheckPage.gridArticles.ReloadArticles();
+            }
+            ChangeLeftButtonImage(1);
+
+        }
+        public void SwitchToHistoryPage()
+        {
+            IsWelcomePage = false;
+            IsCheckPage = false;
+            IsHistoryPage = true;
+            IsLogPage = false;
+            IsExportPage = false;
+            IsToolPage = false;
+            IsCheckRiskPage = false;
+            IsHistoryRiskPage = false;
+            IsCheckOriginPage = false;
+            FramePages.Content = HistoryArticlesPage;
+
+            if (CheckPage.gridArticles != null && Instance.UserLoggedIn)
+            {
+                CheckPage.gridArticles.ReloadArticles();
+            }
+            ChangeLeftButtonImage(2);
+        }
+        public void SwitchToArticleCheckLogPage()
+        {
+            IsWelcomePage = false;
+            IsCheckPage = false;
+            IsHistoryPage = false;
+            IsLogPage = true;
+            IsExportPage = false;
+            IsToolPage = false;
+            IsCheckRiskPage = false;
+            IsHistoryRiskPage = false;
+            IsCheckOriginPage = false;
+            FramePages.Content = ArticleCheckLogPage;
+            ChangeLeftButtonImage(3);
+        }
+        public void OpenCheckPageFielSelection()
+        {
+            CheckPage.OpenFileSelection();
+        }
+        public void SwitchToToolsPage()
+        {
+            IsWelcomePage = false;
+            IsCheckPage = false;
+            IsHistoryPage = false;
+            IsLogPage = false;
+            IsExportPage = false;
+            IsToolPage = true;
+            IsCheckRiskPage = false;
+            IsHistoryRiskPage = false;
+            IsCheckOriginPage = false;
+            FramePages.Content = ToolsPage;
+            ChangeLeftButtonImage(4);
+        }
+        public void SwitchToArticleCheckExport()
+        {
+            IsWelcomePage = false;
+            IsCheckPage = false;
+            IsHistoryPage = false;
+            IsLogPage = false;
+            IsExportPage = true;
+            IsToolPage = false;
+            IsCheckRiskPage = false;
+            IsHistoryRiskPage = false;
+            IsCheckOriginPage = false;
+            FramePages.Content = ArticleCheckExportPage;
+            ChangeLeftButtonImage(5);
+        }
+        public string SqliteConnectionString { get; set; }
+        public string ArticleApiCheckRiskUrl { get; set; }
+        public string ArticleApiAnalysisTitleUrl { get; set; }
+        public string ArticleApiExtractTagUrl { get; set; }
+        public string ArticleApiCheckOriginalityUrl { get; set; }
+        public string ArticleApiValidateUserUrl { get; set; }
+        public string ArticleApiValidateUserByMobileNoUrl { get; set; }
+        public string ArticleApiSmsValidateCodeUrl { get; set; }
+        public string ArticleApiUserRegisterUrl { get; set; }
+        public string ArticleApiUserLoginUrl { get; set; }
+        public string ArticleApiSmsValidateCodeRecoverUrl { get; set; }
+        public string ArticleApiMobileNoRegisteredUrl { get; set; }
+        public string ArticleApiUserRecoverUrl { get; set; }
+        public string ArticlePurchaseUrl { get; set; }
+        public int OriginalScoreStandard { get; set; }
+        public string IdentityCode { get; set; }
+        public string AesKey { get; set; }
+        public Article ArticleAsync { get; set; }
+
+
+        public void ChangeImage(Image img, string imgUri)
+        {
+            BitmapImage bi = new BitmapImage();
+            bi.BeginInit();
+            bi.UriSource = new Uri(imgUri, UriKind.RelativeOrAbsolute);
+            bi.EndInit();
+            img.Source = bi;
+        }
+        public void ChangeLeftButtonImage(int idx)
+        {
+            if (LeftPanel != null)
+            {
+                LeftPanel.ChangeStackBackground(idx);
+            }
+        }
+        private QualeLor()
+        {
+            PublicKey = EncryptAndDecryptHelper.Decryt("cf49f8e9a4f1f984e9a8f88fecf8fdfcead5a1d0a1d5d5b5c4f0afb8bbfc83968b749d9c9b8b9596fcf29f88e784ee6988ee9092729f9a87aaa9e69d7099769e8cda9ca787998d9c9c9f669ea39d94face9196aaf6e1878d8599ba969fce8d91a7a88d9a8bd4d791b88f8ab5fde48adbf382e6bee395bbcffc9f9597c4f9eecd94ab9c9f93ea91b19c9c9b988e9caff8f492feee929898df9a9ae19ba69fb59ac9f0b8a2a0baa2a3ab9795fc92bc9c9fc1c395b2ed87ecdd89ba80c4909adeb1a1d5e1c89ddeb7a89bb29a859f84d8f39b9c89cc9ea19d9f96cddcdea6858feacfffe1c7a2e38794fca6a8858b7a5f88c0a6bb9fb8a395b3f08c88ead58889d6b2b1c6829eb5af84ca7dc847ce77f49e8bb08994c2df94a4ca98bec997c6b3a0a0a9fdbaa19f9c7f8297e495dd72a79c91a0a69698d7c2a0b7a8a09dc6e5d9ed8286db91faad97cb7abf83c79688d089ec81cfb7ae8ec094e087939b7e8baffdb89198eedac4c9daccccbcb49ff287f2cf82d094b6c882f9a0e1e6c37bf6d8c6b8e7f4898e8182d48ec075aa6f8ac09aa1b2bb9c919da980898598a3d3aa93d89a8584b89da4a2c27cabd487c09f849484bebfa0f5d0abfa9b87e5a98da0f8a59be3b0ee8cdce2f0a6a9e3f2f1cea3f9a7a0c7adc3c88b9b9191c3b88e9cd88ba2ab8a9bd09e81a4cfd0a9deeccdec8d9b8eb19fb0a3f7f07daf7a91909d9099ce9890c7c4d4a093bc84ca8a8b91a099f9b8f287a68b87f99ba59c89928ecd84dc719b6ff392ab89ac7b8f889ba793a09097a6d0f9cac3d6849ce7c293a09b8ead91aaeaaab69b878093948bb2d675c28293a5a601c2b5839ca490cf8f7ea49c93859b8c9f92b8b9ecf6e78d91d5a0e8bc88928da7968294e78f909e97ccb1a698adf588aea090a9e89d6f939ea49c9b7b");
+            AppPath = System.AppDomain.CurrentDomain.BaseDirectory;
+            IniFile = this.AppPath + 
+                EncryptAndDecryptHelper.Decryt("e2aebef4fbe2f4e6e1eacc9c");
+
+            SqliteConnectionString = EncryptAndDecryptHelper.Decryt("b4f6a0f8a1fafa9ca98df3f6969afdf791d6").ToString() + 
+                this.AppPath + 
+                EncryptAndDecryptHelper.Decryt("dfdf90e8a1f6f4a7a0bab9d39d9b9d"); 
+            IsTesting = 0;
+            if (IsTesting == 0)
+            {
+                //线上
+                ArticleApiCheckRiskUrl = EncryptAndDecryptHelper.Decryt("adf494f1aab5ead49c82bb86959ec5a59f9e959f9b71b8c1c3e6b9dbc382ef9599cff79e7dbdbb9c98da938597dd899192c5ba95929a8dc6ecee83ccc3c5dba3ca90f09492aafcc7009aa9b29b979fefd49a9feeceb5839bec6b6eb6f3caf9d99790e8f5a09c829ba1c9848569faddc7e8fc96b0fec5c2e0979aebbfac9acc98f8cccccf999d97a79cb3a2ce9a9c72eecc829bb8d19b7e9384888c83a2a899a6779bb1daa9afd9cbc3c6f1af93c78d8893bbb7dddfbfd3a4c585ac9fe1a1f762989d9eacc67d83b8b196cdfbfcd9edfa91e8bba6909e7d59f085b2b297cba070b59ca0fffbb5bcf895f8a27696b681ed939f95a2f086cd9f9a9498f5c3b39f8f60d9ae818c95e9e1ccb6c9999ee5bde5c6d0cef380ae848d94a29cb49ff9d8b4aeb0f891cf6cadddbaa59595a08a80ad96e7c69bc2b3c7e3d9b519");
+                ArticleApiAnalysisTitleUrl = EncryptAndDecryptHelper.Decryt("adf494f1aab5ead49c82bb86959ec5a59f9e959f9b71b8c1c3e6b9dbc382ef9599cff79e7dbdbb9c98da938597dd899192c5ba95929a8dc6ecee83ccc3c5dba3ca90f09492aafcc7009aa9b29b979fefd49a9feeceb5839bec6b6eb6fdd5f7db9f9898be9491b8f9a888a9da7bc7b59295d5fb9991d8c9c6f0a89c9293fec3989eccabafafa3a4d58d979a8294aa9b91c6b5bebbf6bf90a7c1c4acb9f994849e9dedecd6e7f6f58c929bf8ecc2a0679897929a86aa99bbc8c9a0a59ff2cda2a771c18b8ebbbfcea3609f9595bfde96bfcef3ce98D0a5d6a0D1aacba8f89388bdccd88c8296b7b2f7eec0f894bfdad2a078a88aa09733b29d7d8eae69f179bfc5ccbea466afccc191ed5889b090a098a5b0ee9aa49bca41");
+                ArticleApiExtractTagUrl = EncryptAndDecryptHelper.Decryt("adf494f1aab5ead49c82bb86959ec5a59f9e959f9b71b8c1c3e6b9dbc382ef9599cff79e7dbdbb9c98da938597dd899192c5ba95929a8dc6ecee83ccc3c5dba3ca90f09492aafcc7009aa9b29b979fefd49a9feeceb5839bec6b6eb6fdd9f89d9696988f9393c3a085d6dfafa571c3c6b1a3c4d184f595c9a69ab1e4ac9f9019929a8b9890df99dbec969486deee8d9180dedbb3b2e8f79d89ef9b91e683cb63b3a384f3927ad1aecfbce0d291947cc5d791bdce8791c68e9a7069a48389959ca7f4c3ad99bb92a2969c69f2ddd0afe4a0c9b5ea95c6d4d2fde6a181c2cdc48d7dc5e5b3a2c79cd5f4c4c9afdcd18f9fc2a7c7dd8889b68eaa9e7a8acbb9c4ed99659b7abe8184baec6d8a9575efca878eb082dbb29b8eac009d39122a1c");
+                ArticleApiCheckOriginalityUrl = EncryptAndDecryptHelper.Decryt("adf494f1aab5ead49c82bb86959ec5a59f9e959f9b71b8c1c3e6b9dbc382ef9599cff79e7dbdbb9c98da938597dd899192c5ba95929a8dc6ecee83ccc3c5dba3ca90f09492aafcc7009aa9b29b979fefd49a9feeceb5839bec6b6eb6fdd9f89d9696988f9393c3bbcafbe19e82adb27e9684ad959fc8cd8b93a3d09b82ae8a8a98ec96d6b6d2988486ac9394ac9899cdaa9691a7fc83acb0ec93f87e8c83c3e2d6dbec8e9bd7eaf86d92cfe6babc7c9ed6f9aca1aadb93cb9cdfdbf3da7d95e2c691c5e0c5797a7a819baad9cce9b1a4947eb2f4c6efd38ba295c2ecbc85e48499e1869e83edaa7f9bdefef4e4ade5eeed7f9286d57890c8c5b7e585a372d0c7b1c395ffbf82b49c92c3bb01aa3c5c");
+            }
+            else if (IsTesting == 1)
+            {
+                //测试
+                ArticleApiCheckRiskUrl = EncryptAndDecryptHelper.Decryt("adf494f1aab5ead49c82bb86959ec5a59f9e959f9b71b8c1c3e6b9dbc382ef9599cff79e7dbdbb9c98da938597dd899192c5ba95929a8dc6ecee83ccc3c5dba3ca90f09492aafcc7009aa9b29b979fefd49a9feeceb5839bec6b6eb6fdd9f89890949b9a9eda92c6ae99429bc5cefa9797b7bddd91c7b39f9f9bcd83ec74a7dbc0d7ab80e886aea8dcc599939d928edb9387bda3fa9c97b297ca46aea182c5c8c99aace193f0d97b8a7c9c7ba09fbccab9bad093faa89f949ddaa09c9dbfaa57cba2a3f97281cea067a7938a68e59176b8b8eaf498b6729d938ccc9be1ca8b86fe9f65ebadc9bdb7819b529fdbd5c4ecaf78bc98ccbb91819a9dabdb85b76c95dbd16f7fc4df7bef8ac2b48a567f58");
+                ArticleApiAnalysisTitleUrl = EncryptAndDecryptHelper.Decryt("adf494f1aab5ead49c82bb86959ec5a59f9e959f9b71b8c1c3e6b9dbc382ef9599cff79e7dbdbb9c98da938597dd899192c5ba95929a8dc6ecee83ccc3c5dba3ca90f09492aafcc7009aa9b29b979fefd49a9feeceb5839bec6b6eb6fdd9f89890949b9a9eda92c6ae999ecc91c5dbb3ea797385dbb3ca8c8593d08de87691a5bd85d39df6c8a18587818d91e98c8b9375a48ce0938b968c94ea679dd0ce8483cacbc1bfc69c8391c4938dbd918fe0c7f173c6e6b1bd9468acead4d39994f5769bda74a8d3b5be95e8a6de918fbcafad5e7d938e96c0dda980c8c68c839ccf8a82baa8a3a17c99e08b98dbefbab62e7eaa6e8c2c7e7e7f7724594dbb3ac03c748");
+                ArticleApiExtractTagUrl = EncryptAndDecryptHelper.Decryt("adf494f1aab5ead49c82bb86959ec5a59f9e959f9b71b8c1c3e6b9dbc382ef9599cff79e7dbdbb9c98da938597dd899192c5ba95929a8dc6ecee83ccc3c5dba3ca90f09492aafcc7009aa9b29b979fefd49a9feeceb5839bec6b6eb6fdd9f89890949b9a9eda92c6ae999ecce9f5deafee85d098f2c2d78091b5d2d390968ba0c6d9e5b099fea7a99fb2a588b0f7a6d2a4c6868099779d83cbad9289988396bbe1e6dba8adc1cacca5db86c990958f71aa9ec7d4848697f3dfcea2eebf92b498e47a9eb4929694dda07fcde8e0e1b799b0deb9adbe9194de7f8ab0c1c6c768dec8a5b3b8a4ecd1bcbf6f80ead0b0838fb16c8c9c3b2e9d6f299accaa9eafd98ab9dbe2aba8c1c091cef5c7b77a9269aadb84be7e85f390ed26b4e3cfb9c9e48173988561db7d0093d1c3ac3b441d49ff");
+                ArticleApiCheckOriginalityUrl = EncryptAndDecryptHelper.Decryt("adf494f1aab5ead49c82bb86959ec5a59f9e959f9b71b8c1c3e6b9dbc382ef9599cff79e7dbdbb9c98da938597dd899192c5ba95929a8dc6ecee83ccc3c5dba3ca90f09492aafcc7009aa9b29b979fefd49a9feeceb5839bec6b6eb6fdd9f89890949b9a9eda92c6ae99928d7c9ac7ffcacbc894a99a9b9884e5f68b93ffa9b889a2e9daa6a1b398ea9ce7a6ce8e82ebdc82ce9b7dffdea27789b98fd9a096dcac83bbaf979c8b829fd0cb9b7ccc84b3db7fabb5afd191df9a9bbe809d9e76c18a97a1d98f81e3a05fb4b9b3e5caa0f096b660b3a2c87c689d8564a3e4e0bbbad3918da69de095e59ee6d2c8d7a2b671edf3b6c8b286a3f99c8f76b4cc8ca38088813063daa48b26cb55");
+            }
+            else if (IsTesting == 2)
+            {
+                //开发
+                ArticleApiCheckRiskUrl = EncryptAndDecryptHelper.Decryt("d694f0f0ed9df4d7aacec2a3e1f7b2b6a1c4d0e1fabdedc0c3a0ddf2fbaf99e1b3ded58ca48f90b18a1b8f76e8e3c7cfc0c59bf3b3839ac0b5b6838597bee58b80bdd3eed8f68cb6b1c9e596f1d5c9a69ece7291b6ad6cdb868f9ed6c1b4a09e538a82cc80b6b2b39086a88be596be82e887f384e1b682e0be7c75b1a09ac2ea93b2ed9bb4cae0e3ac8d929a91be87aca7b5d8d7915dcdc0ca9ab8a69ce1a7f2ef9386cb718ca9f7d3a4e6ffb9aa8fdbadba92c18289c99fe884af8f75a097cf9b90c6a793f8dd9c9e80e69a84c7a62d565c3a");
+                ArticleApiAnalysisTitleUrl = EncryptAndDecryptHelper.Decryt("d694f0f0ed9df4d7aacec2a3e1f7b2b6a1c4d0e1fabdedc0c3a0ddf2fbaf99e1b3ded58ca48f90b18a1b8f76e8e3c7cfc0c59bf3b3839ac0b5b6838597bee58b80bdd3eed8f68cb6b1c9e596f1d5c9a69ece7291b6ad6cdb868f9ed6c492ffe4e093d493eec399aafcc1e8a1a6b1b2e2aeb5bad6f0ddb49fe798c8a3b1878b9fbca9818996c0a7894e7c7b589c9ac59e8999848193c89a88a8a59e8793a18ebaae9bdabbb1ed8e9593f7a5c1cb8eae9098dba086c3b78e879aa78bb9afa89c77748b879098c976c2d4a8a9cca99186e481c1eea185eadf9dafb3a2d27e95c2927fb1c29c78bbafd2a98b8cc2a3eab6cad858bdb99b29ee549a95989793b7bdc8edbf8eb9bdc8a099b6b38b97b1f7bddaecc2e3b1ab463c35");
+                ArticleApiExtractTagUrl = EncryptAndDecryptHelper.Decryt("d694f0f0ed9df4d7aacec2a3e1f7b2b6a1c4d0e1fabdedc0c3a0ddf2fbaf99e1b3ded58ca48f90b18a1b8f76e8e3c7cfc0c59bf3b3839ac0b5b6838597bee58b80bdd3eed8f68cb6b1c9e596f1d5c9a69ece7291b6ad6cdb868f9ed69def999f8fdca0ae94a58a8ed986f0e4d5f1968aa3b7bb99b7baf18584f2f7a3c57acf9c79b1f991878888b3d09da9a59edbbdbbe79a90b0b6b0879fded4a2f7e3e591eaba9a8d9ab5da91a9f0a9aac2cf92e9de5b6b758094e1ca9b8b8bb18fb4ade69c9de29f8587ecd07a679e48ccacc3dee3a5f8bfb398f19affe293cbdcb9bb9ecaada574b992a5d6b0d1efa0819bb78199b8b88d80e1c995a0d2b6ca97c0b5bdb69b8494c8c4a97b8290939392d4ceaec9384c46");
+                ArticleApiCheckOriginalityUrl = EncryptAndDecryptHelper.Decryt("d694f0f0ed9df4d7aacec2a3e1f7b2b6a1c4d0e1fabdedc0c3a0ddf2fbaf99e1b3ded58ca48f90b18a1b8f76e8e3c7cfc0c59bf3b3839ac0b5b6838597bee58b80bdd3eed8f68cb6b1c9e596f1d5c9a69ece7291b6ad6cdb868f9ed6c892d9c3d0dea3b78395a697b19f95e3b0a47c8abdbccfe9c491c0a7f5a6ac8481x7cc581c1c4e1a59d9c6fd680a0c845b1cbef8a67b3aacd7f967ca7b1eb99d2e8dd8b989f9f2d5765345066fb8aa3de97d07de48bb9af92ca83f884bba8ae97d4aead949eac92e8d0c89e82759a8de7bc998188679b88c5db9c98949bfb8c97c69186a49c875fbc");
+            }
+            if (IsTesting == 0)
+            {
+                //线上
+                ArticleApiValidateUserUrl = EncryptAndDecryptHelper.Decryt("adf494f1aab5ead49c82bb86959ec5a59f9e959f9b71b8c1c3e6b9dbc382ef9599cff79e7dbdbb9c98da938597dd899192c5ba95929a8dc6ecee83ccc3c5dba3ca90f09492aafcc7009aa9b29b979fefd49a9feeceb5839bec6b6eb6f397aeb196eebcd99b99bac28ae3f282e5c7c583b2b696e8b44e5c45b9ccb9c4e3ee88b288b1f0b2ea9ec4d8ff8bba7bbd80f2a08a9a638fa3bdb1ac83eab8e6ec63b9a188cd8c9daf80a5aff8cdc4c0e28b9a88b6b07f9f1af5cc1de99eade98be0cea4b3df96b0a595b2bd8b9b9944b7c9a95c72bef785a7a8598eb49ab3b5dea493d0d1ac93e0dc8c9ea4e7f7d697eb86efb2a3f0ac8b9093939490abf7eb9c9ca1e2d9bdd7cd9c82b1db95babb8bbeb4c180e5dbc28c9fc1c3f0d9f9f0a4bd91e2ebce9cc58487b2b381a2e8e2dcc0a98380b484fc9e8083978e819aeda3e5a5f4e0f2d2da91");
+                ArticleApiValidateUserByMobileNoUrl = EncryptAndDecryptHelper.Decryt("adf494f1aab5ead49c82bb86959ec5a59f9e959f9b71b8c1c3e6b9dbc382ef9599cff79e7dbdbb9c98da938597dd899192c5ba95929a8dc6ecee83ccc3c5dba3ca90f09492aafcc7009aa9b29b979fefd49a9feeceb5839bec6b6eb6f397aeb196eebcd99b99bac28ae5f88ae9de95ad88fd9f989693bdfe8b8ae9c48de1978c62ad8cf58ce7b4a3adf46c9b71b8b8ac9c89bc9ec07c9b8a7e9a9199eba8ec9ac4ad91b1c89e97768db3c32734819e3d64b4f6d5b8779f93fa95c97e8fd7c29498897b8f99c9c9ba5fcab9cf0618da795a9958e98d19b8b3a0bcbead8fc7b22528bd581afd4c1f17abba8d09e2935af81c09fc9d6c1a5bfb8e6fbd98fc2cef98393dedbf7b57f3d384694deef7c6180a2c8caf4b6e1abaabab1a3d980c0bc7a782eab8a9ccf9f99848c75ff26e87b5b0cdc6afdf8b8db9b5b4a3b38783cde8b5ad7e69b8d9b981d3cb9cbf97897f9bd8a0a5807a7e9d7a789b");
+                ArticleApiSmsValidateCodeUrl = EncryptAndDecryptHelper.Decryt("adf494f1aab5ead49c82bb86959ec5a59f9e959f9b71b8c1c3e6b9dbc382ef9599cff79e7dbdbb9c98da938597dd899192c5ba95929a8dc6ecee83ccc3c5dba3ca90f09492aafcc7009aa9b29b979fefd49a9feeceb5839bec6b6eb6f397aeb196eebcd99b99bac28ae397b1f8c28a80d2ee929c99969199bf8d8197e9979b85527f0078c88fac8bb58a83fa86d6f8b7c2d2a096c0b2bcad5eb8deb2b49191a88cb08f90b3e63172ac8cf4c7dbd587e39c9abd68d8bc9cba80d99ba19ee6b57f8090dae39e93c2bf9bc48b6f18777492bca0ac9090acb769968fe285b8a7a2678d9890e5d8e1fdcd7eb3b6c57fa363a49cc5cbdea5d9d09683e6bb97a3a39abcc5f4b5edee6a8a7fb99c93c1c068918da5d8a0b6929e7ab9fd9fa9a7b9b2cfd1c59998b49ffecdb2a9d28e8d898ec49192b19b98b299aa8b9aa7aea24a3f143d");
+                ArticleApiUserRegisterUrl = EncryptAndDecryptHelper.Decryt("adf494f1aab5ead49c82bb86959ec5a59f9e959f9b71b8c1c3e6b9dbc382ef9599cff79e7dbdbb9c98da938597dd899192c5ba95929a8dc6ecee83ccc3c5dba3ca90f09492aafcc7009aa9b29b979fefd49a9feeceb5839bec6b77e193e6fb96f1cca3d7a7c193dce8f59d74bfbc9183f391d681978c9bc7e0d95f7b32b2d0ec71c3c0b5d5d1b3e3004b94aa6acc758484bef89f9a8e76d6968d85f397c59c9a8488b69f69b5d6cad0c7b1e4c0e0cfdfb7c9e9ade896caa6a8adbee0a298b498e6c2e0898d8e719cfad1a7b4c6d1d4bd8e637a88b5bd851d");
+                ArticleApiUserLoginUrl = EncryptAndDecryptHelper.Decryt("adf494f1aab5ead49c82bb86959ec5a59f9e959f9b71b8c1c3e6b9dbc382ef9599cff79e7dbdbb9c98da938597dd899192c5ba95929a8dc6ecee83ccc3c5dba3ca90f09492aafcc7009aa9b29b979fefd49a9feeceb5839bec6b77e193e6fb96f1cca3d7a7c195d4d6c9ae80fdfedf8ba5e99bee9ca5a38ca9d9e9979e75f7a0b88db28e77f3debea3c0888c9c488a97d4918b87e7b1c5b77c6dcf9d9c9f6fb5c8a4c0effef2d5e7659e9b5da9a9a69dd9dcac90eaa79c93f0cbedb167baa2a2c40c");
+                ArticleApiSmsValidateCodeRecoverUrl = EncryptAndDecryptHelper.Decryt("adf494f1aab5ead49c82bb86959ec5a59f9e959f9b71b8c1c3e6b9dbc382ef9599cff79e7dbdbb9c98da938597dd899192c5ba95929a8dc6ecee83ccc3c5dba3ca90f09492aafcc7009aa9b29b979fefd49a9feeceb5839bec6b77e193e6fb96f08eecad65419563284771db838788fb849584a5c58f85c266c39faeb1ab5b978bd8db5b6b8393c4c9ccb1a3c08ab0e1a8ad6a97c76eafac9a92d3a69ba99e7276c983bba9b3d9c4e9da66a38f90b1b88b66af88be9c9c44");
+                ArticleApiUserRecoverUrl = EncryptAndDecryptHelper.Decryt("adf494f1aab5ead49c82bb86959ec5a59f9e959f9b71b8c1c3e6b9dbc382ef9599cff79e7dbdbb9c98da938597dd899192c5ba95929a8dc6ecee83ccc3c5dba3ca90f09492aafcc7009aa9b29b979fefd49a9feeceb5839bec6b77e193e6fb96f1cca3d7a7dea08a88c8e78c879cfb94e2f3838fbd97f19a9a9f9af09aea8ed7719ap6e99eb6907ba9e5fcbeafd4eac8e3b4cfbab0a8e18588a5e883a76e79b599ee91a4a0b7b3ccd21970e687a5a4e8b7d7f2d3a1e4b7bee9b3");
+                ArticleApiMobileNoRegisteredUrl = EncryptAndDecryptHelper.Decryt("adf494f1aab5ead49c82bb86959ec5a59f9e959f9b71b8c1c3e6b9dbc382ef9599cff79e7dbdbb9c98da938597dd899192c5ba95929a8dc6ecee83ccc3c5dba3ca90f09492aafcc7009aa9b29b979fefd49a9feeceb5839bec6b6eb6f397aeb196eebcd99b99bac28ae39be3e5d7b2ddfaa2d7d0cdf4c2e1ec889181e89f949ebe9fe9c0a295959e7e968cefb3b188a0bec7e08b92ad8b60b0979c8eb273e7928192d2ec7e8e8ab0a2c2b57bb5b3be749d879c8699cc9ee9adbfdd8ea8a89dcabce5e581a7a7b899c0b1f4b4cf819dbdbe7c");
+                ArticlePurchaseUrl = EncryptAndDecryptHelper.Decryt("d694f0f0ed9df4d7aacec2a3e1f7b2b6a1c4d0e1fabdedc0c3a0ddf2fbaf99e1b3ded58ca48f90b18a1b8f76e8e3c7cfc0c59bf3b3839ac0b5b6838597bee58b84b8d9ac766050a9e0b7a2b8e6ac9ae9b8ab8bdebb85a0afa09892b352acaac0848c9fbc76bc72a396cc839e4586ef98939b8d6ab44482a3b6");
+            }
+            else if (IsTesting == 1)
+            {
+                //测试
+                ArticleApiValidateUserUrl = EncryptAndDecryptHelper.Decryt("adf494f1aab5ead49c82bb86959ec5a59f9e959f9b71b8c1c3e6b9dbc382ef9599cff79e7dbdbb9c98da938597dd899192c5ba95929a8dc6ecee83ccc3c5dba3ca90f09492aafcc7009aa9b29b979fefd49a9feeceb5839bec6b6eb6f397aeb196eebcd99b99bac28ae5f88ae9de95ad88fd9f989693bdfe849790eec8696b73b27cc9bea6b4b494dc91d3d78090b0ae9562b48ec9ba75b3ed84c1889d942bb49da0ca929d9d7aba99aac1b189b0ac738bb8a7b492bac899b194c1eebc68d9d4a5c8a077a6aaa093dede93cfdad36980cb9f778fec7ac9f7c99491bf99e79eafd31c");
+                ArticleApiValidateUserByMobileNoUrl = EncryptAndDecryptHelper.Decryt("adf494f1aab5ead49c82bb86959ec5a59f9e959f9b71b8c1c3e6b9dbc382ef9599cff79e7dbdbb9c98da938597dd899192c5ba95929a8dc6ecee83ccc3c5dba3ca90f09492aafcc7009aa9b29b979fefd49a9feeceb5839bec6b6eb6f397aeb196eebcd99b99bac28ae39be3e5d7b2ddfaa2d7d0cdf4c2e1ec889181e89f949ebe9fe9c0a295959e7e968cefb3b188a0bec7e08b92ad8b60b0979c8eb273e7928192d2ec7e8e8ab0a2c2b57bb5b3be749d879c8699cc9ee9adbfdd8ea8a89dcabce5e5c0aac99e7d85b5cfa37cb1d3e0f351b08f7d");
+                ArticleApiSmsValidateCodeUrl = EncryptAndDecryptHelper.Decryt("adf494f1aab5ead49c82bb86959ec5a59f9e959f9b71b8c1c3e6b9dbc382ef9599cff79e7dbdbb9c98da938597dd899192c5ba95929a8dc6ecee83ccc3c5dba3ca90f09492aafcc7009aa9b29b979fefd49a9feeceb5839bec6b6eb6f397aeb196eebcd99b99bac28ae397b1f8c2fc83d58596f7a098a1bce89692c59c88a3f6f9b14d75ff4c57a396b8c9bad694b26d64a48a80c0cbabb68294e9c4c8ac369d968bfb9d90ae41a584e5929486a189b3c4869af4a6a2b4d2afc59777a6cebd9cb380edb960acb396d67bb7bd8799fb8c6b3f47c1fa4da0448ab8c97c6aad92a17385be85799c8a7f02562b30");
+                ArticleApiUserRegisterUrl = EncryptAndDecryptHelper.Decryt("adf494f1aab5ead49c82bb86959ec5a59f9e959f9b71b8c1c3e6b9dbc382ef9599cff79e7dbdbb9c98da938597dd899192c5ba95929a8dc6ecee83ccc3c5dba3ca90f09492aafcc7009aa9b29b979fefd49a9feeceb5839bec6b77e193e6fb96f1cca3d7a7906f8e9590c5f9ddcefd7a98f987839c02a76e87b49ee880c3b2eefdf99a94b0d97c74836c94ba91fae27192e686e4a58c9da9999689f18c86909eea934effa0849df9878397d8d094b279b8d9949592e99bd89f738b6b938acf0c54a9a2a4c3e4");
+                ArticleApiUserLoginUrl = EncryptAndDecryptHelper.Decryt("adf494f1aab5ead49c82bb86959ec5a59f9e959f9b71b8c1c3e6b9dbc382ef9599cff79e7dbdbb9c98da938597dd899192c5ba95929a8dc6ecee83ccc3c5dba3ca90f09492aafcc7009aa9b29b979fefd49a9feeceb5839bec6b77e193e6fb96f1cca3d7a7909adefd7ded5d9595939bc992e885b1a2f57c61c29c9a97abb7965689dca3ac94c8d8dcb98f9db6f5e9fa5cd7af72cbbb8490a3ed81b8b289bbfab47d8668cfa488f0d28d83eb3fb68c94cc4ebd82fa8b8aebacfc54a5cef6ec63e1bf545991");
+                ArticleApiSmsValidateCodeRecoverUrl = EncryptAndDecryptHelper.Decryt("adf494f1aab5ead49c82bb86959ec5a59f9e959f9b71b8c1c3e6b9dbc382ef9599cff79e7dbdbb9c98da938597dd899192c5ba95929a8dc6ecee83ccc3c5dba3ca90f09492aafcc7009aa9b29b979fefd49a9feeceb5839bec6b77e193e6fb96f08eecad65419563284771db838788fb849584a5c1c4a0b7dee0f8f0839391fce5bd5b978bd8db5b6b8393c4c9ccb1a3c08ab0e1a8ad6a97c76eafac9a92d3a69ba99e7276c983bba9b3d7b8e7e08b8784b3e6aab0c48589bb9c91e18b83869c9a6eb3aa97e0aeb5935f91a586b56e8f71967bdf86ec");
+                ArticleApiUserRecoverUrl = EncryptAndDecryptHelper.Decryt("adf494f1aab5ead49c82bb86959ec5a59f9e959f9b71b8c1c3e6b9dbc382ef9599cff79e7dbdbb9c98da938597dd899192c5ba95929a8dc6ecee83ccc3c5dba3ca90f09492aafcc7009aa9b29b979fefd49a9feeceb5839bec6b77e193e6fb96f1cca3d7a7906988a95d79934d808f89b27cadaa507ee56e5dc2938b96aeb76789e38099968375c69193c783ac9bd6bae0e6947eac95c1e16f68489097aa8972a7f25c7e91bc9a93f98e7c64a48a8c80abe999cdf271ed75b098b427c2");
+                ArticleApiMobileNoRegisteredUrl = EncryptAndDecryptHelper.Decryt("adf494f1aab5ead49c82bb86959ec5a59f9e959f9b71b8c1c3e6b9dbc382ef9599cff79e7dbdbb9c98da938597dd899192c5ba95929a8dc6ecee83ccc3c5dba3ca90f09492aafcc7009aa9b29b979fefd49a9feeceb5839bec6b6eb6f397aeb196eebcd99b99bac28ae39be3e5d7b2ddfaa2d7d0cdf4c2e1ec889181e89f949ebe9fe9c0a295959e7e968cefb3b188a0bec7e08b92ad8b60b0979c8eb273e7928192d2ec7e8e8ab0a2c2b57bb5b3be749d879c8699cc9ee9adbfdd885798bacd9299cdb84b4ca2860cc6a484");
+                ArticlePurchaseUrl = EncryptAndDecryptHelper.Decryt("d694f0f0ed9df4d7aacec2a3e1f7b2b6a1c4d0e1fabdedc0c3a0ddf2fbaf99e1b3ded58ca48f90b18a1b8f76e8e3c7cfc0c59bf3b3839ac0b5b6838597bee58b84fd88f6656353a6cbb29ea49782adbe9c95b4d0bcb291aca394a19da9b8848370df6dc8e6848280d8d8c6ae8090db8aabab766d7a4f3330abb8");
+            }
+            else if (IsTesting == 2)
+            {
+                //开发
+                ArticleApiValidateUserUrl = EncryptAndDecryptHelper.Decryt("d694f0f0ed9df4d7aacec2a3e1f7b2b6a1c4d0e1fabdedc0c3a0ddf2fbaf99e1b3ded58ca48f90b18a1b8f76e8e3c7cfc0c59bf3b3839ac0b5b6838597bee58b80bdd3eed8f68cb6b1c9e596f1d5c9a69ece7291b6ad6cdb868f9ed6ce8c92ae96efc7afacdecbb8f19eb1e595b7876ce188a776c3dba0a7f882a3cf8e6baf5fc5d97efc8dfe939cba6ab48b8e9a9288e9f6a7c2979ebf6bb9ecc892e3c993bb64c1a7e49bd0bea7e181d2b898b188c4a9baa5ad9ca2ba988598b6fb86cf98b79cf89560dec7b3f287ba86f68be3a670ee98b485ab95e3bcc6bbe4cf849ac3a0c19c9c9f8cec8abb9f8cb6efb376af9c7e83bdad9f92cdccccb68c9f9aa2aba7b2aeb49a89cccdfd9b7c9da58e947f68ac9486d68c95bfaebccba99c9683a299b88a9dcda883eca9e0c0b8c88e9b8be2c0c2aebf7dc0eceaccf990fb9e55");
+                ArticleApiValidateUserByMobileNoUrl = "";
+                ArticleApiSmsValidateCodeUrl = "";
+                ArticleApiUserRegisterUrl = "";
+                ArticleApiUserLoginUrl = "";
+                ArticleApiSmsValidateCodeRecoverUrl = "";
+                ArticleApiUserRecoverUrl = "";
+                ArticleApiMobileNoRegisteredUrl = "";
+                ArticlePurchaseUrl = EncryptAndDecryptHelper.Decryt("d694f0f0ed9df4d7aacec2a3e1f7b2b6a1c4d0e1fabdedc0c3a0ddf2fbaf99e1b3ded58ca48f90b18a1b8f76e8e3c7cfc0c59bf3b3839ac0b5b6838597bee58b84b8d9ac766050a9e0b7a2b8e6ac9ae9b8ab8bdebb85a0afa09892b3ef93f8dcaeefc29abf89b5907c91f79cbab9efc6cc9f88ceb550f49a10");
+            }
+
+            TotalFreeCheckTimes = 10;
+            FreeVersionExpireDate = Convert.ToDateTime(EncryptAndDecryptHelper.Decryt("d694f0f0ed9df4d7aacec2a3e1f7b2b6a1c4d0e1fabdedc0c3a0ddf2fbaf99e7afd7dc9c8498bdd3a5bd8b90938c65b1367a89"));
+            OriginalScoreStandard = 65;
+
+            Computer computer = new Computer();
+
+            //完整的机器码
+            var markcode = computer.CpuID + computer.SystemType + computer.TotalPhysicalMemory + computer.GetSystemDiskNo();
+            IdentityCode = markcode;
+            AesKey = RSACryptoService2.initAESKey();
+            UserLoggedIn = false;
+            RememberExpiredDays = 15;
+
+        }
+
+        public bool CheckServiceAvailable()
+        {
+            if (!Instance.UserLoggedIn)
+            {
+                MessageBox.Show("请先登录再使用");
+                UserLogin userLoginWindow = new UserLogin();
+                userLoginWindow.ResizeMode = ResizeMode.NoResize;
+                userLoginWindow.ShowDialog();
+                return false;
+            }
+            if (Instance.CurrentUser.LeftCheckTimes < 1)
+            {
+                MessageBox.Show("您剩余检测次数不足,请购买后再使用");
+
+                LicenseWindow licenseWindow = new LicenseWindow();
+                licenseWindow.ResizeMode = ResizeMode.NoResize;
+                licenseWindow.ShowDialog();
+                return false;
+            }
+            return true;
+        }
+
+        public void Login(User user)
+        {
+            Instance.CurrentMobileNo = user.MobileNo;
+            Instance.UserLoggedIn = true;
+            Instance.CurrentUser = user;
+
+            if (Instance.IsCheckPage) {
+                Instance.WeekArticleGrid.LoadArticles();
+            }
+            if (Instance.IsHistoryPage)
+            {
+                Instance.HistoryArticleGrid.LoadArticles();
+            }
+            if (Instance.IsLogPage) {
+                Instance.ArticleCheckLogPage.LoadArticleChecks();
+            }
+            if (Instance.IsExportPage)
+            {
+                Instance.ArticleCheckExportPage.LoadArticleChecks();
+            }
+        }
+        public void ClearScreenData()
+        {
+            Instance.CheckDetailPage.ClearScreen();
+            this.WeekArticleGrid.ClearArticles();
+            Instance.CheckDetailPage.OriginalCheckPage.SentencesPage.ClearData();
+            this.HistoryArticleGrid.ClearArticles();
+            this.ArticleCheckLogPage.gridArticleCheckLog.DataContext = null;
+            this.ArticleExportGrid.DataContext = null;
+            if (Instance.lblVersionBuyBar != null)
+            {
+                Instance.lblVersionBuyBar.Content = "";
+            }
+            if (Instance.lblVersionLicWin != null)
+            {
+                Instance.lblVersionLicWin.Content = "";
+            }
+            if (Instance.lblExpireDateBuyBar != null)
+            {
+                Instance.lblExpireDateBuyBar.Content = "";
+            }
+            if (Instance.lblExpireDateLicWin != null)
+            {
+                Instance.lblExpireDateLicWin.Content = "";
+            }
+            if (Instance.lblLeftCheckTimesBuyBar != null)
+            {
+                Instance.lblLeftCheckTimesBuyBar.Content = "";
+            }
+            if (Instance.lblLeftCheckTimesLicWin != null)
+            {
+                Instance.lblLeftCheckTimesLicWin.Content = "";
+            }
+        }
+        public void Logout()
+        {
+            Instance.CurrentMobileNo = "";
+            Instance.UserLoggedIn = false;
+            Instance.CurrentUser = null;
+            if (instance.YiTopBar != null)
+            {
+                Instance.YiTopBar.RefreshUserStatus();
+            }
+            Instance.ClearScreenData();
+        }
+        public string GetAppVersion(string name)
+        {
+            string fileVer = null;
+            try
+            {
+                //获取指定文件在系统上的完全路径
+                FileVersionInfo file=FileVersionInfo.GetVersionInfo(AppDomain.CurrentDomain.BaseDirectory + name);
+                //获取文件的版本
+                fileVer = file.FileVersion;
+
+            }
+            catch { }
+
+            return fileVer;
+        }
+        public User CurrentUser { get; set; }
+        public string CurrentMobileNo { get; set; }
+        public int TotalFreeCheckTimes { get; set; }
+        public DateTime FreeVersionExpireDate { get; set; }
+        public int RememberExpiredDays { get; set; }
+        public int IsTesting { get; set; } = 0;
+        public CheckHistoryPage CheckHistoryPage { get; set; }
+        public RichTextBox richTextBoxCheckArticleInfo { get; set; }
+        public CheckHistoryWindow WindowCheckProgress { get; set; }
+        public ArticleCheckLog ArticleCheckLogPage { get; set; }
+        public ArticleCheckExportPage ArticleCheckExportPage { get; set; }
+        private string PublicKey;
+
+
+        private static QualeLor instance = null;
+        private static readonly object padlock = new object();
+
+        public static QualeLor Instance
+        {
+            get
+            {
+                if (instance == null)
+                {
+                    lock (padlock)
+                    {
+                        if (instance == null)
+                        {
+                            instance = new QualeLor();
+                        }
+                    }
+                }
+                return instance;
+
+            }
+        }
+    }
+}
