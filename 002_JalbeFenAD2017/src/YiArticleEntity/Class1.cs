@@ -20,6 +20,10 @@ namespace JalbeFen.Entity
         /// <summary>
         /// SQL.
         /// </summary>
-        SQL = 3
+        SQL = 3,
+        /// <summary>
+        /// Normal.
+        /// </summary>
+        Normal = 4
     }
 }
