@@ -5,8 +5,6 @@ using System.Windows.Forms;
 using System.Windows.Input;
 using System.Windows.Media;
 using JalbeFen.Entity;
-using JalbeFen.Logics;
-using JalbeFen.Repository;
 using JalbeFen.Tools;
 
 namespace JalbeFen.Pages

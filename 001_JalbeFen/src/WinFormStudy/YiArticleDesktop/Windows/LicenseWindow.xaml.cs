@@ -6,7 +6,6 @@ using JalbeFen.Entity;
 using JalbeFen.Tools;
 using System.Windows.Forms;
 using System.Management;
-using JalbeFen.Args;
 using CefSharp.Wpf;
 using CefSharp;
 

@@ -1,4 +1,3 @@
-using ArticleYi;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -170,11 +170,11 @@ namespace JalbeFen.Tools
         public Article ArticleAsync { get; set; }
 
 
-        public void ChangeImage(Image img, string imgUri)
+        public void ChangeImage(Image img, string src)
         {
             BitmapImage bi = new BitmapImage();
             bi.BeginInit();
-            bi.UriSource = new Uri(imgUri, UriKind.RelativeOrAbsolute);
+            bi.UriSource = new Uri(src, UriKind.RelativeOrAbsolute);
             bi.EndInit();
             img.Source = bi;
         }
