@@ -36,13 +36,13 @@ namespace JalbeFen.ZennoVo
         public ArticleGrid()
         {
             articleManager = ArticleManager.Instance;
-            strNormalImg = "pack://application:,,,/YiArticleDesktop;component/Images/loading.gif";
-            strViolationImg = "pack://application:,,,/YiArticleDesktop;component/Images/wv2.gif";
-            strNoCheckImg = "pack://application:,,,/YiArticleDesktop;component/Images/nv2.gif";
-            strChecking = "pack://application:,,,/YiArticleDesktop;component/Images/jcz2.gif";
-            strServiceException = "pack://application:,,,/YiArticleDesktop;component/Images/fwyc.jpeg";
+            strNormalImg = "pack://application:,,,/JalbeFen;component/Images/loading.gif";
+            strViolationImg = "pack://application:,,,/JalbeFen;component/Images/wv2.gif";
+            strNoCheckImg = "pack://application:,,,/JalbeFen;component/Images/nv2.gif";
+            strChecking = "pack://application:,,,/JalbeFen;component/Images/jcz2.gif";
+            strServiceException = "pack://application:,,,/JalbeFen;component/Images/fwyc.jpeg";
             CurrentCheckBatch = new CheckBatch();
-            strImg = "pack://application:,,,/YiArticleDesktop;component/Images/error.png";
+            strImg = "pack://application:,,,/JalbeFen;component/Images/error.png";
            InitializeComponent();
             gridArticles.SelectionMode = DataGridSelectionMode.Extended;
             Instance = this;
