@@ -71,7 +71,7 @@ namespace JalbeFen.Tools
         [MethodImpl(MethodImplOptions.NoInlining)]
         private LicenseManager()
         {
-            PublicKey = "<RSAKeyValue><Modulus>";
+            PublicKey = "<RSAKeyValue><Modulus>oBowv+GaqYtkStA9WJWAKzNreY+hLmDfnFd3PLk2vbvS8xhocq4UFr2ir/vP81sHknDlniV7VebnAYg5BcB3Ul4XUFsRoeX85CJU4OARmUGmzWzTAAF5lrv4SOX/5hVr55U+EmUeW/LGkFCkv5QoyCInR5MydmMzlvPT9h2GFyq0LEGxNbNiU8kzHJiEknEMI5nDybhoTA0Vqmuc2lHhj/F+/mz4jwTjjcAeeWTO0hxp7M4meFDoFepnBt14A8U75u/d9O6iC1WcjcW9dXBpYL5uZh27u9P7WKjV3xPjieyjzHSYbjPtAFB/zgyV4ksZvwL53pImPhcD+8tqVlt6lw==</Modulus><Exponent>AQAB</Exponent></RSAKeyValue>";
             YiZhuanRegisterKey = @"";
             YiZhiActivationItem = @"";
             YiZhiPCodeItem = @"";
