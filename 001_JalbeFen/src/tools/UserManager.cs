@@ -100,8 +100,8 @@ namespace JalbeFen.Tools
             user.RememberExpire = DateTime.Now.AddDays(15);
 
             string sqlUnRemember = "update Users set RememberPassword = '0',RememberExpire = null where RememberPassword = '1';";
-            string sqlRemember = "INSERT INTO Users(Id,UserName,IsActive,IdentityCode,MobileNo,IsRegistered,Password,EntryTime,RememberPassword,RememberExpire, UserType)"
-                    + "values(@Id,@UserName,@IsActive,@IdentityCode,@MobileNo,@IsRegistered,@Password,@EntryTime,'1',@RememberExpire, @UserType);";
+            string sqlRemember = "INSERT INTO Users(Id,UserName,IsActive,IdentityCode,MobileNo,IsRegistered,Password,EntryTime,RememberPassword,RememberExpire)"
+                    + "values(@Id,@UserName,@IsActive,@IdentityCode,@MobileNo,@IsRegistered,@Password,@EntryTime,'1',@RememberExpire);";
 
             using (IDbConnection conn = new System.Data.SQLite.SQLiteConnection(connectString))
             {

@@ -64,11 +64,11 @@ namespace JalbeFen.Pages
             string risk = "";
             if (cbxRiskStatus.Text == "无危险词")
             {
-                risk = "0";
+                risk = "已通过审核";
             }
             else if (cbxRiskStatus.Text == "有危险词")
             {
-                risk = "1";
+                risk = "命中审核词";
             }
             if (QualeLor.Instance.UserLoggedIn)
             {
@@ -99,10 +99,10 @@ namespace JalbeFen.Pages
                     risk = "";
                     break;
                 case 1:
-                    risk = "1";
+                    risk = "命中审核词";
                     break;
                 case 2:
-                    risk = "0";
+                    risk = "已通过审核";
                     break;
             }
             switch (cbxFilter.SelectedIndex)

@@ -206,11 +206,11 @@ namespace JalbeFen.Tools
             string sqlQuery = "";
             if (whereClause == "")
             {
-                sqlQuery = this.defautSql + QualeLor.Instance.CurrentUser;
+                sqlQuery = this.defautSql + QualeLor.Instance.CurrentUser.Id;
             }
             else
             {
-                sqlQuery = this.defautSql + "("+ whereClause + ") AND UserId="+QualeLor.Instance.CurrentUser;
+                sqlQuery = "select * from Article" + whereClause + " AND UserId=" + QualeLor.Instance.CurrentUser.Id;
             }
 
             return getItems(sqlQuery);
@@ -340,7 +340,7 @@ namespace JalbeFen.Tools
             }
             else
             {
-                sqlQuery = this.defautSql + "'" + QualeLor.Instance.CurrentUser.Id + "' " + whereClause;
+                sqlQuery = "select * from Article" + whereClause + " AND UserId='" + QualeLor.Instance.CurrentUser.Id + "'";
             }
 
             var items = getArticles(sqlQuery);
@@ -466,7 +466,7 @@ namespace JalbeFen.Tools
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int RemoveArticleById(long Id)
         {
-            string whereClause = "WHERE Id=" + Id.ToString();
+            string whereClause = "DELETE FROM Article WHERE Id=" + Id.ToString();
 
             return RemoveArticle(whereClause);
         }
