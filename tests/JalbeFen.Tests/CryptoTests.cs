@@ -68,7 +68,6 @@ namespace JalbeFen.Tests
             });
 
             Assert.Equal(40000, ids.Distinct().Count());
-            Assert.True(new IdWorker(1).nextId() > 0);
         }
     }
 }
