@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using JalbeFen.Entity;
 using Xunit;
@@ -147,6 +149,20 @@ namespace JalbeFen.Tests
             Assert.Null(acr.getOriginalCheckSentencesV3());
             Assert.Null(acr.getOriginalCheckRelatedArticles());
             Assert.Null(acr.getOriginalCheckTitleSimilar());
+        }
+
+        [Fact]
+        public void LogIsWrittenToTheDaysFile()
+        {
+            string logs = Path.Combine(AppContext.BaseDirectory, "Logs") + Path.DirectorySeparatorChar;
+            Directory.CreateDirectory(logs);
+            LogManager.LogPath = logs;
+            string msg = "检测日志 " + Guid.NewGuid();
+
+            LogManager.WriteLog(LogFile.Error, msg);
+
+            string file = Directory.GetFiles(logs).Single(f => File.ReadAllText(f).Contains(msg));
+            Assert.Equal("Error " + DateTime.Now.ToString("yyyy-MM-dd") + ".txt", Path.GetFileName(file));
         }
     }
 }

@@ -48,7 +48,7 @@ namespace JalbeFen.Tests
             }
         }
 
-        private Article AddArticle(string title, DateTime date, string riskStatus = "未检测", long? userId = null)
+        private Article AddArticle(string title, DateTime date, string riskStatus = "待审核", long? userId = null)
         {
             Article article = new Article { Id = ArticleManager.Instance.getArticleId(), Title = title, EntryDate = date, RiskStatus = riskStatus, FilePath = title + ".docx", UserId = userId ?? user.Id };
             ArticleManager.Instance.InsertArticle(article);
@@ -95,17 +95,17 @@ namespace JalbeFen.Tests
         [DatabaseFact]
         public void ExportListsCheckedArticlesWithTheRiskFilter()
         {
-            Article risky = AddArticle("有风险", DateTime.Now, "命中审核词");
+            Article risky = AddArticle("有风险", DateTime.Now, "违规");
             risky.OriginalAnalysis = "{\"code\":1,\"data\":{\"score\":80}}";
             ArticleManager.Instance.UpdateArticleOriginalAnalysis(risky);
-            AddArticle("无风险", DateTime.Now, "已通过审核");
-            AddArticle("未检测", DateTime.Now);
+            AddArticle("无风险", DateTime.Now, "正常");
+            AddArticle("未审核", DateTime.Now);
 
             var all = ArticleManager.Instance.getFilteredArticleCheckExport("", "", "", "");
             Assert.Equal(new[] { "有风险", "无风险" }, all.Select(a => a.Title).OrderByDescending(t => t));
             Assert.Equal(0.8, all.Single(a => a.Title == "有风险").OriginTotalScore);
-            Assert.Equal(new[] { "有风险" }, ArticleManager.Instance.getFilteredArticleCheckExport("", "", "", "命中审核词").Select(a => a.Title));
-            Assert.Equal(new[] { "无风险" }, ArticleManager.Instance.getFilteredArticleCheckExport("无", "", "", "已通过审核").Select(a => a.Title));
+            Assert.Equal(new[] { "有风险" }, ArticleManager.Instance.getFilteredArticleCheckExport("", "", "", "违规").Select(a => a.Title));
+            Assert.Equal(new[] { "无风险" }, ArticleManager.Instance.getFilteredArticleCheckExport("无", "", "", "正常").Select(a => a.Title));
         }
 
         [DatabaseFact]

@@ -124,6 +124,14 @@ namespace JalbeFen.Tests
         }
 
         [Fact]
+        public void RiskStatusIsOneOfTheGridsWords()
+        {
+            Assert.Equal("违规", ArticleManager.Instance.getRiskCheckStatus(ArticleManager.Instance.CheckRiskEncrypt(Text, Posted("手机评测"))));
+            Assert.Equal("正常", ArticleManager.Instance.getRiskCheckStatus(ArticleManager.Instance.CheckRiskEncrypt("它的相机很优秀。", Posted("相机评测"))));
+            Assert.Equal("服务异常", ArticleManager.Instance.getRiskCheckStatus(new Article { RiskCheck = "{\"code\":-1,\"msg\":\"检测失败\"}" }));
+        }
+
+        [Fact]
         public void UnreachableServerGivesCheckFailed()
         {
             string url = QualeLor.Instance.ArticleApiCheckRiskUrl;

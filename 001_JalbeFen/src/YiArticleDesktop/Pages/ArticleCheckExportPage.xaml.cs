@@ -64,11 +64,11 @@ namespace JalbeFen.Pages
             string risk = "";
             if (cbxRiskStatus.Text == "无危险词")
             {
-                risk = "已通过审核";
+                risk = "正常";
             }
             else if (cbxRiskStatus.Text == "有危险词")
             {
-                risk = "命中审核词";
+                risk = "违规";
             }
             if (QualeLor.Instance.UserLoggedIn)
             {
@@ -99,10 +99,10 @@ namespace JalbeFen.Pages
                     risk = "";
                     break;
                 case 1:
-                    risk = "命中审核词";
+                    risk = "违规";
                     break;
                 case 2:
-                    risk = "已通过审核";
+                    risk = "正常";
                     break;
             }
             switch (cbxFilter.SelectedIndex)
@@ -273,8 +273,6 @@ namespace JalbeFen.Pages
                     {
                         using (StreamWriter sw = new StreamWriter(stream, Encoding.Unicode))
                         {
-							data = data.Replace(",", "\",\"");
-							
                             sw.Write(data);
                             sw.Close();
                         }

@@ -325,11 +325,11 @@ namespace JalbeFen.Tools
 
             if (whereClause == "")
             {
-                whereClause = " Where RiskStatus != '未检测' ";
+                whereClause = " Where RiskStatus != '待审核' ";
             }
             else
             {
-                whereClause += " AND RiskStatus != '未检测' ";
+                whereClause += " AND RiskStatus != '待审核' ";
             }
 
             var sqlQuery = "";
@@ -545,9 +545,11 @@ namespace JalbeFen.Tools
                 article.BaiduOriginalScore = acr.getBaiduOriginScoreV2()/100d;
                 article.SougouOriginalScore = acr.getSougouOriginScoreV2()/100d;
                 article.Original360Score = acr.get360OriginScoreV2()/100d;
+                article.DayuOriginalScore = acr.getDayuOriginScore()/100d;
                 article.ArticleCategory = acr.getAnalysisTitleCategory();
                 article.ArticleLabels = acr.getArticleTags();
                 article.TitleForbiddenWords = acr.getAnalysisTitleHints();
+                article.EmotionDescription = acr.getAnalysisTitleEmotion();
                 article.ContentRiskHints = acr.getRiskCheckDetailDescription();
                 article.TitleSection = acr.getAnalysisTitleSection();
                 list.Add(article);
@@ -572,7 +574,7 @@ namespace JalbeFen.Tools
                 string docContent = GetWordContent(article, checkBatch);
                 if (docContent == null)
                 {
-                    article.RiskStatus = "请联系客服解析检测器故障";
+                    article.RiskStatus = "服务异常";
                     return;
                 }
                 article.Content = docContent;
@@ -685,28 +687,28 @@ namespace JalbeFen.Tools
                 //判断是否是未通过审核的情况
                 if (code == "1" || code == "-7")
                 {
-                    return "已通过审核";
+                    return "正常";
                 }
                 else
                 {
-                    return "请联系客服解析检测器故障";
+                    return "服务异常";
                 }
             }
             else
             {
                 if (HintList.Count > 0)
                 {
-                    return "命中审核词";
+                    return "违规";
                 }
                 else
                 {
                     if (code == "1" || code == "-7")
                     {
-                        return "已通过审核";
+                        return "正常";
                     }
                     else
                     {
-                        return "请联系客服解析检测器故障";
+                        return "服务异常";
                     }
                 }
             }

@@ -50,7 +50,7 @@ namespace JalbeFen.Entity
 
             try
             {
-                StreamWriter sw = File.AppendText(LogPath + LogFielPrefix + logFile + ".txt " + DateTime.Now.ToString("yyyy-MM-dd") + " -------------------------------------\r\n");
+                StreamWriter sw = File.AppendText(LogPath + LogFielPrefix + logFile + " " + DateTime.Now.ToString("yyyy-MM-dd") + ".txt");
                 sw.WriteLine(DateTime.Now.ToString("hh:mm:ss") + msg);
                 sw.Close();
             }

@@ -154,7 +154,7 @@ namespace JalbeFen.ZennoVo
         public void DisplayRiskCheck()
         {
             
-            if (CurrentArticle.RiskStatus == "SAFE")
+            if (CurrentArticle.RiskStatus == "正常")
             {
                 txtRiskOverview.Text = "文章无风险，敬请放心发布";
             }
@@ -162,7 +162,7 @@ namespace JalbeFen.ZennoVo
             {
                 txtRiskOverview.Text = "警告：存在可能风险，请核实";
             }
-            else if (CurrentArticle.RiskStatus == "RISK")
+            else if (CurrentArticle.RiskStatus == "违规")
             {
                 txtRiskOverview.Text = "警告：存在严重风险，不要发布";
             }
