@@ -280,7 +280,7 @@ namespace JalbeFen.Stubs
                 case "checkRisk": result = checks.CheckRisk(title, content); break;
                 case "analysisTitle": result = checks.AnalysisTitle(title, content); break;
                 case "extractTag": result = checks.ExtractTag(title, content); break;
-                default: result = checks.CheckOriginality(title, content); break;
+                default: result = checks.CheckOriginality(title, content, article.MobileNo ?? ""); break;
             }
             JObject answer = new JObject();
             answer["Id"] = article.Id;

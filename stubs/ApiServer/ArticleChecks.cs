@@ -1,5 +1,5 @@
 // 代用服务器：代替厂商的服务器（登录注册、授权、文章检测、购买页），不是真正的服务。
-// 四种检测只用提交的标题和正文做简单计算；结果的 JSON 布局见 JalbeFen.Entity.Constants 的类注释。
+// 四种检测只用提交的标题和正文做简单计算（原创检测还比对本次运行中检测过的文章）；结果的 JSON 布局见 JalbeFen.Entity.Constants 的类注释。
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -43,9 +43,10 @@ namespace JalbeFen.Stubs
         private static readonly string[] NegativeWords = { "失败", "难过", "痛苦", "糟糕", "伤心", "愤怒", "危险", "事故", "损失", "讨厌" };
         private static readonly char[] TitleSeparators = { '|', '｜', '丨', '-', '—', ':', '：', '，', ',', ' ', '\u3000' };
         private const string StopChars = "的了是在和有也就都而及与这那个们我你他她它不着";
-        private static readonly (string Name, string Salt)[] Platforms = { ("百度", "baidu"), ("360", "360"), ("搜狗", "sougou") };
+        private static readonly (string Name, string Salt)[] Platforms = { ("百度", "baidu"), ("360", "360"), ("搜狗", "sougou"), ("大鱼", "dayu") };
 
         private int lastArticleId;
+        private readonly List<(string Title, List<string> Sentences, string Author, string Time)> checkedArticles = new List<(string, List<string>, string, string)>();
 
         /// <summary>风险审查</summary>
         public JObject CheckRisk(string title, string content)
@@ -142,9 +143,10 @@ namespace JalbeFen.Stubs
 
         /// <summary>
         /// 原创检测：文中重复出现的句子相似度高（80-100），只出现一次的句子低（0-20，由句子的散列值决定）；
-        /// 分数 = 100 - 平均相似度。
+        /// 分数 = 100 - 平均相似度。相似文章和相似标题取自本次运行中先前检测过的文章（保存在内存中）：
+        /// 文章相似度 = 本文句子在该文中出现的比例，标题相似度 = 本标题的字（不计常用虚字）在该标题中出现的比例。
         /// </summary>
-        public JObject CheckOriginality(string title, string content)
+        public JObject CheckOriginality(string title, string content, string author)
         {
             List<string> sentences = Sentences(content);
             Dictionary<string, int> occurrences = sentences.GroupBy(s => s).ToDictionary(g => g.Key, g => g.Count());
@@ -166,13 +168,46 @@ namespace JalbeFen.Stubs
                 JObject row = new JObject();
                 row[Constants.JSON_ORIGINAL_CHECK_SENTENCES_COLUMN_SENTENCE] = sentence;
                 row[Constants.JSON_ORIGINAL_CHECK_SENTENCES_COLUMN_SIMILAR_DEGREE] = Math.Round(values.Average(), 1);
-                row[Constants.JSON_ORIGINAL_CHECK_SENTENCES_COLUMN_RVBAIDU] = values[0];
-                row[Constants.JSON_ORIGINAL_CHECK_SENTENCES_COLUMN_RV360] = values[1];
-                row[Constants.JSON_ORIGINAL_CHECK_SENTENCES_COLUMN_RVSOUGOU] = values[2];
+                row[Constants.JSON_ORIGINAL_CHECK_SENTENCES_COLUMN_RVBAIDU] = Math.Round(values[0] / 100, 3);
+                row[Constants.JSON_ORIGINAL_CHECK_SENTENCES_COLUMN_RV360] = Math.Round(values[1] / 100, 3);
+                row[Constants.JSON_ORIGINAL_CHECK_SENTENCES_COLUMN_RVSOUGOU] = Math.Round(values[2] / 100, 3);
                 row[Constants.JSON_ORIGINAL_CHECK_SENTENCES_COLUMN_SENTENCE_PLANTFORM] = platform;
                 rows.Add(row);
             }
             double[] scores = sums.Select(sum => Math.Round(100 - (sentences.Count == 0 ? 0 : sum / sentences.Count), 1)).ToArray();
+
+            JArray related;
+            JArray titles;
+            lock (checkedArticles)
+            {
+                related = new JArray(checkedArticles
+                    .Select(earlier => (Earlier: earlier, Degree: sentences.Count == 0 ? 0 : Math.Round(100.0 * sentences.Count(earlier.Sentences.Contains) / sentences.Count, 1)))
+                    .Where(found => found.Degree > 0).OrderByDescending(found => found.Degree)
+                    .Select(found => new JObject
+                    {
+                        [Constants.JSON_ORIGINAL_CHECK_RELATED_ARTICLE_COLUMN_ARTICLE_TITLE] = found.Earlier.Title,
+                        [Constants.JSON_ORIGINAL_CHECK_RELATED_ARTICLE_COLUMN_ARTICLE_DESCRIPTION] = found.Earlier.Sentences.FirstOrDefault() ?? "",
+                        [Constants.JSON_ORIGINAL_CHECK_RELATED_ARTICLE_COLUMN_AUTHOR] = found.Earlier.Author,
+                        [Constants.JSON_ORIGINAL_CHECK_RELATED_ARTICLE_COLUMN_LINKADD] = "",
+                        [Constants.JSON_ORIGINAL_CHECK_RELATED_ARTICLE_COLUMN_PLANTFORMNAME] = "检测记录",
+                        [Constants.JSON_ORIGINAL_CHECK_RELATED_ARTICLE_COLUMN_SIMILAR_DEGREE] = found.Degree,
+                        [Constants.JSON_ORIGINAL_CHECK_RELATED_ARTICLE_COLUMN_PUBLISH_TIME] = found.Earlier.Time
+                    }));
+                titles = new JArray(checkedArticles
+                    .Select(earlier => (earlier.Title, Values: Platforms.Select(p => TitleSimilarity(title, earlier.Title, p.Salt)).ToArray()))
+                    .Where(found => found.Values.Average() > 0).OrderByDescending(found => found.Values.Average())
+                    .Select(found => new JObject
+                    {
+                        [Constants.JSON_ORIGINAL_CHECK_TITLE_SIMILAR_COLUMN_TITLE] = found.Title,
+                        [Constants.JSON_ORIGINAL_CHECK_TITLE_SIMILAR_COLUMN_SIMILAR_DEGREE] = Math.Round(found.Values.Average(), 1),
+                        [Constants.JSON_ORIGINAL_CHECK_TITLE_SIMILAR_COLUMN_TITLE_PLANTFORM] = new JArray(Platforms.Select((p, i) => new JObject
+                        {
+                            [Constants.JSON_ORIGINAL_CHECK_TITLE_SIMILAR_COLUMN_INNER_KEY] = p.Name,
+                            [Constants.JSON_ORIGINAL_CHECK_TITLE_SIMILAR_COLUMN_SIMILAR_DEGREE] = found.Values[i]
+                        }))
+                    }));
+                checkedArticles.Add((title, sentences, author, DateTime.Now.ToString("yyyy-MM-dd HH:mm")));
+            }
 
             JObject data = new JObject();
             data[Key(Constants.JSON_ORIGINAL_CHECK_PARAM_REAL_ESTATE_ID)] = Interlocked.Increment(ref lastArticleId);
@@ -180,14 +215,14 @@ namespace JalbeFen.Stubs
             data[Key(Constants.JSON_ORIGINAL_CHECK_TOTAL_SCORE_SOUGOU_V2)] = scores[2];
             data[Key(Constants.JSON_ORIGINAL_CHECK_TOTAL_SCORE_360_V2)] = scores[1];
             data[Key(Constants.JSON_ORIGINAL_CHECK_TOTAL_SCORE_BING)] = Constants.EMPTY_RESULT;
-            data[Key(Constants.JSON_ORIGINAL_CHECK_TOTAL_SCORE_DAYU)] = Constants.EMPTY_RESULT;
+            data[Key(Constants.JSON_ORIGINAL_CHECK_TOTAL_SCORE_DAYU)] = scores[3];
             data[Key(Constants.JSON_ORIGINAL_CHECK_RESULT)] = true;
             data[Key(Constants.JSON_ORIGINAL_CHECK_SENTENCES_RESULT_V2)] = sentences.Count > 0;
             data[Key(Constants.JSON_ORIGINAL_CHECK_RESULT_RELATED_ARTICLE)] = true;
             data[Key(Constants.JSON_ORIGINAL_CHECK_TITLE_RESULT)] = true;
             data[Key(Constants.JSON_ORIGINAL_CHECK_SENTENCES_ROW)] = rows;
-            data[Key(Constants.JSON_ORIGINAL_CHECK_RELATED_ARTICLE_ROW)] = new JArray();
-            data[Key(Constants.JSON_ORIGINAL_CHECK_TITLE_SIMILAR_ROW)] = new JArray();
+            data[Key(Constants.JSON_ORIGINAL_CHECK_RELATED_ARTICLE_ROW)] = related;
+            data[Key(Constants.JSON_ORIGINAL_CHECK_TITLE_SIMILAR_ROW)] = titles;
             return Success(data);
         }
 
@@ -199,6 +234,14 @@ namespace JalbeFen.Stubs
                 hash = (hash ^ b) * 16777619;
             }
             return Math.Round((repeated ? 80 : 0) + (hash % 200) / 10.0, 1);
+        }
+
+        /// <summary>本标题的字在先前标题中出现的比例（0-100），各平台再乘以 0.8-1（由先前标题的散列值决定）</summary>
+        private static double TitleSimilarity(string title, string earlier, string salt)
+        {
+            List<char> chars = title.Where(c => char.IsLetterOrDigit(c) && StopChars.IndexOf(c) < 0).Distinct().ToList();
+            double share = chars.Count == 0 ? 0 : 100.0 * chars.Count(earlier.Contains) / chars.Count;
+            return Math.Round(share * (100 - Similarity(earlier, salt, false)) / 100, 1);
         }
 
         // ---------- 共用 ----------

@@ -132,6 +132,18 @@ namespace JalbeFen.Tests
         }
 
         [Fact]
+        public void OriginalityFindsTheEarlierArticle()
+        {
+            string first = "手机评测" + mobile;
+            ArticleManager.Instance.CheckOriginalityEncrypt(Text, Posted(first));
+            ArticleCheckResult second = ArticleManager.Instance.CheckOriginalityEncrypt("它的相机很优秀。电池也耐用。", Posted("新手机评测")).ArticleCheckResult;
+            Assert.Contains(second.getOriginalCheckRelatedArticles(), a => a.ArticleTitle == first && a.SimilarDegree > 0 && a.Author == "13900000000");
+            Assert.Contains(second.getOriginalCheckTitleSimilar(), t => t.ArticleTile == first && t.SimilarDegree > 0);
+            Assert.All(second.getOriginalCheckSentencesV2(), s => Assert.True(s.RVBaiDu >= 0 && s.RVBaiDu <= 1 && s.RV360 >= 0 && s.RV360 <= 1 && s.RVSouGou >= 0 && s.RVSouGou <= 1));
+            Assert.True(second.getDayuOriginScore() > 0);
+        }
+
+        [Fact]
         public void UnreachableServerGivesCheckFailed()
         {
             string url = QualeLor.Instance.ArticleApiCheckRiskUrl;

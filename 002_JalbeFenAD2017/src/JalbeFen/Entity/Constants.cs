@@ -25,8 +25,8 @@ namespace JalbeFen.Entity
     ///   "score": 86.5,           总分（百度）
     ///   "sougouScore": 80.1, "score360": 90.2, "bingScore": 85, "dayuScore": 88   （没有分数时为 "-"）
     ///   "scoreResult": true, "sentencesResult": true, "relatedArticleResult": true, "titleResult": true,
-    ///   "sentences": [{"sentence":"句子","similarDegree":12.5,"rvBaiDu":10,"rv360":15,"rvSouGou":12,
-    ///                  "plantform":[{"name":"百度","similarDegree":10}]}],
+    ///   "sentences": [{"sentence":"句子","similarDegree":12.5,"rvBaiDu":0.1,"rv360":0.15,"rvSouGou":0.12,
+    ///                  "plantform":[{"name":"百度","similarDegree":10}]}],   （rv* 为 0-1 的比例，similarDegree 为 0-100）
     ///   "relatedArticles": [{"title":"","description":"","author":"","link":"","platform":"",
     ///                        "similarDegree":30,"publishTime":"2018-01-01"}],
     ///   "titleSimilar": [{"title":"相似标题","similarDegree":40,"plantform":[{"name":"百度","similarDegree":40}]}]
