@@ -625,14 +625,14 @@ namespace JalbeFen.Tools
                     else
                     {
                         //检测未全部成功，不计费，最多重新检测3次
-                        article.IsCharged = "已通过审核";
+                        article.IsCharged = "0";
                         article.RiskStatus = Instance.getRiskCheckStatus(article);
                         article.EntryDate = DateTime.Now;
                         Instance.UpdateArticleCheckStatus(article);
                         Instance.InsertArticleCheck(article, "检测失败");
                         checkBatch.RecheckCount++;
 
-                        if (article.IsCharged == "已通过审核" && article.ReCheckCount < 3)
+                        if (article.IsCharged == "0" && article.ReCheckCount < 3)
                         {
                             article.ReCheckCount++;
                             Check(article, checkBatch);

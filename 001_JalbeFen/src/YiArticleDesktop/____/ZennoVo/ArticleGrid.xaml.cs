@@ -540,11 +540,11 @@ namespace JalbeFen.ZennoVo
                 {
                     UpdateArticle(articleToCheck);
                     DisplayArticle(articleToCheck);
-                    if (articleToCheck.IsCharged == "收费检测")
+                    if (articleToCheck.IsCharged == "1")
                     {
                         CurrentCheckBatch.ChargeCount++;
                     }
-                    else if (articleToCheck.IsCharged == "正常")
+                    else if (articleToCheck.IsCharged == "0")
                     {
                         CurrentCheckBatch.RecheckCount++;
                     }
