@@ -113,6 +113,9 @@ namespace JalbeFen.Tests
             var title = acr.getOriginalCheckTitleSimilar().Single();
             Assert.Equal(("相似标题", 40d), (title.ArticleTile, title.SimilarDegree));
             Assert.Equal(40, title.TitlePlantform["搜狗"]);
+
+            string noPlatform = OriginalAnalysis.Replace(@"[{""name"":""搜狗"",""similarDegree"":40}]", "null");
+            Assert.Equal("相似标题", Result(null, null, null, noPlatform).getOriginalCheckTitleSimilar().Single().ArticleTile);
         }
 
         [Fact]

@@ -59,9 +59,11 @@ namespace JalbeFen.Tests
         public void UploadListAndDeleteArticles()
         {
             Article mine = AddArticle("我的文章", DateTime.Now);
-            AddArticle("别人的文章", DateTime.Now, userId: 9);
+            Article others = AddArticle("别人的文章", DateTime.Now, userId: 9);
 
             Assert.Equal(new[] { "我的文章" }, ArticleManager.Instance.getAllArticles().Select(a => a.Title));
+            Assert.Equal("我的文章", ArticleManager.Instance.getArticleById(mine.Id).Title);
+            Assert.Null(ArticleManager.Instance.getArticleById(others.Id));
 
             Assert.Equal(1, ArticleManager.Instance.RemoveArticleById(mine.Id));
             Assert.Empty(ArticleManager.Instance.getAllArticles());

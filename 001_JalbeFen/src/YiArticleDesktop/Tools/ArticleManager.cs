@@ -432,8 +432,8 @@ namespace JalbeFen.Tools
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Article getArticleById(long id)
         {
-            var whereClause = " Where Id=" + id.ToString();
-            var sql = this.defautSql + " " + whereClause;
+            var whereClause = " AND Id=" + id.ToString();
+            var sql = this.defautSql + QualeLor.Instance.CurrentUser.Id + whereClause;
 
             IEnumerable<Article> items = getArticles(sql);
 
@@ -646,6 +646,7 @@ namespace JalbeFen.Tools
             {
                 string articleText = JsonConvert.SerializeObject(article);
                 LogManager.WriteMethodExceptionLog(articleText, "文章检测出错", ex);
+                article.RiskStatus = "服务异常";
                 Instance.UpdateArticleCheckStatus(article);
             }
         }

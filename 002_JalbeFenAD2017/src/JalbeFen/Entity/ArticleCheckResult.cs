@@ -252,7 +252,7 @@ namespace JalbeFen.Entity
                         JArray jaData = (JArray)JsonConvert.DeserializeObject(value);
                         string titlePlantformName = "";
                         double titlePlantformValue = 0;
-                        if (jsonObject != null && jaData.Count > 0)
+                        if (jaData != null && jaData.Count > 0)
                         {
                             JToken jsonRowInner;
                             Dictionary<string, double> titlePlantform = new Dictionary<string, double>();

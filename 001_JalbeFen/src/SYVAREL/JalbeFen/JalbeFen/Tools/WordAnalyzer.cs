@@ -53,7 +53,7 @@ namespace JalbeFen.Tools
         {
             string destUrl = "http://localhost:14900/SystemSetting/DataImport/RestfulWordAnalyze";
 
-            string requestString = "title=" + title + "&wordContent=" + postDataStr;
+            string requestString = "title=" + System.Web.HttpUtility.UrlEncode(title) + "&wordContent=" + System.Web.HttpUtility.UrlEncode(postDataStr);
             Encoding encoding = Encoding.UTF8;
             byte[] bs = encoding.GetBytes(requestString);
             HttpWebRequest req = (HttpWebRequest)HttpWebRequest.Create(destUrl);
@@ -127,8 +127,7 @@ namespace JalbeFen.Tools
             fs.Close();
             string host = System.AppDomain.CurrentDomain.BaseDirectory;
             string imagePath = "Images\\WordImage\\";
-            ConvertToHtml(wordBytes, host, imagePath);
-            string content = System.Text.Encoding.UTF8.GetString(wordBytes);
+            string content = ConvertToHtml(wordBytes, host, imagePath);
             string postResult = postAnalyzeUrl("", doc.Title, content);
             return content;
         }
