@@ -43,11 +43,12 @@ namespace JalbeFen.Pages {
                 if (similarArti != null) {
                     lblArticleTitle.Content = similarArti.ArticleTile;
                     lblSimilarDegree.Content = similarArti.SimilarDegree.ToString() + "%";
-                    PaintChart(this.similarChart, similarArti.TitlePlantform);
+                    PaintChart(this.similarChart, similarArti.TitlePlantform ?? new Dictionary<string, double>());
                 }
             } else {
                 lblArticleTitle.Content = "";
                 lblSimilarDegree.Content = "";
+                similarChart.Series.Clear();
             }
         }
 

@@ -61,19 +61,7 @@ namespace JalbeFen.Pages
 
         private void TxtTitle_KeyUp(object sender, KeyEventArgs e)
         {
-            string risk = "";
-            if (cbxRiskStatus.Text == "无危险词")
-            {
-                risk = "正常";
-            }
-            else if (cbxRiskStatus.Text == "有危险词")
-            {
-                risk = "违规";
-            }
-            if (QualeLor.Instance.UserLoggedIn)
-            {
-                gridArticleCheckExport.DataContext = ArticleManager.Instance.getFilteredArticleCheckExport(txtTitle.Text.Trim(), "", "",risk);
-            }
+            CbxFilter_SelectionChanged(sender, null);
         }
 
         private void cbxRiskStatus_SelectionChanged(object sender, SelectionChangedEventArgs e)

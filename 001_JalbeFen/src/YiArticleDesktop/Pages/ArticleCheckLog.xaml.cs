@@ -51,20 +51,7 @@ namespace JalbeFen.Pages
 
         private void TxtTitle_KeyUp(object sender, KeyEventArgs e)
         {
-            string charged = "";
-            if (cbxCharged.Text == "重复文章")
-            {
-                charged = "1";
-            }
-            else if (cbxCharged.Text == "合格文章")
-            {
-                charged = "0";
-            }
-
-            if (QualeLor.Instance.UserLoggedIn)
-            {
-                gridArticleCheckLog.DataContext = ArticleManager.Instance.getFilteredArticleChecks(txtTitle.Text.Trim(), "", "", charged);
-            }
+            CbxFilter_SelectionChanged(sender, null);
         }
 
         private void CbxCharged_SelectionChanged(object sender, SelectionChangedEventArgs e)

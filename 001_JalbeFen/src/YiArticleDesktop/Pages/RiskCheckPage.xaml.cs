@@ -206,6 +206,13 @@ namespace JalbeFen.Pages
             this.txtRiskStatus6.Foreground = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#2c2c2c"));
             this.txtRiskStatus7.Text = "未发现";
             this.txtRiskStatus7.Foreground = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#2c2c2c"));
+            this.imgRiskStatus1.Source = new BitmapImage(new Uri(@"/Resources/Images/lvan.jpg", UriKind.RelativeOrAbsolute));
+            this.imgRiskStatus2.Source = new BitmapImage(new Uri(@"/Resources/Images/lvan.jpg", UriKind.RelativeOrAbsolute));
+            this.imgRiskStatus3.Source = new BitmapImage(new Uri(@"/Resources/Images/lvan.jpg", UriKind.RelativeOrAbsolute));
+            this.imgRiskStatus4.Source = new BitmapImage(new Uri(@"/Resources/Images/lvan.jpg", UriKind.RelativeOrAbsolute));
+            this.imgRiskStatus5.Source = new BitmapImage(new Uri(@"/Resources/Images/lvan.jpg", UriKind.RelativeOrAbsolute));
+            this.imgRiskStatus6.Source = new BitmapImage(new Uri(@"/Resources/Images/lvan.jpg", UriKind.RelativeOrAbsolute));
+            this.imgRiskStatus7.Source = new BitmapImage(new Uri(@"/Resources/Images/lvan.jpg", UriKind.RelativeOrAbsolute));
             this.imgRiskStatus8.Visibility = Visibility.Hidden;
             this.txtViolatonlabel.Visibility = Visibility.Hidden;
             this.txtRiskHintsTitleLabel.Visibility = Visibility.Hidden;

@@ -107,7 +107,7 @@ namespace JalbeFen
                 return;
             }
             //是保存过的用户手机号
-            if (chkRemember.IsChecked.Value == true && RememberedUser != null)
+            if (chkRemember.IsChecked.Value == true && RememberedUser != null && mobileNo == RememberedUser.MobileNo && passWord == "password")
             {
                 passWord = RememberedUser.Password;
             }

@@ -626,10 +626,9 @@ namespace JalbeFen.ZennoVo
 
                 ArticleManager.Instance.Check(articleToCheck, CurrentCheckBatch);
 
-                CurrentCheckBatch.TotalCount++;
-
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
+                    CurrentCheckBatch.TotalCount++;
                     UpdateArticle(articleToCheck);
                     DisplayArticle(articleToCheck);//刷新显示
 
@@ -667,6 +666,14 @@ namespace JalbeFen.ZennoVo
 
                 LogManager.WriteMethodExceptionLog(strJson,
                     "检测文章", exp);
+
+                articleToCheck.RiskStatus = EntityVariables.ServiceException;
+                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    TotalCountToCheck--;
+                    UpdateArticle(articleToCheck);
+                    MessageBox.Show(articleToCheck.Title + "的文章检测失败！");
+                }));
             }
         }
 

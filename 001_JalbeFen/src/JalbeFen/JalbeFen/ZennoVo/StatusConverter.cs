@@ -37,15 +37,15 @@ namespace JalbeFen.ZennoVo
                     status = article.RiskStatus;
                     if (status == "SAFE")
                     {
-                        img = new BitmapImage(new Uri(imgPath));
+                        img = new BitmapImage(new Uri(imgPath, UriKind.RelativeOrAbsolute));
                     }
                     else if (status == "PENDING")
                     {
-                        img = new BitmapImage(new Uri(imgPath1));
+                        img = new BitmapImage(new Uri(imgPath1, UriKind.RelativeOrAbsolute));
                     }
                     else if (status == "RISK")
                     {
-                        img = new BitmapImage(new Uri(imgPath2));
+                        img = new BitmapImage(new Uri(imgPath2, UriKind.RelativeOrAbsolute));
                     }
                     else if (status == "CHECKING")
                     {
@@ -53,12 +53,12 @@ namespace JalbeFen.ZennoVo
                         img = new BitmapImage();
                         bitImg = new BitmapImage();
                         bitImg.BeginInit();
-                        bitImg.UriSource = new Uri(imgAnimatePath);
+                        bitImg.UriSource = new Uri(imgAnimatePath, UriKind.RelativeOrAbsolute);
                         bitImg.EndInit();
                         ImageBehavior.SetAnimatedSource(iamgeControl, bitImg);
                     }
                 }
-                return iamgeControl;
+                return bitImg ?? img;
             }
             return null;
         }

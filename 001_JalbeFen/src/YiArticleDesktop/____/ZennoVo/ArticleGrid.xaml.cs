@@ -533,11 +533,11 @@ namespace JalbeFen.ZennoVo
                 }));
 
                 articleManager.Check(articleToCheck, CurrentCheckBatch);
-                CurrentCheckBatch.TotalCount++;
                 
                 
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
+                    CurrentCheckBatch.TotalCount++;
                     UpdateArticle(articleToCheck);
                     DisplayArticle(articleToCheck);
                     if (articleToCheck.IsCharged == "1")
@@ -570,6 +570,13 @@ namespace JalbeFen.ZennoVo
             {
                 string articleJson = JsonConvert.SerializeObject(articleToCheck);
                 LogManager.WriteMethodExceptionLog(articleJson, "CheckOneArticle", exp);                               
+                articleToCheck.RiskStatus = "服务异常";
+                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    TotalCountToCheck -= 1;
+                    UpdateArticle(articleToCheck);
+                    MessageBox.Show(articleToCheck.Title + "检测失败，请稍候重试");
+                }));
             }
         }
 
