@@ -12,7 +12,7 @@ namespace JalbeFen
         {
             InitializeComponent();
             this.WindowStartupLocation = WindowStartupLocation.CenterScreen;
-            lblVersion.Content = "版本：" + QualeLor.Instance.GetAppVersion("JalbeFen.exe");
+            lblVersion.Content = "版本：" + GlobalData.Instance.GetAppVersion("JalbeFen.exe");
         }
 
         private void BtnClose_Click(object sender, RoutedEventArgs e)

@@ -26,8 +26,8 @@ namespace JalbeFen
             this.WindowStyle = WindowStyle.SingleBorderWindow;
             CheckHistoryPage = new CheckHistoryPage() { Margin = new Thickness(3) };
             windowCheckHistory.Content = this.CheckHistoryPage;
-            QualeLor.Instance.CheckHistoryPage = this.CheckHistoryPage;
-            QualeLor.Instance.richTextBoxCheckArticleInfo = this.CheckHistoryPage.richTextCheckHistory;
+            GlobalData.Instance.CheckHistoryPage = this.CheckHistoryPage;
+            GlobalData.Instance.richTextBoxCheckArticleInfo = this.CheckHistoryPage.richTextCheckHistory;
 
 
         }

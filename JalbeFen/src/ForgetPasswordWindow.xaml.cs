@@ -80,7 +80,7 @@ namespace JalbeFen
             if (newUser.ApiResult.Code == 1)
             {
                 MessageBox.Show("恭喜你成功找回密码!请重新登录!");
-                QualeLor.Instance.UserLoggedIn = false;
+                GlobalData.Instance.UserLoggedIn = false;
                 this.Close();
                 return;
             }

@@ -23,7 +23,7 @@ namespace JalbeFen
             InitializeComponent();
             this.WindowStartupLocation = WindowStartupLocation.CenterScreen;
 
-            string url = QualeLor.Instance.ArticlePurchaseUrl + "?appCode=" + QualeLor.Instance.IdentityCode + "&mobileNo=" + QualeLor.Instance.CurrentUser.MobileNo;
+            string url = GlobalData.Instance.ArticlePurchaseUrl + "?appCode=" + GlobalData.Instance.IdentityCode + "&mobileNo=" + GlobalData.Instance.CurrentUser.MobileNo;
             if (!String.IsNullOrWhiteSpace(url))
             {
                 viewer = new WebPageViewer(url);
@@ -33,7 +33,7 @@ namespace JalbeFen
 
         private void BtnActivate_Click(object sender, RoutedEventArgs e)
         {
-            string id = QualeLor.Instance.IdentityCode;
+            string id = GlobalData.Instance.IdentityCode;
             System.Windows.Forms.MessageBox.Show(id);
         }
 
@@ -44,10 +44,10 @@ namespace JalbeFen
 
         private void WindowLicense_Loaded(object sender, RoutedEventArgs e)
         {
-            QualeLor.Instance.lblVersionLicWin = this.lblVersion;
-            QualeLor.Instance.lblExpireDateLicWin = this.lblExpireDate;
-            QualeLor.Instance.lblLeftCheckTimesLicWin = this.lblLeftCheckTimes;
-            User user = QualeLor.Instance.CurrentUser;
+            GlobalData.Instance.lblVersionLicWin = this.lblVersion;
+            GlobalData.Instance.lblExpireDateLicWin = this.lblExpireDate;
+            GlobalData.Instance.lblLeftCheckTimesLicWin = this.lblLeftCheckTimes;
+            User user = GlobalData.Instance.CurrentUser;
             if( user != null)
             {
                 if(user.IsActive == "Y")

@@ -24,7 +24,7 @@ namespace JalbeFen
             this.Width = 1330;
             this.Height = 801;
 
-            QualeLor.Instance.MainWindow = this;
+            GlobalData.Instance.MainWindow = this;
 
             InitializeComponent();
         }
@@ -36,7 +36,7 @@ namespace JalbeFen
             dispatcherTimer = new System.Windows.Threading.DispatcherTimer();
             dispatcherTimer.Tick += new EventHandler(DispatcherTimer_Tick);
 
-            if (QualeLor.Instance.IsTesting == 2)
+            if (GlobalData.Instance.IsTesting == 2)
             {
                 dispatcherTimer.Interval = new TimeSpan((int)0, (int)0, (int)10);
             }
@@ -49,7 +49,7 @@ namespace JalbeFen
 
         private void DispatcherTimer_Tick(object sender, EventArgs e)
         {
-            if (QualeLor.Instance.UserLoggedIn)
+            if (GlobalData.Instance.UserLoggedIn)
             {
                 var result = System.Windows.Application.Current.Dispatcher.BeginInvoke(new System.Action(() =>
                 {
@@ -60,7 +60,7 @@ namespace JalbeFen
             }
             else
             {
-                QualeLor.Instance.Logout();
+                GlobalData.Instance.Logout();
             }
         }
 
@@ -69,9 +69,9 @@ namespace JalbeFen
         /// </summary>
         public void CheckLicenseTask()
         {
-            if (QualeLor.Instance.CurrentMobileNo != "")
+            if (GlobalData.Instance.CurrentMobileNo != "")
             {
-                string mobileNo = QualeLor.Instance.CurrentMobileNo;
+                string mobileNo = GlobalData.Instance.CurrentMobileNo;
 
                 Task mytask = new Task(() => CheckLicenseByMobileNo(mobileNo));
                 mytask.Start();
@@ -85,10 +85,10 @@ namespace JalbeFen
 
         private void CheckLicenseByMobileNo(string mobileNo)
         {
-            QualeLor.Instance.CurrentUser = LicenseManager.Instance.CheckLicenseEncrytByMobileNo(mobileNo);
-            if (QualeLor.Instance.CurrentUser == null)
+            GlobalData.Instance.CurrentUser = LicenseManager.Instance.CheckLicenseEncrytByMobileNo(mobileNo);
+            if (GlobalData.Instance.CurrentUser == null)
             {
-                QualeLor.Instance.UserLoggedIn = false;
+                GlobalData.Instance.UserLoggedIn = false;
             }
         }
 
@@ -98,10 +98,10 @@ namespace JalbeFen
         /// </summary>
         public void RefreshUI()
         {
-            User user = QualeLor.Instance.CurrentUser;
+            User user = GlobalData.Instance.CurrentUser;
 
-            if (QualeLor.Instance.YiTopBar != null)
-                QualeLor.Instance.YiTopBar.RefreshUserStatus();
+            if (GlobalData.Instance.YiTopBar != null)
+                GlobalData.Instance.YiTopBar.RefreshUserStatus();
 
             this.Dispatcher.BeginInvoke(new Action(() =>
             {
@@ -109,49 +109,49 @@ namespace JalbeFen
                 {
                     if (user.IsActive == "0")
                     {
-                        if (QualeLor.Instance.lblVersionBuyBar != null)
-                            QualeLor.Instance.lblVersionBuyBar.Content = "体验版";
-                        if (QualeLor.Instance.lblVersionLicWin != null)
-                            QualeLor.Instance.lblVersionLicWin.Content = "体验版";
-                        if (QualeLor.Instance.lblExpireDateBuyBar != null)
-                            QualeLor.Instance.lblExpireDateBuyBar.Content = user.ExpireDate.ToString("yyyy年MM月dd日 HH:mm:ss");
-                        if (QualeLor.Instance.lblExpireDateLicWin != null)
-                            QualeLor.Instance.lblExpireDateLicWin.Content = user.ExpireDate.ToString("yyyy年MM月dd日 HH:mm:ss");
-                        if (QualeLor.Instance.lblLeftCheckTimesBuyBar != null)
-                            QualeLor.Instance.lblLeftCheckTimesBuyBar.Content = user.LeftCheckTimes.ToString();
-                        if (QualeLor.Instance.lblLeftCheckTimesLicWin != null)
-                            QualeLor.Instance.lblLeftCheckTimesLicWin.Content = user.LeftCheckTimes.ToString();
+                        if (GlobalData.Instance.lblVersionBuyBar != null)
+                            GlobalData.Instance.lblVersionBuyBar.Content = "体验版";
+                        if (GlobalData.Instance.lblVersionLicWin != null)
+                            GlobalData.Instance.lblVersionLicWin.Content = "体验版";
+                        if (GlobalData.Instance.lblExpireDateBuyBar != null)
+                            GlobalData.Instance.lblExpireDateBuyBar.Content = user.ExpireDate.ToString("yyyy年MM月dd日 HH:mm:ss");
+                        if (GlobalData.Instance.lblExpireDateLicWin != null)
+                            GlobalData.Instance.lblExpireDateLicWin.Content = user.ExpireDate.ToString("yyyy年MM月dd日 HH:mm:ss");
+                        if (GlobalData.Instance.lblLeftCheckTimesBuyBar != null)
+                            GlobalData.Instance.lblLeftCheckTimesBuyBar.Content = user.LeftCheckTimes.ToString();
+                        if (GlobalData.Instance.lblLeftCheckTimesLicWin != null)
+                            GlobalData.Instance.lblLeftCheckTimesLicWin.Content = user.LeftCheckTimes.ToString();
                     }
                     else
                     {
-                        if (QualeLor.Instance.lblVersionBuyBar != null)
-                            QualeLor.Instance.lblVersionBuyBar.Content = "专业版";
-                        if (QualeLor.Instance.lblVersionLicWin != null)
-                            QualeLor.Instance.lblVersionLicWin.Content = "专业版";
-                        if (QualeLor.Instance.lblExpireDateBuyBar != null)
-                            QualeLor.Instance.lblExpireDateBuyBar.Content = user.ExpireDate.ToString("yyyy年MM月dd日 HH:mm:ss");
-                        if (QualeLor.Instance.lblExpireDateLicWin != null)
-                            QualeLor.Instance.lblExpireDateLicWin.Content = user.ExpireDate.ToString("yyyy年MM月dd日 HH:mm:ss");
-                        if (QualeLor.Instance.lblLeftCheckTimesBuyBar != null)
-                            QualeLor.Instance.lblLeftCheckTimesBuyBar.Content = user.LeftCheckTimes.ToString();
-                        if (QualeLor.Instance.lblLeftCheckTimesLicWin != null)
-                            QualeLor.Instance.lblLeftCheckTimesLicWin.Content = user.LeftCheckTimes.ToString();
+                        if (GlobalData.Instance.lblVersionBuyBar != null)
+                            GlobalData.Instance.lblVersionBuyBar.Content = "专业版";
+                        if (GlobalData.Instance.lblVersionLicWin != null)
+                            GlobalData.Instance.lblVersionLicWin.Content = "专业版";
+                        if (GlobalData.Instance.lblExpireDateBuyBar != null)
+                            GlobalData.Instance.lblExpireDateBuyBar.Content = user.ExpireDate.ToString("yyyy年MM月dd日 HH:mm:ss");
+                        if (GlobalData.Instance.lblExpireDateLicWin != null)
+                            GlobalData.Instance.lblExpireDateLicWin.Content = user.ExpireDate.ToString("yyyy年MM月dd日 HH:mm:ss");
+                        if (GlobalData.Instance.lblLeftCheckTimesBuyBar != null)
+                            GlobalData.Instance.lblLeftCheckTimesBuyBar.Content = user.LeftCheckTimes.ToString();
+                        if (GlobalData.Instance.lblLeftCheckTimesLicWin != null)
+                            GlobalData.Instance.lblLeftCheckTimesLicWin.Content = user.LeftCheckTimes.ToString();
                     }
                 }
                 else
                 {
-                    if (QualeLor.Instance.lblVersionBuyBar != null)
-                        QualeLor.Instance.lblVersionBuyBar.Content = "体验版";
-                    if (QualeLor.Instance.lblVersionLicWin != null)
-                        QualeLor.Instance.lblVersionLicWin.Content = "体验版";
-                    if (QualeLor.Instance.lblExpireDateBuyBar != null)
-                        QualeLor.Instance.lblExpireDateBuyBar.Content = QualeLor.Instance.FreeVersionExpireDate.ToString();
-                    if (QualeLor.Instance.lblExpireDateLicWin != null)
-                        QualeLor.Instance.lblExpireDateLicWin.Content = QualeLor.Instance.FreeVersionExpireDate.ToString();
-                    if (QualeLor.Instance.lblLeftCheckTimesBuyBar != null)
-                        QualeLor.Instance.lblLeftCheckTimesBuyBar.Content = QualeLor.Instance.TotalFreeCheckTimes.ToString();
-                    if (QualeLor.Instance.lblLeftCheckTimesLicWin != null)
-                        QualeLor.Instance.lblLeftCheckTimesLicWin.Content = QualeLor.Instance.TotalFreeCheckTimes.ToString();
+                    if (GlobalData.Instance.lblVersionBuyBar != null)
+                        GlobalData.Instance.lblVersionBuyBar.Content = "体验版";
+                    if (GlobalData.Instance.lblVersionLicWin != null)
+                        GlobalData.Instance.lblVersionLicWin.Content = "体验版";
+                    if (GlobalData.Instance.lblExpireDateBuyBar != null)
+                        GlobalData.Instance.lblExpireDateBuyBar.Content = GlobalData.Instance.FreeVersionExpireDate.ToString();
+                    if (GlobalData.Instance.lblExpireDateLicWin != null)
+                        GlobalData.Instance.lblExpireDateLicWin.Content = GlobalData.Instance.FreeVersionExpireDate.ToString();
+                    if (GlobalData.Instance.lblLeftCheckTimesBuyBar != null)
+                        GlobalData.Instance.lblLeftCheckTimesBuyBar.Content = GlobalData.Instance.TotalFreeCheckTimes.ToString();
+                    if (GlobalData.Instance.lblLeftCheckTimesLicWin != null)
+                        GlobalData.Instance.lblLeftCheckTimesLicWin.Content = GlobalData.Instance.TotalFreeCheckTimes.ToString();
                 }
             }));
 
@@ -160,47 +160,47 @@ namespace JalbeFen
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            QualeLor.Instance.FramePages = this.framePages;
+            GlobalData.Instance.FramePages = this.framePages;
 
-            QualeLor.Instance.WelcomePage = new WelcomePage();
-            QualeLor.Instance.WelcomePage.Margin = new Thickness(3, 3, 3, 3);
+            GlobalData.Instance.WelcomePage = new WelcomePage();
+            GlobalData.Instance.WelcomePage.Margin = new Thickness(3, 3, 3, 3);
 
-            QualeLor.Instance.CheckPage = new CheckPage();
-            QualeLor.Instance.WeekArticleGrid = QualeLor.Instance.CheckPage.gridArticles;
-            QualeLor.Instance.CheckRiskViewer = QualeLor.Instance.CheckPage.detailPage.RiskCheckPage.scrollRiskCheck;
+            GlobalData.Instance.CheckPage = new CheckPage();
+            GlobalData.Instance.WeekArticleGrid = GlobalData.Instance.CheckPage.gridArticles;
+            GlobalData.Instance.CheckRiskViewer = GlobalData.Instance.CheckPage.detailPage.RiskCheckPage.scrollRiskCheck;
 
-            QualeLor.Instance.CheckPage.Margin = new Thickness(3, 3, 3, 3);
+            GlobalData.Instance.CheckPage.Margin = new Thickness(3, 3, 3, 3);
 
-            QualeLor.Instance.HistoryArticlesPage = new HistoryArticlesPage();
-            QualeLor.Instance.HistoryArticleGrid = QualeLor.Instance.HistoryArticlesPage.gridArticles;
-            QualeLor.Instance.HistoryRiskViewer = QualeLor.Instance.CheckPage.detailPage.RiskCheckPage.scrollRiskCheck;
+            GlobalData.Instance.HistoryArticlesPage = new HistoryArticlesPage();
+            GlobalData.Instance.HistoryArticleGrid = GlobalData.Instance.HistoryArticlesPage.gridArticles;
+            GlobalData.Instance.HistoryRiskViewer = GlobalData.Instance.CheckPage.detailPage.RiskCheckPage.scrollRiskCheck;
 
-            QualeLor.Instance.HistoryArticlesPage.Margin = new Thickness(3, 3, 3, 3);
+            GlobalData.Instance.HistoryArticlesPage.Margin = new Thickness(3, 3, 3, 3);
 
-            QualeLor.Instance.ToolsPage = new ToolsPage();
-            QualeLor.Instance.ToolsPage.Margin = new Thickness(3, 3, 3, 3);
+            GlobalData.Instance.ToolsPage = new ToolsPage();
+            GlobalData.Instance.ToolsPage.Margin = new Thickness(3, 3, 3, 3);
 
-            QualeLor.Instance.ArticleCheckLogPage = new Pages.ArticleCheckLog();
-            QualeLor.Instance.CheckLogGrid = QualeLor.Instance.ArticleCheckLogPage.gridArticleCheckLog;
+            GlobalData.Instance.ArticleCheckLogPage = new Pages.ArticleCheckLog();
+            GlobalData.Instance.CheckLogGrid = GlobalData.Instance.ArticleCheckLogPage.gridArticleCheckLog;
 
-            QualeLor.Instance.ArticleCheckLogPage.Margin = new Thickness(3, 3, 3, 3);
+            GlobalData.Instance.ArticleCheckLogPage.Margin = new Thickness(3, 3, 3, 3);
 
-            QualeLor.Instance.ArticleCheckExportPage = new Pages.ArticleCheckExportPage();
-            QualeLor.Instance.ArticleCheckExportPage.Margin = new Thickness(3, 3, 3, 3);
+            GlobalData.Instance.ArticleCheckExportPage = new Pages.ArticleCheckExportPage();
+            GlobalData.Instance.ArticleCheckExportPage.Margin = new Thickness(3, 3, 3, 3);
 
 
-            QualeLor.Instance.SwitchToWelcomePage();
+            GlobalData.Instance.SwitchToWelcomePage();
 
-            QualeLor.Instance.LeftPanel = this.leftPanelMain;
+            GlobalData.Instance.LeftPanel = this.leftPanelMain;
 
 
             UserLogin window = new UserLogin();
             window.ResizeMode = ResizeMode.NoResize;
             window.ShowDialog();
 
-            if (QualeLor.Instance.UserLoggedIn)
+            if (GlobalData.Instance.UserLoggedIn)
             {
-                QualeLor.Instance.WeekArticleGrid.LoadArticles();
+                GlobalData.Instance.WeekArticleGrid.LoadArticles();
             }
         }
 
@@ -211,10 +211,10 @@ namespace JalbeFen
                 var mousePos = Mouse.GetPosition(this);
                 bool inDragArea = false;
 
-                if (QualeLor.Instance.YiTopBar != null)
+                if (GlobalData.Instance.YiTopBar != null)
                 {
-                    var repositonedPoint = QualeLor.Instance.YiTopBar.TranslatePoint(new Point(0, 0), this);
-                    var dragArea = new Rect(repositonedPoint.X, repositonedPoint.Y, QualeLor.Instance.YiTopBar.ActualWidth, QualeLor.Instance.YiTopBar.ActualHeight);
+                    var repositonedPoint = GlobalData.Instance.YiTopBar.TranslatePoint(new Point(0, 0), this);
+                    var dragArea = new Rect(repositonedPoint.X, repositonedPoint.Y, GlobalData.Instance.YiTopBar.ActualWidth, GlobalData.Instance.YiTopBar.ActualHeight);
 
                     if (dragArea.Contains(mousePos))
                     {
@@ -242,13 +242,13 @@ namespace JalbeFen
 
         public void ShowCheckProgressWindow()
         {
-            if (QualeLor.Instance.WindowCheckProgress != null)
+            if (GlobalData.Instance.WindowCheckProgress != null)
             {
-                QualeLor.Instance.WindowCheckProgress.Close();
+                GlobalData.Instance.WindowCheckProgress.Close();
             }
 
             this.WindowCheckProgress = new CheckHistoryWindow();
-            QualeLor.Instance.WindowCheckProgress = this.WindowCheckProgress;
+            GlobalData.Instance.WindowCheckProgress = this.WindowCheckProgress;
 
             double x = this.Left + this.Width - 15 - this.WindowCheckProgress.Width;
             double y = this.Top + this.Height - 15 - this.WindowCheckProgress.Height;

@@ -28,9 +28,9 @@ namespace JalbeFen
 
         private void ControlVisible()
         {
-            if (QualeLor.Instance.CurrentUser == null ||
-                QualeLor.Instance.CurrentUser.IsRegistered == null ||
-                QualeLor.Instance.CurrentUser.IsRegistered == "false")
+            if (GlobalData.Instance.CurrentUser == null ||
+                GlobalData.Instance.CurrentUser.IsRegistered == null ||
+                GlobalData.Instance.CurrentUser.IsRegistered == "false")
             {
                 btnRegister.Visibility = Visibility.Visible;
                 btnLogin.Visibility = Visibility.Hidden;
@@ -128,7 +128,7 @@ namespace JalbeFen
                     loginUser.RememberExpire = DateTime.Now;
                     UpdateManager.Instance.UpgradeToV2_0_0_0(loginUser);
                 }
-                QualeLor.Instance.Login(loginUser);
+                GlobalData.Instance.Login(loginUser);
 
                 if (chkRemember.IsChecked.Value == true)
                 {
@@ -149,7 +149,7 @@ namespace JalbeFen
                     loginUser.Password = "";
                     UserManager.Instance.InsertUser(loginUser);
                 }
-                QualeLor.Instance.Login(loginUser);
+                GlobalData.Instance.Login(loginUser);
                 MessageBox.Show(loginUser.ApiResult.Msg);
                 this.Close();
 

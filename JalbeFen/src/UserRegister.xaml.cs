@@ -240,7 +240,7 @@ namespace JalbeFen
             if (loginUser.ApiResult.Code == 1)
             {
                 MessageBox.Show("登录成功");
-                QualeLor.Instance.UserLoggedIn = true;
+                GlobalData.Instance.UserLoggedIn = true;
                 this.Close();
             }
             else

@@ -24,7 +24,7 @@ namespace JalbeFen.Tests
     }
 
     /// <summary>
-    /// The program's managers use the database file that QualeLor names (JalbeFen.db beside the program);
+    /// The program's managers use the database file that GlobalData names (JalbeFen.db beside the program);
     /// each test starts from a copy of the shipped database.
     /// </summary>
     [Collection("Program")]
@@ -36,12 +36,12 @@ namespace JalbeFen.Tests
         public DatabaseTests()
         {
             File.Copy(Path.Combine(AppContext.BaseDirectory, "shipped", "JalbeFen.db"), DbFile, true);
-            QualeLor.Instance.CurrentUser = user;
+            GlobalData.Instance.CurrentUser = user;
         }
 
         private static void Sql(string sql)
         {
-            using (SQLiteConnection conn = new SQLiteConnection(QualeLor.Instance.SqliteConnectionString))
+            using (SQLiteConnection conn = new SQLiteConnection(GlobalData.Instance.SqliteConnectionString))
             {
                 conn.Open();
                 new SQLiteCommand(sql, conn).ExecuteNonQuery();

@@ -10,7 +10,7 @@ using Xunit;
 namespace JalbeFen.Tests
 {
     /// <summary>
-    /// The stand-in server, started in this process on the address that QualeLor decrypts.
+    /// The stand-in server, started in this process on the address that GlobalData decrypts.
     /// </summary>
     public sealed class ServerFixture : IDisposable
     {
@@ -146,8 +146,8 @@ namespace JalbeFen.Tests
         [Fact]
         public void UnreachableServerGivesCheckFailed()
         {
-            string url = QualeLor.Instance.ArticleApiCheckRiskUrl;
-            QualeLor.Instance.ArticleApiCheckRiskUrl = "http://localhost:9/api/article/checkRisk";
+            string url = GlobalData.Instance.ArticleApiCheckRiskUrl;
+            GlobalData.Instance.ArticleApiCheckRiskUrl = "http://localhost:9/api/article/checkRisk";
             try
             {
                 Article article = Posted("手机评测");
@@ -156,7 +156,7 @@ namespace JalbeFen.Tests
             }
             finally
             {
-                QualeLor.Instance.ArticleApiCheckRiskUrl = url;
+                GlobalData.Instance.ArticleApiCheckRiskUrl = url;
             }
         }
     }

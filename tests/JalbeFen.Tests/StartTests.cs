@@ -16,7 +16,7 @@ namespace JalbeFen.Tests
             string startupUri = XDocument.Load(Path.Combine(AppContext.BaseDirectory, "shipped", "App.xaml")).Root.Attribute("StartupUri").Value;
             string baml = Path.ChangeExtension(startupUri, ".baml").ToLowerInvariant();
 
-            using (Stream stream = typeof(QualeLor).Assembly.GetManifestResourceStream("JalbeFen.g.resources"))
+            using (Stream stream = typeof(GlobalData).Assembly.GetManifestResourceStream("JalbeFen.g.resources"))
             using (ResourceReader reader = new ResourceReader(stream))
             {
                 bool found = false;

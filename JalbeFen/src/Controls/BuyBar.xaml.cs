@@ -17,7 +17,7 @@ namespace JalbeFen.ZennoVo
 
 		public void UpdateVersion()
 		{
-			User user = QualeLor.Instance.CurrentUser;
+			User user = GlobalData.Instance.CurrentUser;
 			if (null != user)
 			{
 				if (user.IsActive == "0")
@@ -42,15 +42,15 @@ namespace JalbeFen.ZennoVo
 		}
 		private void UserControl_Loaded(object sender, RoutedEventArgs e)
 		{
-			QualeLor.Instance.lblVersionBuyBar = lblVersion;
-			QualeLor.Instance.lblExpireDateBuyBar = lblExpireDate;
-			QualeLor.Instance.lblLeftCheckTimesBuyBar = lblLeftCheckTimes;
+			GlobalData.Instance.lblVersionBuyBar = lblVersion;
+			GlobalData.Instance.lblExpireDateBuyBar = lblExpireDate;
+			GlobalData.Instance.lblLeftCheckTimesBuyBar = lblLeftCheckTimes;
 
 			UpdateVersion();
 		}
 		private void Button_Click(object sender, RoutedEventArgs e)
 		{
-			if (false == QualeLor.Instance.UserLoggedIn)
+			if (false == GlobalData.Instance.UserLoggedIn)
 			{
 				MessageBox.Show("系统提示：\n\n   请先登录后操作。");
 

@@ -21,14 +21,14 @@ namespace JalbeFen.ZennoVo
 
 		private void SetControls()
 		{
-			Tools.QualeLor.Instance.CheckDetailPage = detailPage;
-			Tools.QualeLor.Instance.WeekArticleGrid = gridArticles;
+			Tools.GlobalData.Instance.CheckDetailPage = detailPage;
+			Tools.GlobalData.Instance.WeekArticleGrid = gridArticles;
 		}
 
 		public void OpenFileSelection()
 		{
 			SetControls();
-			Tools.QualeLor.Instance.WeekArticleGrid.OpenFileSelection();
+			Tools.GlobalData.Instance.WeekArticleGrid.OpenFileSelection();
 		}
 	}
 }

@@ -28,7 +28,7 @@ namespace JalbeFen.Pages
         public ArticleCheckExportPage()
         {
             InitializeComponent();
-            QualeLor.Instance.ArticleExportGrid = this.gridArticleCheckExport;
+            GlobalData.Instance.ArticleExportGrid = this.gridArticleCheckExport;
         }
 
         public void LoadArticleChecks()
@@ -39,11 +39,11 @@ namespace JalbeFen.Pages
 
         private void PageArticleCheckExport_Loaded(object sender, RoutedEventArgs e)
         {
-            QualeLor.Instance.ArticleExportGrid = this.gridArticleCheckExport;
+            GlobalData.Instance.ArticleExportGrid = this.gridArticleCheckExport;
             cbxFilter.SelectedIndex = 0;
             cbxRiskStatus.SelectedIndex = 0;
 
-            if (QualeLor.Instance.UserLoggedIn)
+            if (GlobalData.Instance.UserLoggedIn)
             {
                 LoadArticleChecks();
             }
@@ -71,7 +71,7 @@ namespace JalbeFen.Pages
 
         private void CbxFilter_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (!QualeLor.Instance.UserLoggedIn)
+            if (!GlobalData.Instance.UserLoggedIn)
             {
                 return;
             }
@@ -278,7 +278,7 @@ namespace JalbeFen.Pages
 
         private void BtnExport_Click(object sender, RoutedEventArgs e)
         {
-            if (!QualeLor.Instance.UserLoggedIn)
+            if (!GlobalData.Instance.UserLoggedIn)
             {
                 MessageBox.Show("请先登录，然后再导出！");
                 return;

@@ -20,7 +20,7 @@ namespace JalbeFen.Pages
         public ArticleCheckLog()
         {
             InitializeComponent();
-            QualeLor.Instance.CheckLogGrid = this.gridArticleCheckLog;
+            GlobalData.Instance.CheckLogGrid = this.gridArticleCheckLog;
         }
 
         public void LoadArticleChecks()
@@ -33,7 +33,7 @@ namespace JalbeFen.Pages
         {
             cbxFilter.SelectedIndex = 0;
             cbxCharged.SelectedIndex = 0;
-            if (QualeLor.Instance.UserLoggedIn)
+            if (GlobalData.Instance.UserLoggedIn)
             {
                 LoadArticleChecks();
             }
@@ -61,7 +61,7 @@ namespace JalbeFen.Pages
 
         private void CbxFilter_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (!QualeLor.Instance.UserLoggedIn)
+            if (!GlobalData.Instance.UserLoggedIn)
             {
                 return;
             }

@@ -144,37 +144,37 @@ namespace JalbeFen.Pages
                 LogManager.WriteMethodExceptionLog(jsonArticleResult, "OriginalCheckPage-40行",e);
             }  
 
-            if (CurrentArticleResult.getOriginTotalScoreV2() < Tools.QualeLor.Instance.OriginalScoreStandard) {
+            if (CurrentArticleResult.getOriginTotalScoreV2() < Tools.GlobalData.Instance.OriginalScoreStandard) {
                 txtOrignalAdvice.Text = "修改建议：原创率过低，请调整至标准线以上再发布。";
             } else {
                 txtOrignalAdvice.Text = "达标建议：原创率正文原创率意见超标，可以发布。但仍有修改空间，换种方式表达提升原创率哦～";
             }
 
-            if (CurrentArticleResult.getOriginTotalScoreV2() > Tools.QualeLor.Instance.OriginalScoreStandard) {
+            if (CurrentArticleResult.getOriginTotalScoreV2() > Tools.GlobalData.Instance.OriginalScoreStandard) {
                 this.txtOriginalTotalScore.Foreground = c1;
             } else {
                 this.txtOriginalTotalScore.Foreground = c2;
             }
 
-            if (CurrentArticleResult.getBaiduOriginScoreV2() > Tools.QualeLor.Instance.OriginalScoreStandard) {
+            if (CurrentArticleResult.getBaiduOriginScoreV2() > Tools.GlobalData.Instance.OriginalScoreStandard) {
                 this.txtOriginalBaiduScore.Foreground = c1;
             } else {
                 this.txtOriginalBaiduScore.Foreground = c2;
             }
 
-            if (CurrentArticleResult.getSougouOriginScoreV2() > Tools.QualeLor.Instance.OriginalScoreStandard) {
+            if (CurrentArticleResult.getSougouOriginScoreV2() > Tools.GlobalData.Instance.OriginalScoreStandard) {
                 this.txtOriginalSougouScore.Foreground = c1;
             } else {
                 this.txtOriginalSougouScore.Foreground = c2;
             }
 
-            if (CurrentArticleResult.get360OriginScoreV2() > Tools.QualeLor.Instance.OriginalScoreStandard) {
+            if (CurrentArticleResult.get360OriginScoreV2() > Tools.GlobalData.Instance.OriginalScoreStandard) {
                 this.txtOriginal360Score.Foreground = c1;
             } else {
                 this.txtOriginal360Score.Foreground = c2;
             }
 
-            if (CurrentArticleResult.getDayuOriginScore() > Tools.QualeLor.Instance.OriginalScoreStandard) {
+            if (CurrentArticleResult.getDayuOriginScore() > Tools.GlobalData.Instance.OriginalScoreStandard) {
                 this.txtOriginalDayuScore.Foreground = c1;
             } else {
                 this.txtOriginalDayuScore.Foreground = c2;

@@ -18,7 +18,7 @@ namespace JalbeFen.Pages
         public SentencesPage()
         {
             InitializeComponent();
-            JalbeFen.Tools.QualeLor.Instance.WeekSentencesGrid = this.gridSentences;
+            JalbeFen.Tools.GlobalData.Instance.WeekSentencesGrid = this.gridSentences;
         }
 
 

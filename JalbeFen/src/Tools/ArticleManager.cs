@@ -48,7 +48,7 @@ namespace JalbeFen.Tools
         #endregion
 
         private ArticleManager() {
-            connectString = QualeLor.Instance.SqliteConnectionString;
+            connectString = GlobalData.Instance.SqliteConnectionString;
             idworker = new IdWorker(1);
             defautSql = "select * from Article where UserId=";
             bodyString = "";
@@ -206,11 +206,11 @@ namespace JalbeFen.Tools
             string sqlQuery = "";
             if (whereClause == "")
             {
-                sqlQuery = this.defautSql + QualeLor.Instance.CurrentUser.Id;
+                sqlQuery = this.defautSql + GlobalData.Instance.CurrentUser.Id;
             }
             else
             {
-                sqlQuery = "select * from Article" + whereClause + " AND UserId=" + QualeLor.Instance.CurrentUser.Id;
+                sqlQuery = "select * from Article" + whereClause + " AND UserId=" + GlobalData.Instance.CurrentUser.Id;
             }
 
             return getItems(sqlQuery);
@@ -219,7 +219,7 @@ namespace JalbeFen.Tools
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ObservableCollection<Article> getAllArticles()
         {
-            string sqlQuery = this.defautSql + QualeLor.Instance.CurrentUser.Id;
+            string sqlQuery = this.defautSql + GlobalData.Instance.CurrentUser.Id;
 
             return getItems(sqlQuery);
         }
@@ -336,11 +336,11 @@ namespace JalbeFen.Tools
 
             if (whereClause == "")
             {
-                sqlQuery = this.defautSql + "'" + QualeLor.Instance.CurrentUser.Id + "'";
+                sqlQuery = this.defautSql + "'" + GlobalData.Instance.CurrentUser.Id + "'";
             }
             else
             {
-                sqlQuery = "select * from Article" + whereClause + " AND UserId='" + QualeLor.Instance.CurrentUser.Id + "'";
+                sqlQuery = "select * from Article" + whereClause + " AND UserId='" + GlobalData.Instance.CurrentUser.Id + "'";
             }
 
             var items = getArticles(sqlQuery);
@@ -369,11 +369,11 @@ namespace JalbeFen.Tools
 
             if (whereClause == "")
             {
-                sqlQuery = selectClause + " Where UserId='" + QualeLor.Instance.CurrentUser.Id + "' " + crupperPosition;
+                sqlQuery = selectClause + " Where UserId='" + GlobalData.Instance.CurrentUser.Id + "' " + crupperPosition;
             }
             else
             {
-                sqlQuery = selectClause + " " + whereClause + " AND UserId='" + QualeLor.Instance.CurrentUser.Id + "' " + crupperPosition;
+                sqlQuery = selectClause + " " + whereClause + " AND UserId='" + GlobalData.Instance.CurrentUser.Id + "' " + crupperPosition;
             }
 
             try
@@ -433,7 +433,7 @@ namespace JalbeFen.Tools
         public Article getArticleById(long id)
         {
             var whereClause = " AND Id=" + id.ToString();
-            var sql = this.defautSql + QualeLor.Instance.CurrentUser.Id + whereClause;
+            var sql = this.defautSql + GlobalData.Instance.CurrentUser.Id + whereClause;
 
             IEnumerable<Article> items = getArticles(sql);
 
@@ -503,7 +503,7 @@ namespace JalbeFen.Tools
                 article.LabelExtract = x.LabelExtract;
                 article.RiskStatus = x.RiskStatus;
                 article.FilePath = x.FilePath;
-                article.IdentityCode = QualeLor.Instance.IdentityCode;
+                article.IdentityCode = GlobalData.Instance.IdentityCode;
                 article.EntryDate = x.EntryDate;
                 article.UserId = x.UserId;
                 ArticleCheckResult acr = new ArticleCheckResult();
@@ -790,7 +790,7 @@ namespace JalbeFen.Tools
         {
             article.Content = docContent;
             var articleJson = CopyArticleJson(article);
-            string text = HttpPost(QualeLor.Instance.ArticleApiCheckRiskUrl, SerializeObject(articleJson));
+            string text = HttpPost(GlobalData.Instance.ArticleApiCheckRiskUrl, SerializeObject(articleJson));
             if (string.IsNullOrEmpty(text))
             {
                 return null;
@@ -815,9 +815,9 @@ namespace JalbeFen.Tools
                 RSACryptoService2 rsacryptoService = new RSACryptoService2(null, LicenseManager.Instance.PublicKey);
                 string text3 = rsacryptoService.Encrypt(text2);
                 string postData = HttpUtility.UrlEncode("bodyData", Encoding.UTF8) + "=" + HttpUtility.UrlEncode(text3, Encoding.UTF8);
-                string text4 = rsacryptoService.Encrypt(QualeLor.Instance.AesKey);
+                string text4 = rsacryptoService.Encrypt(GlobalData.Instance.AesKey);
                 postData = postData + "&" + HttpUtility.UrlEncode("data", Encoding.UTF8) + "=" + HttpUtility.UrlEncode(text4, Encoding.UTF8);
-                text = HttpPostEncrypt(QualeLor.Instance.ArticleApiCheckRiskUrl, postData);
+                text = HttpPostEncrypt(GlobalData.Instance.ArticleApiCheckRiskUrl, postData);
                 if (string.IsNullOrEmpty(text))
                 {
                     LogManager.WriteMethodLog(article.Title, "检测网络错误");
@@ -829,7 +829,7 @@ namespace JalbeFen.Tools
                 else
                 {
                     string s = "";
-                    s = RSACryptoService2.AesDecrypt(text, QualeLor.Instance.AesKey);
+                    s = RSACryptoService2.AesDecrypt(text, GlobalData.Instance.AesKey);
 
                     article2 = JsonConvert.DeserializeObject<Article>(s);
 
@@ -880,9 +880,9 @@ namespace JalbeFen.Tools
                 RSACryptoService2 rsacryptoService = new RSACryptoService2(null, LicenseManager.Instance.PublicKey);
                 string text3 = rsacryptoService.Encrypt(text2);
                 string postData = HttpUtility.UrlEncode("bodyData", Encoding.UTF8) + "=" + HttpUtility.UrlEncode(text3, Encoding.UTF8);
-                string text4 = rsacryptoService.Encrypt(QualeLor.Instance.AesKey);
+                string text4 = rsacryptoService.Encrypt(GlobalData.Instance.AesKey);
                 postData = postData + "&" + HttpUtility.UrlEncode("data", Encoding.UTF8) + "=" + HttpUtility.UrlEncode(text4, Encoding.UTF8);
-                text = HttpPostEncrypt(QualeLor.Instance.ArticleApiAnalysisTitleUrl, postData);
+                text = HttpPostEncrypt(GlobalData.Instance.ArticleApiAnalysisTitleUrl, postData);
                 if (string.IsNullOrEmpty(text))
                 {
                     apiResult.Code = -1;
@@ -893,7 +893,7 @@ namespace JalbeFen.Tools
                 else
                 {
                     string s = "";
-                    s = RSACryptoService2.AesDecrypt(text, QualeLor.Instance.AesKey);
+                    s = RSACryptoService2.AesDecrypt(text, GlobalData.Instance.AesKey);
 
                     article2 = JsonConvert.DeserializeObject<Article>(s);
 
@@ -944,9 +944,9 @@ namespace JalbeFen.Tools
                 RSACryptoService2 rsacryptoService = new RSACryptoService2(null, LicenseManager.Instance.PublicKey);
                 string text3 = rsacryptoService.Encrypt(text2);
                 string postData = HttpUtility.UrlEncode("bodyData", Encoding.UTF8) + "=" + HttpUtility.UrlEncode(text3, Encoding.UTF8);
-                string text4 = rsacryptoService.Encrypt(QualeLor.Instance.AesKey);
+                string text4 = rsacryptoService.Encrypt(GlobalData.Instance.AesKey);
                 postData = postData + "&" + HttpUtility.UrlEncode("data", Encoding.UTF8) + "=" + HttpUtility.UrlEncode(text4, Encoding.UTF8);
-                text = HttpPostEncrypt(QualeLor.Instance.ArticleApiExtractTagUrl, postData);
+                text = HttpPostEncrypt(GlobalData.Instance.ArticleApiExtractTagUrl, postData);
                 if (string.IsNullOrEmpty(text))
                 {
                     apiResult.Code = -1;
@@ -957,7 +957,7 @@ namespace JalbeFen.Tools
                 else
                 {
                     string s = "";
-                    s = RSACryptoService2.AesDecrypt(text, QualeLor.Instance.AesKey);
+                    s = RSACryptoService2.AesDecrypt(text, GlobalData.Instance.AesKey);
 
                     article2 = JsonConvert.DeserializeObject<Article>(s);
 
@@ -997,7 +997,7 @@ namespace JalbeFen.Tools
         {
             article.Content = docContent;
             var articleJson = CopyArticleJson(article);
-            string text = HttpPost(QualeLor.Instance.ArticleApiCheckOriginalityUrl, SerializeObject(articleJson));
+            string text = HttpPost(GlobalData.Instance.ArticleApiCheckOriginalityUrl, SerializeObject(articleJson));
             if (string.IsNullOrEmpty(text))
             {
                 return null;
@@ -1022,9 +1022,9 @@ namespace JalbeFen.Tools
                 RSACryptoService2 rsacryptoService = new RSACryptoService2(null, LicenseManager.Instance.PublicKey);
                 string text3 = rsacryptoService.Encrypt(text2);
                 string postData = HttpUtility.UrlEncode("bodyData", Encoding.UTF8) + "=" + HttpUtility.UrlEncode(text3, Encoding.UTF8);
-                string text4 = rsacryptoService.Encrypt(QualeLor.Instance.AesKey);
+                string text4 = rsacryptoService.Encrypt(GlobalData.Instance.AesKey);
                 postData = postData + "&" + HttpUtility.UrlEncode("data", Encoding.UTF8) + "=" + HttpUtility.UrlEncode(text4, Encoding.UTF8);
-                text = HttpPostEncrypt(QualeLor.Instance.ArticleApiCheckOriginalityUrl, postData);
+                text = HttpPostEncrypt(GlobalData.Instance.ArticleApiCheckOriginalityUrl, postData);
                 if (string.IsNullOrEmpty(text))
                 {
                     LogManager.WriteMethodLog(article.Title, "检测网络错误");
@@ -1036,7 +1036,7 @@ namespace JalbeFen.Tools
                 else
                 {
                     string s = "";
-                    s = RSACryptoService2.AesDecrypt(text, QualeLor.Instance.AesKey);
+                    s = RSACryptoService2.AesDecrypt(text, GlobalData.Instance.AesKey);
 
                     article2 = JsonConvert.DeserializeObject<Article>(s);
 
@@ -1076,7 +1076,7 @@ namespace JalbeFen.Tools
         {
             article.Content = docContent;
             var articleJson = CopyArticleJson(article);
-            string s = QualeLor.Instance.ArticleApiCheckOriginalityUrl;
+            string s = GlobalData.Instance.ArticleApiCheckOriginalityUrl;
             HttpPostAsync2(s, SerializeObject(articleJson));
 
             return null;
@@ -1296,7 +1296,7 @@ namespace JalbeFen.Tools
 
             string allcnt = sr.ReadToEnd();
 
-            QualeLor.Instance.ArticleAsync.OriginalAnalysis = allcnt;
+            GlobalData.Instance.ArticleAsync.OriginalAnalysis = allcnt;
 
             if (bar != null)
             {

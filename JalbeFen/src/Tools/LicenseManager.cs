@@ -116,14 +116,14 @@ namespace JalbeFen.Tools
         public User CheckLicense()
         {
 
-            string identityCode = QualeLor.Instance.IdentityCode;
+            string identityCode = GlobalData.Instance.IdentityCode;
             string ActivateCode = "";
             User mUserObj = new User() { Id = IdWorker.maxWorkerId, IdentityCode = identityCode, ActivateCode = ActivateCode };
 
             string resultString = "";
             try
             {
-                resultString = HttpPostJson(QualeLor.Instance.ArticleApiValidateUserUrl, ArticleManager.Instance.SerializeObject(mUserObj));
+                resultString = HttpPostJson(GlobalData.Instance.ArticleApiValidateUserUrl, ArticleManager.Instance.SerializeObject(mUserObj));
             }
             catch (Exception ex)
             {
@@ -159,7 +159,7 @@ namespace JalbeFen.Tools
         public User CheckLicenseEncryt()
         {
 
-            string identityCode = QualeLor.Instance.IdentityCode;
+            string identityCode = GlobalData.Instance.IdentityCode;
             string ActivateCode = "";
             User mUserObj = new User() { Id = IdWorker.Instance.nextId(), IdentityCode = identityCode, ActivateCode = ActivateCode };
 
@@ -171,7 +171,7 @@ namespace JalbeFen.Tools
             string parameter = System.Web.HttpUtility.UrlEncode("paramString", Encoding.UTF8) + "=" + System.Web.HttpUtility.UrlEncode(paramStringEncrypt, Encoding.UTF8);
 
             //加密AESKey
-            string paramAESKey = rsa.Encrypt(QualeLor.Instance.AesKey);
+            string paramAESKey = rsa.Encrypt(GlobalData.Instance.AesKey);
 
             parameter += "&" + System.Web.HttpUtility.UrlEncode("paramAESKey", Encoding.UTF8) + "=" + System.Web.HttpUtility.UrlEncode(paramAESKey, Encoding.UTF8);
 
@@ -179,7 +179,7 @@ namespace JalbeFen.Tools
             string resultString = "";
             try
             {
-                resultString = HttpPostEncrypt(QualeLor.Instance.ArticleApiValidateUserUrl, parameter);
+                resultString = HttpPostEncrypt(GlobalData.Instance.ArticleApiValidateUserUrl, parameter);
             }
             catch (Exception ex)
             {
@@ -195,7 +195,7 @@ namespace JalbeFen.Tools
             try
             {
 
-                resultStringDecrypt = RSACryptoService2.AesDecrypt(resultString, QualeLor.Instance.AesKey);
+                resultStringDecrypt = RSACryptoService2.AesDecrypt(resultString, GlobalData.Instance.AesKey);
 
                 muser = JsonConvert.DeserializeObject<JalbeFen.Entity.User>(resultStringDecrypt);
                 muser.IdentityCode = identityCode;
@@ -219,7 +219,7 @@ namespace JalbeFen.Tools
         public User CheckLicenseEncrytByMobileNo(string mobileNo)
         {
 
-            string identityCode = QualeLor.Instance.IdentityCode;
+            string identityCode = GlobalData.Instance.IdentityCode;
             string ActivateCode = "";
             User mUserObj = new User() { Id = IdWorker.Instance.nextId(), IdentityCode = identityCode, MobileNo = mobileNo };
 
@@ -231,7 +231,7 @@ namespace JalbeFen.Tools
             string parameter = System.Web.HttpUtility.UrlEncode("paramString", Encoding.UTF8) + "=" + System.Web.HttpUtility.UrlEncode(paramStringEncrypt, Encoding.UTF8);
 
             //加密AESKey
-            string paramAESKey = rsa.Encrypt(QualeLor.Instance.AesKey);
+            string paramAESKey = rsa.Encrypt(GlobalData.Instance.AesKey);
 
             parameter += "&" + System.Web.HttpUtility.UrlEncode("paramAESKey", Encoding.UTF8) + "=" + System.Web.HttpUtility.UrlEncode(paramAESKey, Encoding.UTF8);
 
@@ -239,7 +239,7 @@ namespace JalbeFen.Tools
             string resultString = "";
             try
             {
-                resultString = HttpPostEncrypt(QualeLor.Instance.ArticleApiValidateUserByMobileNoUrl, parameter);
+                resultString = HttpPostEncrypt(GlobalData.Instance.ArticleApiValidateUserByMobileNoUrl, parameter);
             }
             catch (Exception ex)
             {
@@ -255,7 +255,7 @@ namespace JalbeFen.Tools
             try
             {
 
-                resultStringDecrypt = RSACryptoService2.AesDecrypt(resultString, QualeLor.Instance.AesKey);
+                resultStringDecrypt = RSACryptoService2.AesDecrypt(resultString, GlobalData.Instance.AesKey);
 
                 muser = JsonConvert.DeserializeObject<JalbeFen.Entity.User>(resultStringDecrypt);
                 muser.IdentityCode = identityCode;
@@ -283,7 +283,7 @@ namespace JalbeFen.Tools
         [MethodImpl(MethodImplOptions.NoInlining)]
         public User SmsValidateCodeEncrypt(string UserName, string MobileNo, string userPwd)
         {
-            User mUserObj = UserManager.Instance.CreateTempUser(UserName, MobileNo, QualeLor.Instance.IdentityCode, "", userPwd);
+            User mUserObj = UserManager.Instance.CreateTempUser(UserName, MobileNo, GlobalData.Instance.IdentityCode, "", userPwd);
 
             string paramString = ArticleManager.Instance.SerializeObject(mUserObj);
             //加密参数
@@ -293,14 +293,14 @@ namespace JalbeFen.Tools
             string parameter = System.Web.HttpUtility.UrlEncode("paramString", Encoding.UTF8) + "=" + System.Web.HttpUtility.UrlEncode(paramStringEncrypt, Encoding.UTF8);
 
             //加密AESKey
-            string paramAESKey = rsa.Encrypt(QualeLor.Instance.AesKey);
+            string paramAESKey = rsa.Encrypt(GlobalData.Instance.AesKey);
 
             parameter += "&" + System.Web.HttpUtility.UrlEncode("paramAESKey", Encoding.UTF8) + "=" + System.Web.HttpUtility.UrlEncode(paramAESKey, Encoding.UTF8);
 
             string resultString = "";
             try
             {
-                resultString = HttpPostEncrypt(QualeLor.Instance.ArticleApiSmsValidateCodeUrl, parameter);
+                resultString = HttpPostEncrypt(GlobalData.Instance.ArticleApiSmsValidateCodeUrl, parameter);
             }
             catch (Exception ex)
             {
@@ -316,7 +316,7 @@ namespace JalbeFen.Tools
             //解密
             try
             {
-                resultStringDecrypt = RSACryptoService2.AesDecrypt(resultString, QualeLor.Instance.AesKey);
+                resultStringDecrypt = RSACryptoService2.AesDecrypt(resultString, GlobalData.Instance.AesKey);
 
                 resultStringDecrypt = System.Web.HttpUtility.UrlDecode(resultStringDecrypt);
 
@@ -345,7 +345,7 @@ namespace JalbeFen.Tools
         [MethodImpl(MethodImplOptions.NoInlining)]
         public User SmsValidateCodeRecover(string MobileNo, string userPwd)
         {
-            User mUserObj = UserManager.Instance.CreateTempUser(MobileNo, MobileNo, QualeLor.Instance.IdentityCode, "", userPwd);
+            User mUserObj = UserManager.Instance.CreateTempUser(MobileNo, MobileNo, GlobalData.Instance.IdentityCode, "", userPwd);
 
             string paramString = ArticleManager.Instance.SerializeObject(mUserObj);
             //加密参数
@@ -355,7 +355,7 @@ namespace JalbeFen.Tools
             string parameter = System.Web.HttpUtility.UrlEncode("paramString", Encoding.UTF8) + "=" + System.Web.HttpUtility.UrlEncode(paramStringEncrypt, Encoding.UTF8);
 
             //加密AESKey
-            string paramAESKey = rsa.Encrypt(QualeLor.Instance.AesKey);
+            string paramAESKey = rsa.Encrypt(GlobalData.Instance.AesKey);
 
             parameter += "&" + System.Web.HttpUtility.UrlEncode("paramAESKey", Encoding.UTF8) + "=" + System.Web.HttpUtility.UrlEncode(paramAESKey, Encoding.UTF8);
 
@@ -363,7 +363,7 @@ namespace JalbeFen.Tools
             string resultString = "";
             try
             {
-                resultString = HttpPostEncrypt(QualeLor.Instance.ArticleApiSmsValidateCodeRecoverUrl, parameter);
+                resultString = HttpPostEncrypt(GlobalData.Instance.ArticleApiSmsValidateCodeRecoverUrl, parameter);
             }
             catch (Exception ex)
             {
@@ -379,7 +379,7 @@ namespace JalbeFen.Tools
             //解密
             try
             {
-                resultStringDecrypt = RSACryptoService2.AesDecrypt(resultString, QualeLor.Instance.AesKey);
+                resultStringDecrypt = RSACryptoService2.AesDecrypt(resultString, GlobalData.Instance.AesKey);
 
                 resultStringDecrypt = System.Web.HttpUtility.UrlDecode(resultStringDecrypt);
 
@@ -408,7 +408,7 @@ namespace JalbeFen.Tools
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool MobileRegistered(string MobileNo, string userPwd)
         {
-            User mUserObj = UserManager.Instance.CreateTempUser(MobileNo, MobileNo, QualeLor.Instance.IdentityCode, "", userPwd);
+            User mUserObj = UserManager.Instance.CreateTempUser(MobileNo, MobileNo, GlobalData.Instance.IdentityCode, "", userPwd);
 
             string paramString = ArticleManager.Instance.SerializeObject(mUserObj);
             //加密参数
@@ -418,7 +418,7 @@ namespace JalbeFen.Tools
             string parameter = System.Web.HttpUtility.UrlEncode("paramString", Encoding.UTF8) + "=" + System.Web.HttpUtility.UrlEncode(paramStringEncrypt, Encoding.UTF8);
 
             //加密AESKey
-            string paramAESKey = rsa.Encrypt(QualeLor.Instance.AesKey);
+            string paramAESKey = rsa.Encrypt(GlobalData.Instance.AesKey);
 
             parameter += "&" + System.Web.HttpUtility.UrlEncode("paramAESKey", Encoding.UTF8) + "=" + System.Web.HttpUtility.UrlEncode(paramAESKey, Encoding.UTF8);
 
@@ -426,7 +426,7 @@ namespace JalbeFen.Tools
             string resultString = "";
             try
             {
-                resultString = HttpPostEncrypt(QualeLor.Instance.ArticleApiMobileNoRegisteredUrl, parameter);
+                resultString = HttpPostEncrypt(GlobalData.Instance.ArticleApiMobileNoRegisteredUrl, parameter);
             }
             catch (Exception ex)
             {
@@ -443,7 +443,7 @@ namespace JalbeFen.Tools
             //解密
             try
             {
-                resultStringDecrypt = RSACryptoService2.AesDecrypt(resultString, QualeLor.Instance.AesKey);
+                resultStringDecrypt = RSACryptoService2.AesDecrypt(resultString, GlobalData.Instance.AesKey);
 
                 resultStringDecrypt = System.Web.HttpUtility.UrlDecode(resultStringDecrypt);
 
@@ -483,7 +483,7 @@ namespace JalbeFen.Tools
         [MethodImpl(MethodImplOptions.NoInlining)]
         public User Register(string UserName, string MobileNo, string ValidateCode ,string userPwd)
         {
-            User mUserObj = UserManager.Instance.CreateTempUser(UserName, MobileNo, QualeLor.Instance.IdentityCode, ValidateCode, userPwd);
+            User mUserObj = UserManager.Instance.CreateTempUser(UserName, MobileNo, GlobalData.Instance.IdentityCode, ValidateCode, userPwd);
 
             string paramString = ArticleManager.Instance.SerializeObject(mUserObj);
             //加密参数
@@ -493,14 +493,14 @@ namespace JalbeFen.Tools
             string parameter = System.Web.HttpUtility.UrlEncode("paramString", Encoding.UTF8) + "=" + System.Web.HttpUtility.UrlEncode(paramStringEncrypt, Encoding.UTF8);
 
             //加密AESKey
-            string paramAESKey = rsa.Encrypt(QualeLor.Instance.AesKey);
+            string paramAESKey = rsa.Encrypt(GlobalData.Instance.AesKey);
 
             parameter += "&" + System.Web.HttpUtility.UrlEncode("paramAESKey", Encoding.UTF8) + "=" + System.Web.HttpUtility.UrlEncode(paramAESKey, Encoding.UTF8);
 
             string resultString = "";
             try
             {
-                resultString = HttpPostEncrypt(QualeLor.Instance.ArticleApiUserRegisterUrl, parameter);
+                resultString = HttpPostEncrypt(GlobalData.Instance.ArticleApiUserRegisterUrl, parameter);
             }
             catch (Exception ex)
             {
@@ -516,7 +516,7 @@ namespace JalbeFen.Tools
             //解密
             try
             {
-                resultStringDecrypt = RSACryptoService2.AesDecrypt(resultString, QualeLor.Instance.AesKey);
+                resultStringDecrypt = RSACryptoService2.AesDecrypt(resultString, GlobalData.Instance.AesKey);
 
                 resultStringDecrypt = System.Web.HttpUtility.UrlDecode(resultStringDecrypt);
 
@@ -545,7 +545,7 @@ namespace JalbeFen.Tools
         [MethodImpl(MethodImplOptions.NoInlining)]
         public User Login(string MobileNo, string userPwd)
         {
-            User mUserObj = UserManager.Instance.CreateTempUser(MobileNo, MobileNo, QualeLor.Instance.IdentityCode, "", userPwd);
+            User mUserObj = UserManager.Instance.CreateTempUser(MobileNo, MobileNo, GlobalData.Instance.IdentityCode, "", userPwd);
 
             string paramString = ArticleManager.Instance.SerializeObject(mUserObj);
             //加密参数
@@ -555,14 +555,14 @@ namespace JalbeFen.Tools
             string parameter = System.Web.HttpUtility.UrlEncode("paramString", Encoding.UTF8) + "=" + System.Web.HttpUtility.UrlEncode(paramStringEncrypt, Encoding.UTF8);
 
             //加密AESKey
-            string paramAESKey = rsa.Encrypt(QualeLor.Instance.AesKey);
+            string paramAESKey = rsa.Encrypt(GlobalData.Instance.AesKey);
 
             parameter += "&" + System.Web.HttpUtility.UrlEncode("paramAESKey", Encoding.UTF8) + "=" + System.Web.HttpUtility.UrlEncode(paramAESKey, Encoding.UTF8);
 
             string resultString = "";
             try
             {
-                resultString = HttpPostEncrypt(QualeLor.Instance.ArticleApiUserLoginUrl, parameter);
+                resultString = HttpPostEncrypt(GlobalData.Instance.ArticleApiUserLoginUrl, parameter);
             }
             catch (Exception ex)
             {
@@ -578,7 +578,7 @@ namespace JalbeFen.Tools
             //解密
             try
             {
-                resultStringDecrypt = RSACryptoService2.AesDecrypt(resultString, QualeLor.Instance.AesKey);
+                resultStringDecrypt = RSACryptoService2.AesDecrypt(resultString, GlobalData.Instance.AesKey);
 
                 resultStringDecrypt = System.Web.HttpUtility.UrlDecode(resultStringDecrypt);
 
@@ -608,7 +608,7 @@ namespace JalbeFen.Tools
         [MethodImpl(MethodImplOptions.NoInlining)]
         public User Recover(string MobileNo, string ValidateCode, string userPwd)
         {
-            User mUserObj = UserManager.Instance.CreateTempUser(MobileNo, MobileNo, QualeLor.Instance.IdentityCode, ValidateCode, userPwd);
+            User mUserObj = UserManager.Instance.CreateTempUser(MobileNo, MobileNo, GlobalData.Instance.IdentityCode, ValidateCode, userPwd);
 
             string paramString = ArticleManager.Instance.SerializeObject(mUserObj);
             //加密参数
@@ -618,14 +618,14 @@ namespace JalbeFen.Tools
             string parameter = System.Web.HttpUtility.UrlEncode("paramString", Encoding.UTF8) + "=" + System.Web.HttpUtility.UrlEncode(paramStringEncrypt, Encoding.UTF8);
 
             //加密AESKey
-            string paramAESKey = rsa.Encrypt(QualeLor.Instance.AesKey);
+            string paramAESKey = rsa.Encrypt(GlobalData.Instance.AesKey);
 
             parameter += "&" + System.Web.HttpUtility.UrlEncode("paramAESKey", Encoding.UTF8) + "=" + System.Web.HttpUtility.UrlEncode(paramAESKey, Encoding.UTF8);
 
             string resultString = "";
             try
             {
-                resultString = HttpPostEncrypt(QualeLor.Instance.ArticleApiUserRecoverUrl, parameter);
+                resultString = HttpPostEncrypt(GlobalData.Instance.ArticleApiUserRecoverUrl, parameter);
             }
             catch (Exception ex)
             {
@@ -641,7 +641,7 @@ namespace JalbeFen.Tools
             //解密
             try
             {
-                resultStringDecrypt = RSACryptoService2.AesDecrypt(resultString, QualeLor.Instance.AesKey);
+                resultStringDecrypt = RSACryptoService2.AesDecrypt(resultString, GlobalData.Instance.AesKey);
 
                 resultStringDecrypt = System.Web.HttpUtility.UrlDecode(resultStringDecrypt);
 

@@ -48,7 +48,7 @@ namespace JalbeFen.Tools
 
         private UpdateManager()
         {
-            connectString = QualeLor.Instance.SqliteConnectionString;
+            connectString = GlobalData.Instance.SqliteConnectionString;
         }
 
         /// <summary>

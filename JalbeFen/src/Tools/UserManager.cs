@@ -34,7 +34,7 @@ namespace JalbeFen.Tools
 
         private UserManager()
         {
-            connectString = QualeLor.Instance.SqliteConnectionString;
+            connectString = GlobalData.Instance.SqliteConnectionString;
         }
 
         /// <summary>
@@ -164,7 +164,7 @@ namespace JalbeFen.Tools
                 var tmpUser = out_user.FirstOrDefault();
                 if (tmpUser == null)
                     return null;
-                double days = Convert.ToDouble(QualeLor.Instance.RememberExpiredDays);
+                double days = Convert.ToDouble(GlobalData.Instance.RememberExpiredDays);
 
                 //检查 记住该设备 的时间是否过期，过期则自动注销
                 var timeSpan = tmpUser.RememberExpire - DateTime.Now;

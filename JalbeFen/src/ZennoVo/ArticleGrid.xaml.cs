@@ -144,26 +144,26 @@ namespace JalbeFen.ZennoVo
 
         public void DisplayArticle(Article article)
         {
-            if (article != null && QualeLor.Instance.UserLoggedIn)
+            if (article != null && GlobalData.Instance.UserLoggedIn)
             {
                 long articleId = article.Id;
-                QualeLor.Instance.CheckDetailPage.CurrentArticle = article;
-                QualeLor.Instance.CheckDetailPage.DisplayArticleTitle();
-                QualeLor.Instance.CheckDetailPage.DisplayRiskCheck();
-                QualeLor.Instance.CheckDetailPage.DisplayRiskCheckDetails();
-                QualeLor.Instance.CheckDetailPage.DisplayOriginTotalScore();
-                QualeLor.Instance.CheckDetailPage.DisplayBaiduOriginalScore();
-                QualeLor.Instance.CheckDetailPage.DisplaySougouOriginalScore();
-                QualeLor.Instance.CheckDetailPage.Display360OriginalScore();
-                QualeLor.Instance.CheckDetailPage.DisplayDayuOriginalScore();
-                QualeLor.Instance.CheckDetailPage.DisplayEmotionDescription();
-                QualeLor.Instance.CheckDetailPage.DisplayTitleForbiddenWords();
-                QualeLor.Instance.CheckDetailPage.DisplayArticleLabels();
-                QualeLor.Instance.CheckDetailPage.DisplayArticleCategory();
-                QualeLor.Instance.CheckDetailPage.DisplayOriginalCheckDetailsV2();
-                QualeLor.Instance.CheckDetailPage.DisplayTitleAnalysisDetails();
-                QualeLor.Instance.CheckDetailPage.DisplayExtractLabelDetails();
-                QualeLor.Instance.CheckDetailPage.DisplayTitleSection();
+                GlobalData.Instance.CheckDetailPage.CurrentArticle = article;
+                GlobalData.Instance.CheckDetailPage.DisplayArticleTitle();
+                GlobalData.Instance.CheckDetailPage.DisplayRiskCheck();
+                GlobalData.Instance.CheckDetailPage.DisplayRiskCheckDetails();
+                GlobalData.Instance.CheckDetailPage.DisplayOriginTotalScore();
+                GlobalData.Instance.CheckDetailPage.DisplayBaiduOriginalScore();
+                GlobalData.Instance.CheckDetailPage.DisplaySougouOriginalScore();
+                GlobalData.Instance.CheckDetailPage.Display360OriginalScore();
+                GlobalData.Instance.CheckDetailPage.DisplayDayuOriginalScore();
+                GlobalData.Instance.CheckDetailPage.DisplayEmotionDescription();
+                GlobalData.Instance.CheckDetailPage.DisplayTitleForbiddenWords();
+                GlobalData.Instance.CheckDetailPage.DisplayArticleLabels();
+                GlobalData.Instance.CheckDetailPage.DisplayArticleCategory();
+                GlobalData.Instance.CheckDetailPage.DisplayOriginalCheckDetailsV2();
+                GlobalData.Instance.CheckDetailPage.DisplayTitleAnalysisDetails();
+                GlobalData.Instance.CheckDetailPage.DisplayExtractLabelDetails();
+                GlobalData.Instance.CheckDetailPage.DisplayTitleSection();
             }
         }
 
@@ -191,7 +191,7 @@ namespace JalbeFen.ZennoVo
         private void ArticleGridUesrControl_Loaded(object sender, RoutedEventArgs e)
         {
             gridArticles.PreviewMouseWheel += GridArticles_PreviewMouseWheel;
-            if (QualeLor.Instance.IsHistoryPage == true)
+            if (GlobalData.Instance.IsHistoryPage == true)
             {
                 cbxFilter.Visibility = Visibility.Visible;
                 btnUpload.Visibility = Visibility.Hidden;
@@ -218,7 +218,7 @@ namespace JalbeFen.ZennoVo
                 }
                 
             }
-            if (QualeLor.Instance.UserLoggedIn == true) {               
+            if (GlobalData.Instance.UserLoggedIn == true) {               
                 LoadArticles();
             }
         }
@@ -257,9 +257,9 @@ namespace JalbeFen.ZennoVo
                         article.Title = filetitle;
                         article.RiskStatus = "待审核";
                         article.FilePath = newFileName;
-                        article.IdentityCode = QualeLor.Instance.IdentityCode;
+                        article.IdentityCode = GlobalData.Instance.IdentityCode;
                         article.EntryDate = DateTime.Now;
-                        article.UserId = QualeLor.Instance.CurrentUser.Id;
+                        article.UserId = GlobalData.Instance.CurrentUser.Id;
                         Articles.Add(article);
 
                         ArticleManager.Instance.InsertArticle(article);
@@ -322,7 +322,7 @@ namespace JalbeFen.ZennoVo
 
         private void TxtFilter_KeyUp(object sender, KeyEventArgs e)
         {
-            if (QualeLor.Instance.UserLoggedIn == false) {
+            if (GlobalData.Instance.UserLoggedIn == false) {
                 return;
             }
             gridArticles.DataContext = articleManager.getFilteredArticles(txtFilter.Text.Trim(), "", "");
@@ -445,7 +445,7 @@ namespace JalbeFen.ZennoVo
 
         private void CbxFilter_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (QualeLor.Instance.UserLoggedIn == false)
+            if (GlobalData.Instance.UserLoggedIn == false)
             {
                 return;
             }
@@ -747,7 +747,7 @@ namespace JalbeFen.ZennoVo
         }
 
         private bool CheckServiceAvailable() {
-            if (QualeLor.Instance.UserLoggedIn == false)
+            if (GlobalData.Instance.UserLoggedIn == false)
             {
                 MessageBox.Show("你必须先登陆系统，否则无法使用审核功能。");
                 UserLogin ulogin = new UserLogin();
@@ -755,7 +755,7 @@ namespace JalbeFen.ZennoVo
                 ulogin.ShowDialog();
                 return false;
             }
-            if (QualeLor.Instance.CurrentUser.LeftCheckTimes < 1)
+            if (GlobalData.Instance.CurrentUser.LeftCheckTimes < 1)
             {
                 MessageBox.Show("你需要输入一个审核授权码");
                 LicenseWindow license = new LicenseWindow();
@@ -793,9 +793,9 @@ namespace JalbeFen.ZennoVo
                 MessageBox.Show("您需要勾选要审核的文档");
                 return;
             }
-            if (QualeLor.Instance.CurrentUser.LeftCheckTimes < count)
+            if (GlobalData.Instance.CurrentUser.LeftCheckTimes < count)
             {
-                MessageBox.Show("您最多可再审核 " + QualeLor.Instance.CurrentUser.LeftCheckTimes + " 篇文档。");
+                MessageBox.Show("您最多可再审核 " + GlobalData.Instance.CurrentUser.LeftCheckTimes + " 篇文档。");
                 return;
             }
             MessageBoxResult result1 = MessageBox.Show("您的账户与本机地址绑定，同一时间只能在一台机器上审核文档。",
@@ -828,7 +828,7 @@ namespace JalbeFen.ZennoVo
                         DependencyObject dependencyObject = gridArticles.ItemContainerGenerator.ContainerFromIndex(i);
                         DataGridRow dataGridRow = (DataGridRow)dependencyObject;
                         Article article = dataGridRow.Item as Article;
-                        article.MobileNo = QualeLor.Instance.CurrentUser.MobileNo;
+                        article.MobileNo = GlobalData.Instance.CurrentUser.MobileNo;
                         article.ReCheckCount = 0;
                         Article articleToProceed = ArticleManager.Instance.CopyArticle(article);                                               
                         Task t8 = new Task(() =>

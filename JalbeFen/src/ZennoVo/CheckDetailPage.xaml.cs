@@ -67,7 +67,7 @@ namespace JalbeFen.ZennoVo
             Brush badBrush = brushConverter.ConvertFromInvariantString("#F15353") as Brush;
             Brush goodBrush = brushConverter.ConvertFromInvariantString("#42D2CA") as Brush;
             txtOriginalDayuScore.Text = CurrentArticleResult.getDayuOriginScore() == 0 ? "" : CurrentArticleResult.getDayuOriginScore().ToString() + "连";
-            if (CurrentArticleResult.getDayuOriginScore() > QualeLor.Instance.OriginalScoreStandard)
+            if (CurrentArticleResult.getDayuOriginScore() > GlobalData.Instance.OriginalScoreStandard)
             {
                 txtOriginalDayuScore.Foreground = badBrush;
             }
@@ -83,7 +83,7 @@ namespace JalbeFen.ZennoVo
             Brush badBrush = brushConverter.ConvertFromInvariantString("#F15353") as Brush;
             Brush goodBrush = brushConverter.ConvertFromInvariantString("#42D2CA") as Brush;
             txtOriginal360Score.Text = CurrentArticleResult.get360OriginScoreV2() == 0 ? "" : CurrentArticleResult.get360OriginScoreV2().ToString() + "连";
-            if (CurrentArticleResult.get360OriginScoreV2() > QualeLor.Instance.OriginalScoreStandard)
+            if (CurrentArticleResult.get360OriginScoreV2() > GlobalData.Instance.OriginalScoreStandard)
             {
                 txtOriginal360Score.Foreground = badBrush;
             }
@@ -99,7 +99,7 @@ namespace JalbeFen.ZennoVo
             Brush badBrush = brushConverter.ConvertFromInvariantString("#F15353") as Brush;
             Brush goodBrush = brushConverter.ConvertFromInvariantString("#42D2CA") as Brush;
             txtOriginalSougouScore.Text = CurrentArticleResult.getSougouOriginScoreV2() == 0 ? "" : CurrentArticleResult.getSougouOriginScoreV2().ToString() + "连";
-            if (CurrentArticleResult.getSougouOriginScoreV2() > QualeLor.Instance.OriginalScoreStandard)
+            if (CurrentArticleResult.getSougouOriginScoreV2() > GlobalData.Instance.OriginalScoreStandard)
             {
                 txtOriginalSougouScore.Foreground = badBrush;
             }
@@ -115,7 +115,7 @@ namespace JalbeFen.ZennoVo
             Brush badBrush = brushConverter.ConvertFromInvariantString("#F15353") as Brush;
             Brush goodBrush = brushConverter.ConvertFromInvariantString("#42D2CA") as Brush;
             txtOriginalBaiduScore.Text = CurrentArticleResult.getBaiduOriginScoreV2() == 0 ? "" : CurrentArticleResult.getBaiduOriginScoreV2().ToString() + "连";         
-            if (CurrentArticleResult.getBaiduOriginScoreV2() > QualeLor.Instance.OriginalScoreStandard)
+            if (CurrentArticleResult.getBaiduOriginScoreV2() > GlobalData.Instance.OriginalScoreStandard)
             {
                 txtOriginalBaiduScore.Foreground = badBrush;
             }
@@ -132,7 +132,7 @@ namespace JalbeFen.ZennoVo
             Brush badBrush = brushConverter.ConvertFromInvariantString("#F15353") as Brush;
             Brush goodBrush = brushConverter.ConvertFromInvariantString("#42D2CA") as Brush;
             txtOriginalTotalScore.Text = CurrentArticleResult.getOriginTotalScoreV2() == 0 ? "" : CurrentArticleResult.getOriginTotalScoreV2().ToString() + "连";
-            if (CurrentArticleResult.getOriginTotalScoreV2() > QualeLor.Instance.OriginalScoreStandard)
+            if (CurrentArticleResult.getOriginTotalScoreV2() > GlobalData.Instance.OriginalScoreStandard)
             {
                 txtOriginalTotalScore.Foreground = badBrush;
             }
@@ -287,15 +287,15 @@ namespace JalbeFen.ZennoVo
         private void BtnRiskCheck_Click(object sender, RoutedEventArgs e)
         {
             frameDetailPages.Content = RiskCheckPage;
-            if (QualeLor.Instance.IsCheckPage)
+            if (GlobalData.Instance.IsCheckPage)
             {
-                QualeLor.Instance.IsCheckRiskPage = true;
+                GlobalData.Instance.IsCheckRiskPage = true;
             }
-            else if (QualeLor.Instance.IsHistoryPage)
+            else if (GlobalData.Instance.IsHistoryPage)
             {
-                QualeLor.Instance.IsHistoryRiskPage = true;
+                GlobalData.Instance.IsHistoryRiskPage = true;
             }
-            QualeLor.Instance.IsCheckOriginPage = false;
+            GlobalData.Instance.IsCheckOriginPage = false;
             ChangeButtonStyle(1);
         }
 
@@ -309,9 +309,9 @@ namespace JalbeFen.ZennoVo
             {
                 ArticleTitlePage.CurrentArticle = CurrentArticle;
             }
-            QualeLor.Instance.IsCheckRiskPage = false;
-            QualeLor.Instance.IsHistoryRiskPage = false;
-            QualeLor.Instance.IsCheckOriginPage = true;
+            GlobalData.Instance.IsCheckRiskPage = false;
+            GlobalData.Instance.IsHistoryRiskPage = false;
+            GlobalData.Instance.IsCheckOriginPage = true;
             frameDetailPages.Content = OriginalCheckPage;
             ChangeButtonStyle(2);
         }
@@ -327,9 +327,9 @@ namespace JalbeFen.ZennoVo
             frameDetailPages.Content = TitleAnalysisPage;
             TitleAnalysisPage.CurrentArticle = CurrentArticle;
             TitleAnalysisPage.DisplayTitleAnalysisDetails();
-            QualeLor.Instance.IsCheckRiskPage = false;
-            QualeLor.Instance.IsHistoryRiskPage = false;
-            QualeLor.Instance.IsCheckOriginPage = false;
+            GlobalData.Instance.IsCheckRiskPage = false;
+            GlobalData.Instance.IsHistoryRiskPage = false;
+            GlobalData.Instance.IsCheckOriginPage = false;
             ChangeButtonStyle(3);
         }
 
@@ -338,9 +338,9 @@ namespace JalbeFen.ZennoVo
             frameDetailPages.Content = ExtractLabelPage;
             ExtractLabelPage.CurrentArticle = CurrentArticle;
             ExtractLabelPage.DisplayExtractLabelDetails();
-            QualeLor.Instance.IsCheckRiskPage = false;
-            QualeLor.Instance.IsHistoryRiskPage = false;
-            QualeLor.Instance.IsCheckOriginPage = false;
+            GlobalData.Instance.IsCheckRiskPage = false;
+            GlobalData.Instance.IsHistoryRiskPage = false;
+            GlobalData.Instance.IsCheckOriginPage = false;
             ChangeButtonStyle(4);
         }
     }

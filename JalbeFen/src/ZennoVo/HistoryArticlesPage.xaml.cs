@@ -16,8 +16,8 @@ namespace JalbeFen.ZennoVo
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
-            QualeLor.Instance.CheckDetailPage = detailPage;
-            QualeLor.Instance.HistoryArticleGrid = gridArticles;
+            GlobalData.Instance.CheckDetailPage = detailPage;
+            GlobalData.Instance.HistoryArticleGrid = gridArticles;
         }
     }
 }

@@ -164,28 +164,28 @@ namespace JalbeFen.ZennoVo
             {
                 id = article.Id;
 
-                QualeLor.Instance.CheckDetailPage.CurrentArticle = article;
-                QualeLor.Instance.CheckDetailPage.DisplayArticleTitle();
+                GlobalData.Instance.CheckDetailPage.CurrentArticle = article;
+                GlobalData.Instance.CheckDetailPage.DisplayArticleTitle();
 
-                QualeLor.Instance.CheckDetailPage.DisplayRiskCheck();
+                GlobalData.Instance.CheckDetailPage.DisplayRiskCheck();
 
-                QualeLor.Instance.CheckDetailPage.DisplayRiskCheckDetails();
+                GlobalData.Instance.CheckDetailPage.DisplayRiskCheckDetails();
 
-                QualeLor.Instance.CheckDetailPage.DisplayOriginTotalScore();
-                QualeLor.Instance.CheckDetailPage.DisplayBaiduOriginalScore();
-                QualeLor.Instance.CheckDetailPage.DisplaySougouOriginalScore();
-                QualeLor.Instance.CheckDetailPage.Display360OriginalScore();
-                QualeLor.Instance.CheckDetailPage.DisplayDayuOriginalScore();
-                QualeLor.Instance.CheckDetailPage.DisplayEmotionDescription();
+                GlobalData.Instance.CheckDetailPage.DisplayOriginTotalScore();
+                GlobalData.Instance.CheckDetailPage.DisplayBaiduOriginalScore();
+                GlobalData.Instance.CheckDetailPage.DisplaySougouOriginalScore();
+                GlobalData.Instance.CheckDetailPage.Display360OriginalScore();
+                GlobalData.Instance.CheckDetailPage.DisplayDayuOriginalScore();
+                GlobalData.Instance.CheckDetailPage.DisplayEmotionDescription();
 
-                QualeLor.Instance.CheckDetailPage.DisplayTitleForbiddenWords();
-                QualeLor.Instance.CheckDetailPage.DisplayArticleLabels();
-                QualeLor.Instance.CheckDetailPage.DisplayArticleCategory();
+                GlobalData.Instance.CheckDetailPage.DisplayTitleForbiddenWords();
+                GlobalData.Instance.CheckDetailPage.DisplayArticleLabels();
+                GlobalData.Instance.CheckDetailPage.DisplayArticleCategory();
 
-                QualeLor.Instance.CheckDetailPage.DisplayOriginalCheckDetailsV2();
-                QualeLor.Instance.CheckDetailPage.DisplayTitleAnalysisDetails();
-                QualeLor.Instance.CheckDetailPage.DisplayExtractLabelDetails();
-                QualeLor.Instance.CheckDetailPage.DisplayTitleSection();
+                GlobalData.Instance.CheckDetailPage.DisplayOriginalCheckDetailsV2();
+                GlobalData.Instance.CheckDetailPage.DisplayTitleAnalysisDetails();
+                GlobalData.Instance.CheckDetailPage.DisplayExtractLabelDetails();
+                GlobalData.Instance.CheckDetailPage.DisplayTitleSection();
             }
         }
 
@@ -217,7 +217,7 @@ namespace JalbeFen.ZennoVo
         {
             gridArticles.PreviewMouseWheel += GridArticles_PreviewMouseWheel;
 
-            if (QualeLor.Instance.IsHistoryPage)
+            if (GlobalData.Instance.IsHistoryPage)
             {
                 cbxFilter.Visibility = Visibility.Visible;
                 btnUpload.Visibility = Visibility.Hidden;
@@ -285,7 +285,7 @@ namespace JalbeFen.ZennoVo
                         article.Title = filename;
                         article.RiskStatus = EntityVariables.NoCheck;
                         article.FilePath = fileName;
-                        article.IdentityCode = QualeLor.Instance.IdentityCode;
+                        article.IdentityCode = GlobalData.Instance.IdentityCode;
                         article.EntryDate = DateTime.Now;
 
                         Articles.Add(article);
@@ -916,13 +916,13 @@ namespace JalbeFen.ZennoVo
         /// </summary>
         void ArticleBulkCheck()
         {
-            if(QualeLor.Instance.CurrentUser == null)
+            if(GlobalData.Instance.CurrentUser == null)
             {
                 MessageBox.Show("请登录后进行操作！");
                 return;
             }
 
-            if(QualeLor.Instance.CurrentUser.IsRegistered == "0" || QualeLor.Instance.CurrentUser.IsRegistered == null)
+            if(GlobalData.Instance.CurrentUser.IsRegistered == "0" || GlobalData.Instance.CurrentUser.IsRegistered == null)
             {
                 MessageBox.Show("没有注册，请注册！");
 
@@ -933,7 +933,7 @@ namespace JalbeFen.ZennoVo
                 return;
             }
 
-            if(QualeLor.Instance.UserLoggedIn == false)
+            if(GlobalData.Instance.UserLoggedIn == false)
             {
                 MessageBox.Show("未登录，请登录！");
 
@@ -944,7 +944,7 @@ namespace JalbeFen.ZennoVo
                 return;
             }
 
-            if (QualeLor.Instance.CurrentUser.LeftCheckTimes < 1)
+            if (GlobalData.Instance.CurrentUser.LeftCheckTimes < 1)
             {
                 MessageBox.Show("您的使用权限不足，请申请更多权限！");
 
@@ -984,7 +984,7 @@ namespace JalbeFen.ZennoVo
                 return;
             }
 
-            if(QualeLor.Instance.CurrentUser.LeftCheckTimes < count)
+            if(GlobalData.Instance.CurrentUser.LeftCheckTimes < count)
             {
                 MessageBox.Show("选中的文章数量大于你剩余的检测次数，不能进行检测！");
                 return;

@@ -18,34 +18,34 @@ namespace JalbeFen.ZennoVo
                
         private void Image_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            QualeLor.Instance.SwitchToCheckPage();
-            QualeLor.Instance.OpenCheckPageFielSelection();
+            GlobalData.Instance.SwitchToCheckPage();
+            GlobalData.Instance.OpenCheckPageFielSelection();
         }
 
         private void LblSelectBulk_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            QualeLor.Instance.SwitchToCheckPage();
-            QualeLor.Instance.OpenCheckPageFielSelection();
+            GlobalData.Instance.SwitchToCheckPage();
+            GlobalData.Instance.OpenCheckPageFielSelection();
         }
 
         private void Image_MouseLeftButtonDown_1(object sender, MouseButtonEventArgs e)
         {
-			QualeLor.Instance.SwitchToCheckPage();
+			GlobalData.Instance.SwitchToCheckPage();
 		}
 
         private void TextBlock_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
 		{
-			QualeLor.Instance.SwitchToCheckPage();
+			GlobalData.Instance.SwitchToCheckPage();
 		}
 
 		private void ImgHistory_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
 		{
-			QualeLor.Instance.SwitchToHistoryPage();
+			GlobalData.Instance.SwitchToHistoryPage();
 		}
 
 		private void LblHistory_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
 		{
-			QualeLor.Instance.SwitchToHistoryPage();
+			GlobalData.Instance.SwitchToHistoryPage();
 		}
 
         private void Image_MouseLeftButtonDown_2(object sender, MouseButtonEventArgs e)

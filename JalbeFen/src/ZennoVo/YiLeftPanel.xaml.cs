@@ -41,35 +41,35 @@ namespace JalbeFen.ZennoVo
 
         private void ImgWelcome_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            QualeLor.Instance.SwitchToWelcomePage();
+            GlobalData.Instance.SwitchToWelcomePage();
 
             ChangeStackBackground(0);
         }
 
         private void ImgCheck_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            QualeLor.Instance.SwitchToCheckPage();
+            GlobalData.Instance.SwitchToCheckPage();
 
             ChangeStackBackground(1);
         }
 
         private void ImgHistory_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            QualeLor.Instance.SwitchToHistoryPage();
+            GlobalData.Instance.SwitchToHistoryPage();
 
             ChangeStackBackground(2);
         }
 
         private void ImgCheckLog_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            QualeLor.Instance.SwitchToArticleCheckLogPage();
+            GlobalData.Instance.SwitchToArticleCheckLogPage();
 
             ChangeStackBackground(3);
         }
 
         private void ImgTools_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            QualeLor.Instance.SwitchToToolsPage();
+            GlobalData.Instance.SwitchToToolsPage();
 
             ChangeStackBackground(4);
         }
@@ -160,35 +160,35 @@ namespace JalbeFen.ZennoVo
 
         private void StackWelcome_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            QualeLor.Instance.SwitchToWelcomePage();
+            GlobalData.Instance.SwitchToWelcomePage();
 
             ChangeStackBackground(0);
         }
 
         private void StackCheck_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            QualeLor.Instance.SwitchToCheckPage();
+            GlobalData.Instance.SwitchToCheckPage();
 
             ChangeStackBackground(1);
         }
 
         private void StackHistory_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            QualeLor.Instance.SwitchToHistoryPage();
+            GlobalData.Instance.SwitchToHistoryPage();
 
             ChangeStackBackground(2);
         }
 
         private void StackLog_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            QualeLor.Instance.SwitchToArticleCheckLogPage();
+            GlobalData.Instance.SwitchToArticleCheckLogPage();
 
             ChangeStackBackground(3);
         }
 
         private void ImgCheckExport_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            QualeLor.Instance.SwitchToArticleCheckExport();
+            GlobalData.Instance.SwitchToArticleCheckExport();
 
             ChangeStackBackground(4);
         }

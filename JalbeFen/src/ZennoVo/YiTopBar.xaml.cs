@@ -46,7 +46,7 @@ namespace JalbeFen.ZennoVo
                     double right = System.Windows.SystemParameters.PrimaryScreenWidth - System.Windows.SystemParameters.WorkArea.Right;
                     double buttom = System.Windows.SystemParameters.PrimaryScreenHeight - System.Windows.SystemParameters.WorkArea.Bottom;
                     window.WindowState = WindowState.Maximized;
-                    QualeLor.Instance.ChangeImage(imgMax, src: @JalbeFen.Language.Strings.RestoreIcon);
+                    GlobalData.Instance.ChangeImage(imgMax, src: @JalbeFen.Language.Strings.RestoreIcon);
                     break;
                 case WindowState.Maximized:
                     window.WindowState = WindowState.Normal;
@@ -58,7 +58,7 @@ namespace JalbeFen.ZennoVo
                     window.Left = normalleft - 0;
                     window.Width = normalwidth;
                     window.Height = normalheight;
-                    QualeLor.Instance.ChangeImage(imgMax, src: @JalbeFen.Language.Strings.MaxIcon);
+                    GlobalData.Instance.ChangeImage(imgMax, src: @JalbeFen.Language.Strings.MaxIcon);
                     break;
             }
         }
@@ -85,7 +85,7 @@ namespace JalbeFen.ZennoVo
         private void ShowLicenseWindow()
        {
            //未登录时显示登录窗口 
-           if (QualeLor.Instance.CurrentUser == null)
+           if (GlobalData.Instance.CurrentUser == null)
            {
                 MessageBox.Show(JalbeFen.Language.Strings.PlzLoginFirst);
                ShowUserLoginWindow();
@@ -130,7 +130,7 @@ namespace JalbeFen.ZennoVo
         public void RefreshUserStatus()
         {
             String MobileNo = "";
-            if (QualeLor.Instance.UserLoggedIn)
+            if (GlobalData.Instance.UserLoggedIn)
             {
                 lblMobileNo.Visibility = Visibility.Visible;
                 lblExit.Visibility = Visibility.Visible;
@@ -138,14 +138,14 @@ namespace JalbeFen.ZennoVo
                 lblRegister.Visibility = Visibility.Hidden;
                 imgRegister.Visibility = Visibility.Hidden;
        
-                if (QualeLor.Instance.CurrentUser != null)
+                if (GlobalData.Instance.CurrentUser != null)
                 {
-                    MobileNo = QualeLor.Instance.CurrentUser.MobileNo;
+                    MobileNo = GlobalData.Instance.CurrentUser.MobileNo;
 
                     if (MobileNo.Length > 8)
                         MobileNo = GetxxxString(MobileNo);
 
-                    if (QualeLor.Instance.CurrentUser.UserFrom == "QQ")
+                    if (GlobalData.Instance.CurrentUser.UserFrom == "QQ")
                         lblMobileNo.Content = $"{MobileNo}{JalbeFen.Language.Strings.CurrentLoginUserQQ}";
                     else
                         lblMobileNo.Content = $"{MobileNo}{JalbeFen.Language.Strings.CurrentLoginUser}";
@@ -202,7 +202,7 @@ namespace JalbeFen.ZennoVo
 
         private void TopBarUserControl_Loaded(object sender, RoutedEventArgs e)
         {
-            QualeLor.Instance.YiTopBar = this;
+            GlobalData.Instance.YiTopBar = this;
             RefreshUserStatus();
         }
 
@@ -215,7 +215,7 @@ namespace JalbeFen.ZennoVo
         {
             if (MessageBox.Show(JalbeFen.Language.Strings.ExitLoginConfirm, "",MessageBoxButton.YesNo)==MessageBoxResult.Yes)
             {
-                QualeLor.Instance.Logout();
+                GlobalData.Instance.Logout();
                 //退出登录后显示登录界面.
                 UserLogin userLogin = new UserLogin();
                 userLogin.ResizeMode = System.Windows.ResizeMode.NoResize;
@@ -235,10 +235,10 @@ namespace JalbeFen.ZennoVo
             switch (state)
             {
                 case WindowState.Maximized:
-                    QualeLor.Instance.ChangeImage(imgMax, src: @JalbeFen.Language.Strings.RestoreIconMouseOver);
+                    GlobalData.Instance.ChangeImage(imgMax, src: @JalbeFen.Language.Strings.RestoreIconMouseOver);
                     break;
                 case WindowState.Normal:
-                    QualeLor.Instance.ChangeImage(imgMax, src: @JalbeFen.Language.Strings.MaxIconMouseOver);
+                    GlobalData.Instance.ChangeImage(imgMax, src: @JalbeFen.Language.Strings.MaxIconMouseOver);
                     break;
             }
         }
@@ -250,10 +250,10 @@ namespace JalbeFen.ZennoVo
             switch (state)
             {
                 case WindowState.Maximized:
-                    QualeLor.Instance.ChangeImage(imgMax, src: @JalbeFen.Language.Strings.RestoreIcon);
+                    GlobalData.Instance.ChangeImage(imgMax, src: @JalbeFen.Language.Strings.RestoreIcon);
                     break;
                 case WindowState.Normal:
-                    QualeLor.Instance.ChangeImage(imgMax, src: @JalbeFen.Language.Strings.MaxIcon);
+                    GlobalData.Instance.ChangeImage(imgMax, src: @JalbeFen.Language.Strings.MaxIcon);
                     break;
             }
         }

@@ -11,7 +11,7 @@ using System.Windows.Controls;
 
 namespace JalbeFen.Tools
 {
-    public class QualeLor
+    public class GlobalData
     {
         public Frame FramePages { get; set; }
         public WelcomePage WelcomePage { get; set; }
@@ -185,7 +185,7 @@ namespace JalbeFen.Tools
                 LeftPanel.ChangeStackBackground(idx);
             }
         }
-        private QualeLor()
+        private GlobalData()
         {
             PublicKey = EncryptAndDecryptHelper.Decryt("86b3bfa3b0abdec4a19ea5967586aedbc6dab2dae17ea172a0aec08cb3c3d69fd9d993a6716a8e94b8adaddf94d7d3995d987da48ec7daa8c979b5baab64a693ad9d99e4cad4a9d6a29578a263a0bc90e2b29d77d8b6aba0749da5b3b7a3b8caa8d3af999965739a8c94c1ce999ebab4b3849f968f8296afacba7ab4af929f8578a4c4b8e6b6a687aba3aca4a6658a99b99b97cd9cd7a375875b76a49fc6c391b18dd0b4839da66688b9daafabd3989abbb9969d7eb1b6d7bcb69eae97b586aba161838fa8e4b0c794cec3789daa7981b3a6d7d0aa93aea3ae76a9939fb9b5ad92bbb7d2e3a3649c799fb490b28d94b3dfa2aaa9849ba1ada2d1c7bc9ab49ea8aaa068847eced1a8a9b5abd3b0a072a5687ea2a4b79c7bda9da46b7f67a08d92c3c5cfa9bca7a48a72a1909696e1bccd789ce37982678882b4b79fdab5b0ced3b99caa798aa3c3d6b2d987abb06fac97aa8d7eccdfbcdbbdb1a373a2799e87b2c4b08d9dbad6c4aca6669dae879ea891b2b5c9e3aca7a36f738fd9dcd1d3abd3e27e738172798690b1dad5b5d3d3aea66e6d669cb4adadcabfbbcfaca7956f");
             AppPath = System.AppDomain.CurrentDomain.BaseDirectory;
@@ -391,10 +391,10 @@ namespace JalbeFen.Tools
         private string PublicKey;
 
 
-        private static QualeLor instance = null;
+        private static GlobalData instance = null;
         private static readonly object padlock = new object();
 
-        public static QualeLor Instance
+        public static GlobalData Instance
         {
             get
             {
@@ -404,7 +404,7 @@ namespace JalbeFen.Tools
                     {
                         if (instance == null)
                         {
-                            instance = new QualeLor();
+                            instance = new GlobalData();
                         }
                     }
                 }
