@@ -288,7 +288,7 @@ namespace JalbeFen.Entity
                 {
 
                     JObject jsonObject = JObject.Parse(jsonString);
-                    JToken value = jsonObject.SelectToken(Constants.JSON_ORIGINAL_CHECK_PARAM_REAL_ESTATE_ID);
+                    JToken value = jsonObject.SelectToken(Constants.JSON_ORIGINAL_CHECK_PARAM_ARTICLE_ID);
                     string strValue = string.Empty;
                     if (value != null)
                     {
@@ -578,12 +578,12 @@ namespace JalbeFen.Entity
                 try
                 {
                     JObject jsonObject = JObject.Parse(labelExtractResult);
-                    IEnumerable<JToken> trustOneTargets = jsonObject.SelectTokens(Constants.JSON_TITLE_ANALYSIS_ARTICLE_TAGS_ROW, true);
-                    JToken[] trustOneTags = trustOneTargets.ToArray();
+                    IEnumerable<JToken> tagRows = jsonObject.SelectTokens(Constants.JSON_TITLE_ANALYSIS_ARTICLE_TAGS_ROW, true);
+                    JToken[] tagTokens = tagRows.ToArray();
 
-                    if (trustOneTags != null && trustOneTags.Length > 0)
+                    if (tagTokens != null && tagTokens.Length > 0)
                     {
-                        resultArray = trustOneTags[0].ToString();
+                        resultArray = tagTokens[0].ToString();
                         JArray jaData = (JArray)JsonConvert.DeserializeObject(resultArray);
 
                         String label = "";
@@ -860,14 +860,14 @@ namespace JalbeFen.Entity
                 if (sentencesViolations.Count > 0)
                 {
                     int count = 0;
-                    foreach (Violation tempOriginalCheckSentenceV3 in sentencesViolations)
+                    foreach (Violation violation in sentencesViolations)
                     {
                         if (count == 0)
                         {
-                            resultValue = tempOriginalCheckSentenceV3.Hint;
+                            resultValue = violation.Hint;
                         }
                         else
-                            resultValue = resultValue + tempOriginalCheckSentenceV3.Hint;
+                            resultValue = resultValue + violation.Hint;
                         count++;
                     }
                     resultValue = resultValue.Replace(Constants.ESCATE_TRANSLATE_0D0A, "");
@@ -1019,13 +1019,11 @@ namespace JalbeFen.Entity
                 return null;
             try
             {
-                String reuslt;
                 JObject jsonObject = JObject.Parse(jsonString);
                 JToken value = jsonObject.SelectToken(Constants.REST_RESPONSE_CODE, true);
                 if (value != null && value.ToString() != "")
                 {
-                    reuslt = value.ToString();
-                    return reuslt;
+                    return value.ToString();
                 }
                 else
                     return null;
@@ -1043,13 +1041,11 @@ namespace JalbeFen.Entity
                 return null;
             try
             {
-                String reuslt;
                 JObject jsonObject = JObject.Parse(jsonString);
                 JToken value = jsonObject.SelectToken(Constants.REST_RESPONSE_MESSAGE, true);
                 if (value != null)
                 {
-                    reuslt = value.ToString();
-                    return reuslt;
+                    return value.ToString();
                 }
                 else
                     return null;

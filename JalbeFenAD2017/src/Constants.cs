@@ -72,7 +72,7 @@ namespace JalbeFen.Entity
         public const string JSON_TITLE_ANALYSIS_ARTICLE_TAGS_COLUMN_WEIGHT = "weight";
 
         // 原创检测
-        public const string JSON_ORIGINAL_CHECK_PARAM_REAL_ESTATE_ID = "$.data.articleId";
+        public const string JSON_ORIGINAL_CHECK_PARAM_ARTICLE_ID = "$.data.articleId";
         public const string JSON_ORIGINAL_CHECK_TOTAL_SCORE_V2 = "$.data.score";
         public const string JSON_ORIGINAL_CHECK_TOTAL_SCORE_V3 = "$.data.score";
         public const string JSON_ORIGINAL_CHECK_TOTAL_SCORE_SOUGOU_V2 = "$.data.sougouScore";

@@ -210,7 +210,7 @@ namespace JalbeFen.Stubs
             }
 
             JObject data = new JObject();
-            data[Key(Constants.JSON_ORIGINAL_CHECK_PARAM_REAL_ESTATE_ID)] = Interlocked.Increment(ref lastArticleId);
+            data[Key(Constants.JSON_ORIGINAL_CHECK_PARAM_ARTICLE_ID)] = Interlocked.Increment(ref lastArticleId);
             data[Key(Constants.JSON_ORIGINAL_CHECK_TOTAL_SCORE_V2)] = scores[0];
             data[Key(Constants.JSON_ORIGINAL_CHECK_TOTAL_SCORE_SOUGOU_V2)] = scores[2];
             data[Key(Constants.JSON_ORIGINAL_CHECK_TOTAL_SCORE_360_V2)] = scores[1];
