@@ -32,8 +32,8 @@ namespace JalbeFen.Tools
         private IdWorker idworker;
         private string defautSql;
         private Article articleToPost;
-        private List<Violation> cs;
-        private List<int> ct;
+        private List<Violation> hintList;
+        private List<int> rTypeList;
         #region 异步检测使用
         private string bodyString;
         public delegate void CloseWaitingWindow(Window win);       
@@ -353,15 +353,15 @@ namespace JalbeFen.Tools
             //ArticleCheck tableName="ArticleCheck"
             string selectClause = "Select * from ArticleCheck ";
 
-            var crupperPosition = "";
+            var orderByClause = "";
 
             if (string.IsNullOrEmpty(orderBy))
             {
-                crupperPosition = " ORDER BY EntryDate DESC";
+                orderByClause = " ORDER BY EntryDate DESC";
             }
             else
             {
-                crupperPosition = orderBy;
+                orderByClause = orderBy;
             }
 
             //每次查询加上条件，UserId='当前登录用户的UserId'
@@ -369,11 +369,11 @@ namespace JalbeFen.Tools
 
             if (whereClause == "")
             {
-                sqlQuery = selectClause + " Where UserId='" + GlobalData.Instance.CurrentUser.Id + "' " + crupperPosition;
+                sqlQuery = selectClause + " Where UserId='" + GlobalData.Instance.CurrentUser.Id + "' " + orderByClause;
             }
             else
             {
-                sqlQuery = selectClause + " " + whereClause + " AND UserId='" + GlobalData.Instance.CurrentUser.Id + "' " + crupperPosition;
+                sqlQuery = selectClause + " " + whereClause + " AND UserId='" + GlobalData.Instance.CurrentUser.Id + "' " + orderByClause;
             }
 
             try
@@ -400,9 +400,8 @@ namespace JalbeFen.Tools
                 return list;
             }
 
-            foreach (var i in items)
+            foreach (var x in items)
             {
-                var x = i;
                 ArticleCheck article = new ArticleCheck();
                 article.Id = x.Id;
                 article.Title = x.Title;
@@ -466,9 +465,9 @@ namespace JalbeFen.Tools
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int RemoveArticleById(long Id)
         {
-            string whereClause = "DELETE FROM Article WHERE Id=" + Id.ToString();
+            string sql = "DELETE FROM Article WHERE Id=" + Id.ToString();
 
-            return RemoveArticle(whereClause);
+            return RemoveArticle(sql);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -491,9 +490,8 @@ namespace JalbeFen.Tools
                 return list;
             }
 
-            foreach (var i in items)
+            foreach (var x in items)
             {
-                var x = i;               
                 Article article = new Article();
                 article.Id = x.Id;
                 article.Title = x.Title;
@@ -524,9 +522,8 @@ namespace JalbeFen.Tools
                 return list;
             }
 
-            foreach (var i in items)
+            foreach (var x in items)
             {
-                var x = i;
                 ArticleCheckExport article = new ArticleCheckExport();
                 article.Id = x.Id;
                 article.Title = x.Title;
@@ -654,19 +651,19 @@ namespace JalbeFen.Tools
         public List<Violation> HintList
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return cs; }
+            get { return hintList; }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { cs = value; }
+            set { hintList = value; }
         }
 
         public List<int> RTypeList
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return ct; }
+            get { return rTypeList; }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { ct = value; }
+            set { rTypeList = value; }
         }
 
         /// <summary>
@@ -790,35 +787,35 @@ namespace JalbeFen.Tools
         {
             article.Content = docContent;
             var articleJson = CopyArticleJson(article);
-            string text = HttpPost(GlobalData.Instance.ArticleApiCheckRiskUrl, SerializeObject(articleJson));
-            if (string.IsNullOrEmpty(text))
+            string resultString = HttpPost(GlobalData.Instance.ArticleApiCheckRiskUrl, SerializeObject(articleJson));
+            if (string.IsNullOrEmpty(resultString))
             {
                 return null;
             }
-            Article article2 = JsonConvert.DeserializeObject<Article>(text);
-            return article2;
+            Article resultArticle = JsonConvert.DeserializeObject<Article>(resultString);
+            return resultArticle;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Article CheckRiskEncrypt(string docContent, Article article)
         {
             article.Content = docContent;
-            Article article2 = null;
-            string text = "";
-            string RiskCheck = "";
+            Article resultArticle = null;
+            string resultString = "";
+            string riskCheck = "";
             ApiResult apiResult = new ApiResult(1, "", "");
             try
             {
                 var articleJson = CopyArticleJson(article);
 
-                string text2 = Instance.SerializeObject(articleJson);
+                string paramString = Instance.SerializeObject(articleJson);
                 RSACryptoService2 rsacryptoService = new RSACryptoService2(null, LicenseManager.Instance.PublicKey);
-                string text3 = rsacryptoService.Encrypt(text2);
-                string postData = HttpUtility.UrlEncode("bodyData", Encoding.UTF8) + "=" + HttpUtility.UrlEncode(text3, Encoding.UTF8);
-                string text4 = rsacryptoService.Encrypt(GlobalData.Instance.AesKey);
-                postData = postData + "&" + HttpUtility.UrlEncode("data", Encoding.UTF8) + "=" + HttpUtility.UrlEncode(text4, Encoding.UTF8);
-                text = HttpPostEncrypt(GlobalData.Instance.ArticleApiCheckRiskUrl, postData);
-                if (string.IsNullOrEmpty(text))
+                string paramStringEncrypt = rsacryptoService.Encrypt(paramString);
+                string postData = HttpUtility.UrlEncode("bodyData", Encoding.UTF8) + "=" + HttpUtility.UrlEncode(paramStringEncrypt, Encoding.UTF8);
+                string paramAESKey = rsacryptoService.Encrypt(GlobalData.Instance.AesKey);
+                postData = postData + "&" + HttpUtility.UrlEncode("data", Encoding.UTF8) + "=" + HttpUtility.UrlEncode(paramAESKey, Encoding.UTF8);
+                resultString = HttpPostEncrypt(GlobalData.Instance.ArticleApiCheckRiskUrl, postData);
+                if (string.IsNullOrEmpty(resultString))
                 {
                     LogManager.WriteMethodLog(article.Title, "检测网络错误");
                     apiResult.Code = -1;
@@ -828,14 +825,13 @@ namespace JalbeFen.Tools
                 }
                 else
                 {
-                    string s = "";
-                    s = RSACryptoService2.AesDecrypt(text, GlobalData.Instance.AesKey);
+                    string resultStringDecrypt = RSACryptoService2.AesDecrypt(resultString, GlobalData.Instance.AesKey);
 
-                    article2 = JsonConvert.DeserializeObject<Article>(s);
+                    resultArticle = JsonConvert.DeserializeObject<Article>(resultStringDecrypt);
 
-                    RiskCheck = article2.RiskCheck;
-                    var code = ArticleCheckResult.Instance.getResultCode(RiskCheck);
-                    var msg = ArticleCheckResult.Instance.getResultMsg(RiskCheck);
+                    riskCheck = resultArticle.RiskCheck;
+                    var code = ArticleCheckResult.Instance.getResultCode(riskCheck);
+                    var msg = ArticleCheckResult.Instance.getResultMsg(riskCheck);
                     if (code != "1" && code != "-7")
                     {
                         apiResult.Code = -1;
@@ -846,15 +842,15 @@ namespace JalbeFen.Tools
                     {
                         apiResult.Code = 1;
                         apiResult.Msg = "成功";
-                        apiResult.Data = RiskCheck;
+                        apiResult.Data = riskCheck;
                     }
-                    article2.RiskCheckApiResult = apiResult;
-                    return article2;
+                    resultArticle.RiskCheckApiResult = apiResult;
+                    return resultArticle;
                 }
             }
             catch (Exception ex)
             {
-                LogManager.WriteMethodExceptionLog(text, "检测网络错误", ex);
+                LogManager.WriteMethodExceptionLog(resultString, "检测网络错误", ex);
                 apiResult.Code = -1;
                 apiResult.Msg = "检测失败，平台网络无法连接请稍候重试";
                 apiResult.Data = "";
@@ -868,22 +864,22 @@ namespace JalbeFen.Tools
         public Article AnalysisTitleEncrypt(string docContent, Article article)
         {
             article.Content = docContent;
-            Article article2 = null;
-            string text = "";
-            string RiskCheck = "";
+            Article resultArticle = null;
+            string resultString = "";
+            string titleAnalysis = "";
             ApiResult apiResult = new ApiResult(1, "", "");
             try
             {
                 var articleJson = CopyArticleJson(article);
 
-                string text2 = Instance.SerializeObject(articleJson);
+                string paramString = Instance.SerializeObject(articleJson);
                 RSACryptoService2 rsacryptoService = new RSACryptoService2(null, LicenseManager.Instance.PublicKey);
-                string text3 = rsacryptoService.Encrypt(text2);
-                string postData = HttpUtility.UrlEncode("bodyData", Encoding.UTF8) + "=" + HttpUtility.UrlEncode(text3, Encoding.UTF8);
-                string text4 = rsacryptoService.Encrypt(GlobalData.Instance.AesKey);
-                postData = postData + "&" + HttpUtility.UrlEncode("data", Encoding.UTF8) + "=" + HttpUtility.UrlEncode(text4, Encoding.UTF8);
-                text = HttpPostEncrypt(GlobalData.Instance.ArticleApiAnalysisTitleUrl, postData);
-                if (string.IsNullOrEmpty(text))
+                string paramStringEncrypt = rsacryptoService.Encrypt(paramString);
+                string postData = HttpUtility.UrlEncode("bodyData", Encoding.UTF8) + "=" + HttpUtility.UrlEncode(paramStringEncrypt, Encoding.UTF8);
+                string paramAESKey = rsacryptoService.Encrypt(GlobalData.Instance.AesKey);
+                postData = postData + "&" + HttpUtility.UrlEncode("data", Encoding.UTF8) + "=" + HttpUtility.UrlEncode(paramAESKey, Encoding.UTF8);
+                resultString = HttpPostEncrypt(GlobalData.Instance.ArticleApiAnalysisTitleUrl, postData);
+                if (string.IsNullOrEmpty(resultString))
                 {
                     apiResult.Code = -1;
                     apiResult.Msg = "检测失败，平台网络无法连接请稍候重试";
@@ -892,14 +888,13 @@ namespace JalbeFen.Tools
                 }
                 else
                 {
-                    string s = "";
-                    s = RSACryptoService2.AesDecrypt(text, GlobalData.Instance.AesKey);
+                    string resultStringDecrypt = RSACryptoService2.AesDecrypt(resultString, GlobalData.Instance.AesKey);
 
-                    article2 = JsonConvert.DeserializeObject<Article>(s);
+                    resultArticle = JsonConvert.DeserializeObject<Article>(resultStringDecrypt);
 
-                    RiskCheck = article2.TitleAnalysis;
-                    var code = ArticleCheckResult.Instance.getResultCode(RiskCheck);
-                    var msg = ArticleCheckResult.Instance.getResultMsg(RiskCheck);
+                    titleAnalysis = resultArticle.TitleAnalysis;
+                    var code = ArticleCheckResult.Instance.getResultCode(titleAnalysis);
+                    var msg = ArticleCheckResult.Instance.getResultMsg(titleAnalysis);
                     if (code != "1" && code != "-7")
                     {
                         apiResult.Code = -1;
@@ -910,15 +905,15 @@ namespace JalbeFen.Tools
                     {
                         apiResult.Code = 1;
                         apiResult.Msg = "成功";
-                        apiResult.Data = RiskCheck;
+                        apiResult.Data = titleAnalysis;
                     }
-                    article2.TitleAnalysisApiResult = apiResult;
-                    return article2;
+                    resultArticle.TitleAnalysisApiResult = apiResult;
+                    return resultArticle;
                 }
             }
             catch (Exception ex)
             {
-                LogManager.WriteMethodExceptionLog(text, "标题分析错误:", ex);
+                LogManager.WriteMethodExceptionLog(resultString, "标题分析错误:", ex);
                 apiResult.Code = -1;
                 apiResult.Msg = "检测失败，平台网络无法连接请稍候重试";
                 apiResult.Data = "";
@@ -932,22 +927,22 @@ namespace JalbeFen.Tools
         public Article ExtractTagEncrypt(string docContent, Article article)
         {
             article.Content = docContent;
-            Article article2 = null;
-            string text = "";
-            string RiskCheck = "";
+            Article resultArticle = null;
+            string resultString = "";
+            string labelExtract = "";
             ApiResult apiResult = new ApiResult(1, "", "");
             try
             {
                 var articleJson = CopyArticleJson(article);
 
-                string text2 = Instance.SerializeObject(articleJson);
+                string paramString = Instance.SerializeObject(articleJson);
                 RSACryptoService2 rsacryptoService = new RSACryptoService2(null, LicenseManager.Instance.PublicKey);
-                string text3 = rsacryptoService.Encrypt(text2);
-                string postData = HttpUtility.UrlEncode("bodyData", Encoding.UTF8) + "=" + HttpUtility.UrlEncode(text3, Encoding.UTF8);
-                string text4 = rsacryptoService.Encrypt(GlobalData.Instance.AesKey);
-                postData = postData + "&" + HttpUtility.UrlEncode("data", Encoding.UTF8) + "=" + HttpUtility.UrlEncode(text4, Encoding.UTF8);
-                text = HttpPostEncrypt(GlobalData.Instance.ArticleApiExtractTagUrl, postData);
-                if (string.IsNullOrEmpty(text))
+                string paramStringEncrypt = rsacryptoService.Encrypt(paramString);
+                string postData = HttpUtility.UrlEncode("bodyData", Encoding.UTF8) + "=" + HttpUtility.UrlEncode(paramStringEncrypt, Encoding.UTF8);
+                string paramAESKey = rsacryptoService.Encrypt(GlobalData.Instance.AesKey);
+                postData = postData + "&" + HttpUtility.UrlEncode("data", Encoding.UTF8) + "=" + HttpUtility.UrlEncode(paramAESKey, Encoding.UTF8);
+                resultString = HttpPostEncrypt(GlobalData.Instance.ArticleApiExtractTagUrl, postData);
+                if (string.IsNullOrEmpty(resultString))
                 {
                     apiResult.Code = -1;
                     apiResult.Msg = "检测失败，平台网络无法连接请稍候重试";
@@ -956,14 +951,13 @@ namespace JalbeFen.Tools
                 }
                 else
                 {
-                    string s = "";
-                    s = RSACryptoService2.AesDecrypt(text, GlobalData.Instance.AesKey);
+                    string resultStringDecrypt = RSACryptoService2.AesDecrypt(resultString, GlobalData.Instance.AesKey);
 
-                    article2 = JsonConvert.DeserializeObject<Article>(s);
+                    resultArticle = JsonConvert.DeserializeObject<Article>(resultStringDecrypt);
 
-                    RiskCheck = article2.LabelExtract;
-                    var code = ArticleCheckResult.Instance.getResultCode(RiskCheck);
-                    var msg = ArticleCheckResult.Instance.getResultMsg(RiskCheck);
+                    labelExtract = resultArticle.LabelExtract;
+                    var code = ArticleCheckResult.Instance.getResultCode(labelExtract);
+                    var msg = ArticleCheckResult.Instance.getResultMsg(labelExtract);
                     if (code != "1" && code != "-7")
                     {
                         apiResult.Code = -1;
@@ -974,15 +968,15 @@ namespace JalbeFen.Tools
                     {
                         apiResult.Code = 1;
                         apiResult.Msg = "成功";
-                        apiResult.Data = RiskCheck;
+                        apiResult.Data = labelExtract;
                     }
-                    article2.LabelExtractApiResult = apiResult;
-                    return article2;
+                    resultArticle.LabelExtractApiResult = apiResult;
+                    return resultArticle;
                 }
             }
             catch (Exception ex)
             {
-                LogManager.WriteMethodExceptionLog(text, "文章标签错误:", ex);
+                LogManager.WriteMethodExceptionLog(resultString, "文章标签错误:", ex);
                 apiResult.Code = -1;
                 apiResult.Msg = "检测失败，平台网络无法连接请稍候重试";
                 apiResult.Data = "";
@@ -997,35 +991,35 @@ namespace JalbeFen.Tools
         {
             article.Content = docContent;
             var articleJson = CopyArticleJson(article);
-            string text = HttpPost(GlobalData.Instance.ArticleApiCheckOriginalityUrl, SerializeObject(articleJson));
-            if (string.IsNullOrEmpty(text))
+            string resultString = HttpPost(GlobalData.Instance.ArticleApiCheckOriginalityUrl, SerializeObject(articleJson));
+            if (string.IsNullOrEmpty(resultString))
             {
                 return null;
             }
-            Article article2 = JsonConvert.DeserializeObject<Article>(text);
-            return article2;
+            Article resultArticle = JsonConvert.DeserializeObject<Article>(resultString);
+            return resultArticle;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Article CheckOriginalityEncrypt(string docContent, Article article)
         {
             article.Content = docContent;
-            Article article2 = null;
-            string text = "";
+            Article resultArticle = null;
+            string resultString = "";
             string originalAnalysis = "";
             ApiResult apiResult = new ApiResult(1, "", "");
             try
             {
                 var articleJson = CopyArticleJson(article);
 
-                string text2 = Instance.SerializeObject(articleJson);
+                string paramString = Instance.SerializeObject(articleJson);
                 RSACryptoService2 rsacryptoService = new RSACryptoService2(null, LicenseManager.Instance.PublicKey);
-                string text3 = rsacryptoService.Encrypt(text2);
-                string postData = HttpUtility.UrlEncode("bodyData", Encoding.UTF8) + "=" + HttpUtility.UrlEncode(text3, Encoding.UTF8);
-                string text4 = rsacryptoService.Encrypt(GlobalData.Instance.AesKey);
-                postData = postData + "&" + HttpUtility.UrlEncode("data", Encoding.UTF8) + "=" + HttpUtility.UrlEncode(text4, Encoding.UTF8);
-                text = HttpPostEncrypt(GlobalData.Instance.ArticleApiCheckOriginalityUrl, postData);
-                if (string.IsNullOrEmpty(text))
+                string paramStringEncrypt = rsacryptoService.Encrypt(paramString);
+                string postData = HttpUtility.UrlEncode("bodyData", Encoding.UTF8) + "=" + HttpUtility.UrlEncode(paramStringEncrypt, Encoding.UTF8);
+                string paramAESKey = rsacryptoService.Encrypt(GlobalData.Instance.AesKey);
+                postData = postData + "&" + HttpUtility.UrlEncode("data", Encoding.UTF8) + "=" + HttpUtility.UrlEncode(paramAESKey, Encoding.UTF8);
+                resultString = HttpPostEncrypt(GlobalData.Instance.ArticleApiCheckOriginalityUrl, postData);
+                if (string.IsNullOrEmpty(resultString))
                 {
                     LogManager.WriteMethodLog(article.Title, "检测网络错误");
                     apiResult.Code = -1;
@@ -1035,12 +1029,11 @@ namespace JalbeFen.Tools
                 }
                 else
                 {
-                    string s = "";
-                    s = RSACryptoService2.AesDecrypt(text, GlobalData.Instance.AesKey);
+                    string resultStringDecrypt = RSACryptoService2.AesDecrypt(resultString, GlobalData.Instance.AesKey);
 
-                    article2 = JsonConvert.DeserializeObject<Article>(s);
+                    resultArticle = JsonConvert.DeserializeObject<Article>(resultStringDecrypt);
 
-                    originalAnalysis = article2.OriginalAnalysis;
+                    originalAnalysis = resultArticle.OriginalAnalysis;
                     var code = ArticleCheckResult.Instance.getResultCode(originalAnalysis);
                     var msg = ArticleCheckResult.Instance.getResultMsg(originalAnalysis);
                     if (code != "1" && code != "-7")
@@ -1055,13 +1048,13 @@ namespace JalbeFen.Tools
                         apiResult.Msg = "成功";
                         apiResult.Data = originalAnalysis;
                     }
-                    article2.OriginalAnalysisApiResult = apiResult;
-                    return article2;
+                    resultArticle.OriginalAnalysisApiResult = apiResult;
+                    return resultArticle;
                 }
             }
             catch (Exception ex)
             {
-                LogManager.WriteMethodExceptionLog(text, "检测网络错误", ex);
+                LogManager.WriteMethodExceptionLog(resultString, "检测网络错误", ex);
                 apiResult.Code = -1;
                 apiResult.Msg = "检测失败，平台网络无法连接请稍候重试";
                 apiResult.Data = "";
@@ -1203,7 +1196,7 @@ namespace JalbeFen.Tools
                 httpWebRequest.KeepAlive = true;
                 httpWebRequest.UserAgent = "Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.1; SV1; .NET CLR 1.1.4322)";
                 byte[] bytes = encoding.GetBytes(body);
-                httpWebRequest.ContentLength = (long)bytes.Length;
+                httpWebRequest.ContentLength = bytes.Length;
                 httpWebRequest.GetRequestStream().Write(bytes, 0, bytes.Length);
                 HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
                 using (StreamReader streamReader = new StreamReader(httpWebResponse.GetResponseStream(), Encoding.UTF8))
@@ -1248,7 +1241,7 @@ namespace JalbeFen.Tools
 
                 httpWebRequest.Method = "POST";
                 httpWebRequest.ContentType = "application/x-www-form-urlencoded";
-                httpWebRequest.ContentLength = (long)bytes.Length;
+                httpWebRequest.ContentLength = bytes.Length;
                 httpWebRequest.GetRequestStream().Write(bytes, 0, bytes.Length);
                 HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
 
