@@ -11,7 +11,7 @@ namespace JalbeFen
     /// </summary>
     public partial class CheckHistoryWindow : Window
     {
-        private CheckHistoryPage ck;
+        private CheckHistoryPage checkHistoryPage;
 
 
         public CheckHistoryWindow()
@@ -19,7 +19,7 @@ namespace JalbeFen
             InitializeComponent();
         }
 
-        public CheckHistoryPage CheckHistoryPage { get => ck; set => ck = value; }
+        public CheckHistoryPage CheckHistoryPage { get => checkHistoryPage; set => checkHistoryPage = value; }
 
         private void WindowCheckHistory_Loaded(object sender, RoutedEventArgs e)
         {

@@ -29,7 +29,7 @@ namespace JalbeFen
             InitializeComponent();
         }
 
-        private CheckHistoryWindow cn = null;
+        private CheckHistoryWindow windowCheckProgress = null;
 
         private void StartTimer()
         {
@@ -38,11 +38,11 @@ namespace JalbeFen
 
             if (GlobalData.Instance.IsTesting == 2)
             {
-                dispatcherTimer.Interval = new TimeSpan((int)0, (int)0, (int)10);
+                dispatcherTimer.Interval = new TimeSpan(0, 0, 10);
             }
             else
             {
-                dispatcherTimer.Interval = new TimeSpan((int)0, (int)0, (int)2);
+                dispatcherTimer.Interval = new TimeSpan(0, 0, 2);
             }
             dispatcherTimer.Start();
         }
@@ -238,7 +238,7 @@ namespace JalbeFen
  
         #region 检查进度是否显示
 
-        public CheckHistoryWindow WindowCheckProgress { get => cn; set => cn = value; }
+        public CheckHistoryWindow WindowCheckProgress { get => windowCheckProgress; set => windowCheckProgress = value; }
 
         public void ShowCheckProgressWindow()
         {

@@ -37,13 +37,13 @@ namespace JalbeFen.Pages {
             if (CurrentArticleResult == null) {
                 return;
             }
-            var similarArtis = CurrentArticleResult.getOriginalCheckTitleSimilar();
-            if (similarArtis != null && similarArtis.Count > 0) {
-                var similarArti = similarArtis[0];
-                if (similarArti != null) {
-                    lblArticleTitle.Content = similarArti.ArticleTile;
-                    lblSimilarDegree.Content = similarArti.SimilarDegree.ToString() + "%";
-                    PaintChart(this.similarChart, similarArti.TitlePlantform ?? new Dictionary<string, double>());
+            var similarTitles = CurrentArticleResult.getOriginalCheckTitleSimilar();
+            if (similarTitles != null && similarTitles.Count > 0) {
+                var similarTitle = similarTitles[0];
+                if (similarTitle != null) {
+                    lblArticleTitle.Content = similarTitle.ArticleTile;
+                    lblSimilarDegree.Content = similarTitle.SimilarDegree.ToString() + "%";
+                    PaintChart(this.similarChart, similarTitle.TitlePlantform ?? new Dictionary<string, double>());
                 }
             } else {
                 lblArticleTitle.Content = "";
@@ -73,10 +73,8 @@ namespace JalbeFen.Pages {
             mySeriesOfDouble.IsVisibleInLegend = false;
             mySeriesOfDouble.IsValueShownAsLabel = true;
 
-            var date = System.DateTime.Now.Date;
             foreach (var p in titlePlantforms) {
                 mySeriesOfDouble.Points.AddXY(p.Key, p.Value);
-                date = date.AddDays(1);
             }
 
             chart.Series.Add(mySeriesOfDouble);

@@ -26,7 +26,7 @@ namespace JalbeFen.Pages
 
         private Entity.Article article;
 
-        private Entity.ArticleCheckResult gd = null;
+        private Entity.ArticleCheckResult currentArticleResult = null;
 
         #endregion 成员变量
 
@@ -34,8 +34,8 @@ namespace JalbeFen.Pages
 
         private Entity.ArticleCheckResult CurrentArticleResult
         {
-            get { return gd; }
-            set { gd = value; }
+            get { return currentArticleResult; }
+            set { currentArticleResult = value; }
         }
 
         public JalbeFen.Entity.Article CurrentArticle

@@ -20,7 +20,7 @@ namespace JalbeFen.Pages
 
         private JalbeFen.Entity.Article article;
 
-        private Entity.ArticleCheckResult ge = null;
+        private Entity.ArticleCheckResult currentArticleResult = null;
 
 
         #endregion 成员变量
@@ -29,8 +29,8 @@ namespace JalbeFen.Pages
 
         private Entity.ArticleCheckResult CurrentArticleResult
         {
-            get { return ge; }
-            set { ge = value; }
+            get { return currentArticleResult; }
+            set { currentArticleResult = value; }
         }
 
         public JalbeFen.Entity.Article CurrentArticle

@@ -20,7 +20,7 @@ namespace JalbeFen.ZennoVo
     /// </summary>
     public partial class ArticleGrid : System.Windows.Controls.UserControl
     {
-        private static ArticleGrid gn;
+        private static ArticleGrid instance;
         private ArticleManager articleManager;
         private ObservableCollection<Article> Articles;
         private WaitingWindow waitingWindow;
@@ -47,7 +47,7 @@ namespace JalbeFen.ZennoVo
             gridArticles.SelectionMode = DataGridSelectionMode.Extended;
             Instance = this;
         }
-        public static ArticleGrid Instance { get => gn; set => gn = value; }
+        public static ArticleGrid Instance { get => instance; set => instance = value; }
 
         public void ReloadArticles()
         {           
@@ -376,7 +376,7 @@ namespace JalbeFen.ZennoVo
             for (int i = 0; i < gridArticles.Items.Count; i++)
             {
                 DataGridTemplateColumn col = gridArticles.Columns[1] as DataGridTemplateColumn;
-                FrameworkElement ce = (FrameworkElement)gridArticles.Columns[1].GetCellContent(gridArticles.Items[i]);
+                FrameworkElement ce = gridArticles.Columns[1].GetCellContent(gridArticles.Items[i]);
 
                 if (ce != null)
                 {
@@ -390,7 +390,7 @@ namespace JalbeFen.ZennoVo
 
                 // Now get the other column            
                 col = gridArticles.Columns[3] as DataGridTemplateColumn;
-                ce = (FrameworkElement)gridArticles.Columns[3].GetCellContent(gridArticles.Items[i]);
+                ce = gridArticles.Columns[3].GetCellContent(gridArticles.Items[i]);
 
                 if (ce != null)
                 {
@@ -422,7 +422,7 @@ namespace JalbeFen.ZennoVo
                 for (int i = gridArticles.Items.Count - 1; i >= 0; i--)
                 {
                     DataGridTemplateColumn col = gridArticles.Columns[1] as DataGridTemplateColumn;
-                    FrameworkElement ce = (FrameworkElement)gridArticles.Columns[1].GetCellContent(gridArticles.Items[i]);
+                    FrameworkElement ce = gridArticles.Columns[1].GetCellContent(gridArticles.Items[i]);
 
                     if (ce != null)
                     {
@@ -602,7 +602,7 @@ namespace JalbeFen.ZennoVo
             for (int i = gridArticles.Items.Count - 1; i >= 0; i--)
             {
                 DataGridTemplateColumn col = gridArticles.Columns[3] as DataGridTemplateColumn;
-                FrameworkElement ce = (FrameworkElement)gridArticles.Columns[3].GetCellContent(gridArticles.Items[i]);
+                FrameworkElement ce = gridArticles.Columns[3].GetCellContent(gridArticles.Items[i]);
                 if (ce != null)
                 {
                     Image img = col.CellTemplate.FindName("imgStatus", ce) as Image;
@@ -654,7 +654,7 @@ namespace JalbeFen.ZennoVo
             for (int i = gridArticles.Items.Count - 1; i >= 0; i--)
             {
                 DataGridTemplateColumn col = gridArticles.Columns[3] as DataGridTemplateColumn;
-                FrameworkElement ce = (FrameworkElement)gridArticles.Columns[3].GetCellContent(gridArticles.Items[i]);
+                FrameworkElement ce = gridArticles.Columns[3].GetCellContent(gridArticles.Items[i]);
                 if (ce != null)
                 {
                     DependencyObject dependencyObject = gridArticles.ItemContainerGenerator.ContainerFromIndex(i);
@@ -831,11 +831,11 @@ namespace JalbeFen.ZennoVo
                         article.MobileNo = GlobalData.Instance.CurrentUser.MobileNo;
                         article.ReCheckCount = 0;
                         Article articleToProceed = ArticleManager.Instance.CopyArticle(article);                                               
-                        Task t8 = new Task(() =>
+                        Task task = new Task(() =>
                         {
                             CheckOneArticle(article, articleToProceed, count);
                         });
-                        t8.Start();
+                        task.Start();
                         count++;
                     }
                 }
@@ -910,7 +910,7 @@ namespace JalbeFen.ZennoVo
             for (int i = 0; i <= gridArticles.Items.Count - 1; i++)
             {
                 DataGridTemplateColumn col = gridArticles.Columns[columnIndex] as DataGridTemplateColumn;
-                FrameworkElement ce = (FrameworkElement)gridArticles.Columns[columnIndex].GetCellContent(this.gridArticles.Items[i]);
+                FrameworkElement ce = gridArticles.Columns[columnIndex].GetCellContent(this.gridArticles.Items[i]);
                 if (ce != null)
                 {
                     Image img = col.CellTemplate.FindName(controlName, ce) as Image;
@@ -937,7 +937,7 @@ namespace JalbeFen.ZennoVo
                     }
                     else
                     {
-                        T result = FindVisualChildByName<T>(child, name) as T;
+                        T result = FindVisualChildByName<T>(child, name);
                         if (result != null)
                             return result;
                     }
@@ -957,7 +957,7 @@ namespace JalbeFen.ZennoVo
 
         private void DataGridSort(string ColumnName, System.ComponentModel.ListSortDirection DescOrAsce)
         {
-            System.ComponentModel.ICollectionView dataView = (System.ComponentModel.ICollectionView)System.Windows.Data.CollectionViewSource.GetDefaultView(this.gridArticles.ItemsSource);
+            System.ComponentModel.ICollectionView dataView = System.Windows.Data.CollectionViewSource.GetDefaultView(this.gridArticles.ItemsSource);
             dataView.SortDescriptions.Clear();  //清空DataGrid排序
             System.ComponentModel.SortDescription sd = new System.ComponentModel.SortDescription(ColumnName, DescOrAsce);
             dataView.SortDescriptions.Add(sd);
