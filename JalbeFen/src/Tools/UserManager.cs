@@ -97,7 +97,7 @@ namespace JalbeFen.Tools
             if (user == null)
                 return false;
 
-            user.RememberExpire = DateTime.Now.AddDays(15);
+            user.RememberExpire = DateTime.Now.AddDays(GlobalData.Instance.RememberExpiredDays);
 
             string sqlUnRemember = "update Users set RememberPassword = '0',RememberExpire = null where RememberPassword = '1';";
             string sqlRemember = "INSERT INTO Users(Id,UserName,IsActive,IdentityCode,MobileNo,IsRegistered,Password,EntryTime,RememberPassword,RememberExpire)"
@@ -164,7 +164,6 @@ namespace JalbeFen.Tools
                 var tmpUser = out_user.FirstOrDefault();
                 if (tmpUser == null)
                     return null;
-                double days = Convert.ToDouble(GlobalData.Instance.RememberExpiredDays);
 
                 //检查 记住该设备 的时间是否过期，过期则自动注销
                 var timeSpan = tmpUser.RememberExpire - DateTime.Now;
