@@ -68,8 +68,7 @@ namespace JalbeFen.ZennoVo
                 object statusImage = FindName(gridArticles, 3, i, "imgStatus");
                 if (statusImage != null)
                 {
-                    DependencyObject dependencyObject = gridArticles.ItemContainerGenerator.ContainerFromIndex(i);
-                    DataGridRow dataGridRow = (DataGridRow)dependencyObject;
+                    DataGridRow dataGridRow = (DataGridRow)gridArticles.ItemContainerGenerator.ContainerFromIndex(i);
                     article = dataGridRow.Item as Article;
                     status = article.RiskStatus;
                     System.Windows.Media.Imaging.BitmapImage image2 = new System.Windows.Media.Imaging.BitmapImage();
@@ -344,8 +343,7 @@ namespace JalbeFen.ZennoVo
                     CheckBox chkbutton = col.CellTemplate.FindName("checkBox", ce) as CheckBox;                  
                     if (checkBox == chkbutton) {                       
                         rowId = i;                        
-                        DependencyObject dependencyObject = gridArticles.ItemContainerGenerator.ContainerFromIndex(i);
-                        DataGridRow dataGridRow = (DataGridRow)dependencyObject;
+                        DataGridRow dataGridRow = (DataGridRow)gridArticles.ItemContainerGenerator.ContainerFromIndex(i);
                         SelectDataGridRow(gridArticles, i);
                         break;
                     }
@@ -371,7 +369,6 @@ namespace JalbeFen.ZennoVo
 
         private void BtnDelete_Click(object sender, RoutedEventArgs e)
         {
-            int rowId = 0;
             int deletedItemCount = 0;            
             for (int i = 0; i < gridArticles.Items.Count; i++)
             {
@@ -430,8 +427,7 @@ namespace JalbeFen.ZennoVo
                         if (chkbutton.IsChecked == true)
                         {
                             removeIndex = i;                            
-                            DependencyObject dependencyObject = gridArticles.ItemContainerGenerator.ContainerFromIndex( i);                            
-                            DataGridRow dataGridRow = (DataGridRow)dependencyObject;
+                            DataGridRow dataGridRow = (DataGridRow)gridArticles.ItemContainerGenerator.ContainerFromIndex( i);
                             articleToDelete = dataGridRow.Item as Article;                            
                             articleManager.RemoveArticleById(articleToDelete.Id);                           
                             Articles.Remove(articleToDelete);                           
@@ -608,8 +604,7 @@ namespace JalbeFen.ZennoVo
                     Image img = col.CellTemplate.FindName("imgStatus", ce) as Image;
                     if (img != null)
                     {
-                        DependencyObject dependencyObject = gridArticles.ItemContainerGenerator.ContainerFromIndex(i);
-                        DataGridRow dataGridRow = (DataGridRow)dependencyObject;
+                        DataGridRow dataGridRow = (DataGridRow)gridArticles.ItemContainerGenerator.ContainerFromIndex(i);
                         Article articleToDisplay = dataGridRow.Item as Article;
                         if (articleToDisplay.Id == article.Id)
                         {
@@ -657,8 +652,7 @@ namespace JalbeFen.ZennoVo
                 FrameworkElement ce = gridArticles.Columns[3].GetCellContent(gridArticles.Items[i]);
                 if (ce != null)
                 {
-                    DependencyObject dependencyObject = gridArticles.ItemContainerGenerator.ContainerFromIndex(i);
-                    DataGridRow dataGridRow = (DataGridRow)dependencyObject;
+                    DataGridRow dataGridRow = (DataGridRow)gridArticles.ItemContainerGenerator.ContainerFromIndex(i);
                     articleToDisplay = dataGridRow.Item as Article;
                     if (articleToDisplay.Id == article.Id)
                     {
@@ -685,8 +679,7 @@ namespace JalbeFen.ZennoVo
             {                
                 index = i;
                 // Get current article.
-                DependencyObject dependencyObject = gridArticles.ItemContainerGenerator.ContainerFromIndex(i);
-                DataGridRow dataGridRow = (DataGridRow)dependencyObject;
+                DataGridRow dataGridRow = (DataGridRow)gridArticles.ItemContainerGenerator.ContainerFromIndex(i);
                 articleToDisplay = dataGridRow.Item as Article;
                 if (articleToDisplay.Id == article.Id)
                 {
@@ -825,8 +818,7 @@ namespace JalbeFen.ZennoVo
                     if (chkbutton.IsChecked == true)
                     {
                         rowId = i;
-                        DependencyObject dependencyObject = gridArticles.ItemContainerGenerator.ContainerFromIndex(i);
-                        DataGridRow dataGridRow = (DataGridRow)dependencyObject;
+                        DataGridRow dataGridRow = (DataGridRow)gridArticles.ItemContainerGenerator.ContainerFromIndex(i);
                         Article article = dataGridRow.Item as Article;
                         article.MobileNo = GlobalData.Instance.CurrentUser.MobileNo;
                         article.ReCheckCount = 0;

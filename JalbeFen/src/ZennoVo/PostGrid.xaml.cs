@@ -77,9 +77,7 @@ namespace JalbeFen.ZennoVo
 
                 if (statusControl != null)
                 {
-                    DependencyObject row = gridArticles.ItemContainerGenerator.ContainerFromIndex(i);
-
-                    DataGridRow drr = (DataGridRow)row;
+                    DataGridRow drr = (DataGridRow)gridArticles.ItemContainerGenerator.ContainerFromIndex(i);
 
                     article = drr.Item as Article;
                     strStatus = article.RiskStatus;
@@ -384,9 +382,7 @@ namespace JalbeFen.ZennoVo
                     {
                         index = i;
 
-                        DependencyObject row = gridArticles.ItemContainerGenerator.ContainerFromIndex(i);
-
-                        DataGridRow drr = (DataGridRow)row;
+                        DataGridRow drr = (DataGridRow)gridArticles.ItemContainerGenerator.ContainerFromIndex(i);
 
                         SelectDataGridRow(gridArticles, i);
                         return;
@@ -487,9 +483,7 @@ namespace JalbeFen.ZennoVo
                     {
                         index = i;
 
-                        DependencyObject row = gridArticles.ItemContainerGenerator.ContainerFromIndex(i);
-
-                        DataGridRow drr = (DataGridRow)row;
+                        DataGridRow drr = (DataGridRow)gridArticles.ItemContainerGenerator.ContainerFromIndex(i);
 
                         Article article = drr.Item as Article;
 
@@ -728,9 +722,7 @@ namespace JalbeFen.ZennoVo
                     {
                         index = i;
 
-                        DependencyObject row = gridArticles.ItemContainerGenerator.ContainerFromIndex(i);
-
-                        DataGridRow drr = (DataGridRow)row;
+                        DataGridRow drr = (DataGridRow)gridArticles.ItemContainerGenerator.ContainerFromIndex(i);
 
                         articleToCheck = drr.Item as Article;
 
@@ -792,9 +784,7 @@ namespace JalbeFen.ZennoVo
 
                 if (cellOfFilename != null)
                 {
-                    DependencyObject row = gridArticles.ItemContainerGenerator.ContainerFromIndex(i);
-
-                    DataGridRow drr = (DataGridRow)row;
+                    DataGridRow drr = (DataGridRow)gridArticles.ItemContainerGenerator.ContainerFromIndex(i);
 
                     articleToCheck = drr.Item as Article;
 
@@ -830,9 +820,7 @@ namespace JalbeFen.ZennoVo
             {
                 index = i;
 
-                DependencyObject row = gridArticles.ItemContainerGenerator.ContainerFromIndex(i);
-
-                DataGridRow drr = (DataGridRow)row;
+                DataGridRow drr = (DataGridRow)gridArticles.ItemContainerGenerator.ContainerFromIndex(i);
 
                 articleInGrid = drr.Item as Article;
 
@@ -1023,9 +1011,7 @@ namespace JalbeFen.ZennoVo
                     {
                         index = i;
 
-                        DependencyObject row = gridArticles.ItemContainerGenerator.ContainerFromIndex(i);
-
-                        DataGridRow drr = (DataGridRow)row;
+                        DataGridRow drr = (DataGridRow)gridArticles.ItemContainerGenerator.ContainerFromIndex(i);
 
                         article = drr.Item as Article;
 
