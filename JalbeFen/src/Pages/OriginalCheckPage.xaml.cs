@@ -49,35 +49,35 @@ namespace JalbeFen.Pages
         /// </summary>
         /// <param name="buttonIndex"></param>
         private void ChangeButtonStyle(int buttonIndex) {
-            BrushConverter c = new BrushConverter();
-            System.Windows.Media.Brush c1 = c.ConvertFromInvariantString("#32B9FF") as System.Windows.Media.Brush;
-            System.Windows.Media.Brush c2 = c.ConvertFromInvariantString("#E3E8ED") as System.Windows.Media.Brush;
-            System.Windows.Media.Brush c3 = c.ConvertFromInvariantString("#4B5361") as System.Windows.Media.Brush;
+            BrushConverter brushConverter = new BrushConverter();
+            System.Windows.Media.Brush selectedBackgroundBrush = brushConverter.ConvertFromInvariantString("#32B9FF") as System.Windows.Media.Brush;
+            System.Windows.Media.Brush normalBackgroundBrush = brushConverter.ConvertFromInvariantString("#E3E8ED") as System.Windows.Media.Brush;
+            System.Windows.Media.Brush normalForegroundBrush = brushConverter.ConvertFromInvariantString("#4B5361") as System.Windows.Media.Brush;
 
             switch (buttonIndex) {
                 case 1:
-                    this.btnSentences.Background = c1;
-                    this.btnArticleTitle.Background = c2;
-                    this.btnArticles.Background = c2;
-                    this.btnSentences.Foreground = c2;
-                    this.btnArticleTitle.Foreground = c3;
-                    this.btnArticles.Foreground = c3;
+                    this.btnSentences.Background = selectedBackgroundBrush;
+                    this.btnArticleTitle.Background = normalBackgroundBrush;
+                    this.btnArticles.Background = normalBackgroundBrush;
+                    this.btnSentences.Foreground = normalBackgroundBrush;
+                    this.btnArticleTitle.Foreground = normalForegroundBrush;
+                    this.btnArticles.Foreground = normalForegroundBrush;
                     break;
                 case 2:
-                    this.btnSentences.Background = c2;
-                    this.btnArticleTitle.Background = c1;
-                    this.btnArticles.Background = c2;
-                    this.btnSentences.Foreground = c3;
-                    this.btnArticleTitle.Foreground = c2;
-                    this.btnArticles.Foreground = c3;
+                    this.btnSentences.Background = normalBackgroundBrush;
+                    this.btnArticleTitle.Background = selectedBackgroundBrush;
+                    this.btnArticles.Background = normalBackgroundBrush;
+                    this.btnSentences.Foreground = normalForegroundBrush;
+                    this.btnArticleTitle.Foreground = normalBackgroundBrush;
+                    this.btnArticles.Foreground = normalForegroundBrush;
                     break;
                 case 3:
-                    this.btnSentences.Background = c2;
-                    this.btnArticleTitle.Background = c2;
-                    this.btnArticles.Background = c1;
-                    this.btnSentences.Foreground = c3;
-                    this.btnArticleTitle.Foreground = c3;
-                    this.btnArticles.Foreground = c2;
+                    this.btnSentences.Background = normalBackgroundBrush;
+                    this.btnArticleTitle.Background = normalBackgroundBrush;
+                    this.btnArticles.Background = selectedBackgroundBrush;
+                    this.btnSentences.Foreground = normalForegroundBrush;
+                    this.btnArticleTitle.Foreground = normalForegroundBrush;
+                    this.btnArticles.Foreground = normalBackgroundBrush;
                     break;
                 default:                   
                     break;
@@ -129,9 +129,9 @@ namespace JalbeFen.Pages
                 return;
             }
 
-            BrushConverter c = new BrushConverter();
-            System.Windows.Media.Brush c1 = c.ConvertFromInvariantString("#0079FE") as System.Windows.Media.Brush;
-            System.Windows.Media.Brush c2 = c.ConvertFromInvariantString("#666666") as System.Windows.Media.Brush;
+            BrushConverter brushConverter = new BrushConverter();
+            System.Windows.Media.Brush highScoreBrush = brushConverter.ConvertFromInvariantString("#0079FE") as System.Windows.Media.Brush;
+            System.Windows.Media.Brush lowScoreBrush = brushConverter.ConvertFromInvariantString("#666666") as System.Windows.Media.Brush;
 
             try {
                 txtOriginalTotalScore.Text = CurrentArticleResult.getOriginTotalScoreV2() == 0 ? "" : CurrentArticleResult.getOriginTotalScoreV2().ToString() + "分";
@@ -151,33 +151,33 @@ namespace JalbeFen.Pages
             }
 
             if (CurrentArticleResult.getOriginTotalScoreV2() > Tools.GlobalData.Instance.OriginalScoreStandard) {
-                this.txtOriginalTotalScore.Foreground = c1;
+                this.txtOriginalTotalScore.Foreground = highScoreBrush;
             } else {
-                this.txtOriginalTotalScore.Foreground = c2;
+                this.txtOriginalTotalScore.Foreground = lowScoreBrush;
             }
 
             if (CurrentArticleResult.getBaiduOriginScoreV2() > Tools.GlobalData.Instance.OriginalScoreStandard) {
-                this.txtOriginalBaiduScore.Foreground = c1;
+                this.txtOriginalBaiduScore.Foreground = highScoreBrush;
             } else {
-                this.txtOriginalBaiduScore.Foreground = c2;
+                this.txtOriginalBaiduScore.Foreground = lowScoreBrush;
             }
 
             if (CurrentArticleResult.getSougouOriginScoreV2() > Tools.GlobalData.Instance.OriginalScoreStandard) {
-                this.txtOriginalSougouScore.Foreground = c1;
+                this.txtOriginalSougouScore.Foreground = highScoreBrush;
             } else {
-                this.txtOriginalSougouScore.Foreground = c2;
+                this.txtOriginalSougouScore.Foreground = lowScoreBrush;
             }
 
             if (CurrentArticleResult.get360OriginScoreV2() > Tools.GlobalData.Instance.OriginalScoreStandard) {
-                this.txtOriginal360Score.Foreground = c1;
+                this.txtOriginal360Score.Foreground = highScoreBrush;
             } else {
-                this.txtOriginal360Score.Foreground = c2;
+                this.txtOriginal360Score.Foreground = lowScoreBrush;
             }
 
             if (CurrentArticleResult.getDayuOriginScore() > Tools.GlobalData.Instance.OriginalScoreStandard) {
-                this.txtOriginalDayuScore.Foreground = c1;
+                this.txtOriginalDayuScore.Foreground = highScoreBrush;
             } else {
-                this.txtOriginalDayuScore.Foreground = c2;
+                this.txtOriginalDayuScore.Foreground = lowScoreBrush;
             }
         }
 

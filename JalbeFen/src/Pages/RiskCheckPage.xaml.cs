@@ -85,7 +85,7 @@ namespace JalbeFen.Pages
                 int index = 0;
                 this.imgRiskStatus8.Visibility = Visibility.Visible;
                 this.txtViolatonlabel.Visibility = Visibility.Visible;
-                foreach (Violation vl in this.HintList)
+                foreach (Violation violation in this.HintList)
                 {
                     int type = RTypeList[index];
                     switch (type)
@@ -95,13 +95,13 @@ namespace JalbeFen.Pages
                             this.txtRiskHintsTitle.Visibility = Visibility.Visible;
                             if (index == 0)
                             {
-                                strVTitle = vl.Hint;
+                                strVTitle = violation.Hint;
                             }
                             else
                             {
-                                strVTitle = strVTitle + "\r\n" + vl.Hint;
+                                strVTitle = strVTitle + "\r\n" + violation.Hint;
                             }
-                            switch (vl.Type)
+                            switch (violation.Type)
                             {
                                 case 100:
                                     this.txtRiskStatus1.Text = "高危";
@@ -132,13 +132,13 @@ namespace JalbeFen.Pages
                             this.txtRiskHintsContent.Visibility = Visibility.Visible;
                             if (index == 0)
                             {
-                                strVContent = vl.Hint;
+                                strVContent = violation.Hint;
                             }
                             else
                             {
-                                strVContent = strVContent + vl.Hint;
+                                strVContent = strVContent + violation.Hint;
                             }
-                            switch (vl.Type)
+                            switch (violation.Type)
                             {
                                 case 100:
                                     this.txtRiskStatus2.Text = "高危";

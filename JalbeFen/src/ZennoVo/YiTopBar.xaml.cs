@@ -41,10 +41,6 @@ namespace JalbeFen.ZennoVo
                     normalleft = window.Left;
                     normalwidth = window.Width;
                     normalheight = window.Height;
-                    double top = System.Windows.SystemParameters.WorkArea.Top;
-                    double left = System.Windows.SystemParameters.WorkArea.Left;
-                    double right = System.Windows.SystemParameters.PrimaryScreenWidth - System.Windows.SystemParameters.WorkArea.Right;
-                    double buttom = System.Windows.SystemParameters.PrimaryScreenHeight - System.Windows.SystemParameters.WorkArea.Bottom;
                     window.WindowState = WindowState.Maximized;
                     GlobalData.Instance.ChangeImage(imgMax, src: @JalbeFen.Language.Strings.RestoreIcon);
                     break;
