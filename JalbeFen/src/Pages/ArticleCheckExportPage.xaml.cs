@@ -236,7 +236,7 @@ namespace JalbeFen.Pages
 			catch(Exception ex) 
 			{
 				LogManager.WriteMethodExceptionLog("ExportDataGrid", "lblat", ex);
-				return "";
+				throw;
 			}
         }
 
@@ -273,6 +273,7 @@ namespace JalbeFen.Pages
             catch (Exception exp)
 			{
 				LogManager.WriteMethodExceptionLog("ExportDataGridSaveAs", "lblat", exp);
+				MessageBox.Show("保存失败");
 			}
         }
 
@@ -320,7 +321,7 @@ namespace JalbeFen.Pages
                 if ((double)value == 0)
                     return "";
 
-                return "";
+                return value.ToString();
             }
 
             public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
