@@ -98,9 +98,9 @@ namespace JalbeFen.Tools
             IsCheckOriginPage = false;
             FramePages.Content = HistoryArticlesPage;
 
-            if (CheckPage.gridArticles != null && Instance.UserLoggedIn)
+            if (HistoryArticlesPage.gridArticles != null && Instance.UserLoggedIn)
             {
-                CheckPage.gridArticles.ReloadArticles();
+                HistoryArticlesPage.gridArticles.ReloadArticles();
             }
             ChangeLeftButtonImage(2);
         }
