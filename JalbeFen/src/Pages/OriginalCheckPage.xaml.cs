@@ -34,9 +34,7 @@ namespace JalbeFen.Pages
                 return article;
             }
             set {
-                if (value != null) {
-                    CurrentArticleResult = value.ArticleCheckResult;
-                }
+                CurrentArticleResult = value?.ArticleCheckResult;
                 if (CurrentArticleResult != null) {
                     CurrentArticleResult.CurrentArticle = value;
                 }

@@ -24,10 +24,7 @@ namespace JalbeFen.Pages
                 return this.article;
             }
             set {
-                if(value != null)
-                {
-                    this.CurrentArticleResult = value.ArticleCheckResult;
-                }
+                this.CurrentArticleResult = value?.ArticleCheckResult;
 
                 if(CurrentArticleResult != null)
                 {

@@ -46,7 +46,7 @@ namespace JalbeFen.Pages
             }
             set
             {
-                if (value != null) CurrentArticleResult = value.ArticleCheckResult;
+                CurrentArticleResult = value?.ArticleCheckResult;
                 if (CurrentArticleResult != null)
                 {
                     CurrentArticleResult.CurrentArticle = value;

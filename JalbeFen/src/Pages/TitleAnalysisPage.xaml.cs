@@ -42,7 +42,7 @@ namespace JalbeFen.Pages
             set 
             {
 
-                if (value != null)  CurrentArticleResult = value.ArticleCheckResult;
+                CurrentArticleResult = value?.ArticleCheckResult;
                 if (CurrentArticleResult != null)
                 {
                     CurrentArticleResult.CurrentArticle = value;
