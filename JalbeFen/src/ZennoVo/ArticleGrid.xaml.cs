@@ -508,14 +508,14 @@ namespace JalbeFen.ZennoVo
         {
             if (String.IsNullOrEmpty(articleToCheck.FilePath))
             {
-                TotalCountToCheck -= 1;
+                Application.Current.Dispatcher.BeginInvoke(new Action(() => { TotalCountToCheck -= 1; }));
                 MessageBox.Show(articleToCheck.Title + "该文档可能已经被删除或者移动，文档无法审核");
                 return;
             }
             string fullPath = AppDomain.CurrentDomain.BaseDirectory;
             if (!File.Exists(fullPath + articleToCheck.FilePath))
             {
-                TotalCountToCheck -= 1;
+                Application.Current.Dispatcher.BeginInvoke(new Action(() => { TotalCountToCheck -= 1; }));
                 MessageBox.Show(articleToCheck.Title + "该文档可能已经被删除或者移动，文档无法审核");
                 return;
             }

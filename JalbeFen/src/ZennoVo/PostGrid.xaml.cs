@@ -594,7 +594,7 @@ namespace JalbeFen.ZennoVo
 
             if (string.IsNullOrEmpty(articleToCheck.FilePath))
             {
-                TotalCountToCheck--;
+                Application.Current.Dispatcher.BeginInvoke(new Action(() => { TotalCountToCheck--; }));
 
                 MessageBox.Show(articleToCheck.Title + "的文章磁盘上找不到！");
 
@@ -604,7 +604,7 @@ namespace JalbeFen.ZennoVo
             string strFileFullPath = AppDomain.CurrentDomain.BaseDirectory;
             if(System.IO.File.Exists(strFileFullPath + articleToCheck.FilePath) == false)
             {
-                TotalCountToCheck--;
+                Application.Current.Dispatcher.BeginInvoke(new Action(() => { TotalCountToCheck--; }));
 
                 MessageBox.Show(articleToCheck.Title + "的文章磁盘上找不到！");
 
