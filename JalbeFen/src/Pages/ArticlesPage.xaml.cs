@@ -33,7 +33,7 @@ namespace JalbeFen.Pages {
                 return;
             }
             gridRelatedArticles.Height = double.NaN;
-            if (gridRelatedArticles.RowDefinitions.Count > 1) {
+            if (gridRelatedArticles.Children.Count > 5) {
                 gridRelatedArticles.Children.RemoveRange(5, gridRelatedArticles.Children.Count - 5);
                 gridRelatedArticles.RowDefinitions.RemoveRange(1, gridRelatedArticles.RowDefinitions.Count - 1);
             }
