@@ -39,6 +39,7 @@ namespace JalbeFen.Tools
                 ExpectedValue = this.ExpectedValue,
                 ValueKind = this.ValueKind,
                 InnerCode = this.InnerCode,
+                ExcelVer = this.ExcelVer,
             };
             return copiedItem;
         }
