@@ -635,11 +635,11 @@ namespace JalbeFen.ZennoVo
                         CurrentCheckBatch.RecheckCount++;//重新检查
                     }
                     
-                    if (articleToCheck.RiskStatus == "0")
+                    if (articleToCheck.RiskStatus == EntityVariables.Normal)
                     {
                         CurrentCheckBatch.ValideCount++;
                     }
-                    else if (articleToCheck.RiskStatus == "1")
+                    else if (articleToCheck.RiskStatus == EntityVariables.Violation)
                     {
                         CurrentCheckBatch.InvalideCount++;
                     }
