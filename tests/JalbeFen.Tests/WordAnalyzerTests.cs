@@ -25,13 +25,14 @@ namespace JalbeFen.Tests
             HttpListener listener = new HttpListener();
             listener.Prefixes.Add("http://localhost:14900/SystemSetting/DataImport/");
             listener.Start();
-            Task<string> posted = Task.Run(() =>
+            Func<string> receive = () =>
             {
                 HttpListenerContext context = listener.GetContext();
                 string body = new StreamReader(context.Request.InputStream).ReadToEnd();
                 context.Response.Close();
                 return body;
-            });
+            };
+            Task<string> posted = Task.Run(receive);
             try
             {
                 string content = WordAnalyzer.Instance.anlayze(new WordDocument { FullPath = path, Title = "A&B=C" });
@@ -39,6 +40,12 @@ namespace JalbeFen.Tests
                 Assert.Contains("<p>涨幅 50% + 1</p>", content);
                 var form = HttpUtility.ParseQueryString(posted.Result);
                 Assert.Equal(("A&B=C", content), (form["title"], form["wordContent"]));
+
+                // the plain post sends the title with the data
+                posted = Task.Run(receive);
+                WordAnalyzer.Instance.PostUrl("http://localhost:14900/SystemSetting/DataImport/Post", "A&B=C", "wordContent=x");
+                form = HttpUtility.ParseQueryString(posted.Result);
+                Assert.Equal(("A&B=C", "x"), (form["title"], form["wordContent"]));
             }
             finally
             {

@@ -68,8 +68,10 @@ namespace JalbeFen.Tools
             req.ContentType = "application/x-www-form-urlencoded";
             req.Method = "POST";
             req.ContentLength = bs.Length;
-            Stream reqStream = req.GetRequestStream();
-            reqStream.Write(bs, 0, bs.Length);
+            using (Stream reqStream = req.GetRequestStream())
+            {
+                reqStream.Write(bs, 0, bs.Length);
+            }
             HttpWebResponse httpWebResponse = (HttpWebResponse)req.GetResponse();
             Stream stream = httpWebResponse.GetResponseStream();
             if (httpWebResponse.Headers["Content-Encoding"] != null && httpWebResponse.Headers["Content-Encoding"].ToLower().Contains("gzip"))
@@ -90,13 +92,13 @@ namespace JalbeFen.Tools
         /// <returns></returns>
         public string PostUrl(string url, string title, string postData)
         {
-            string requestString = "title=" + title;
+            string requestString = "title=" + System.Web.HttpUtility.UrlEncode(title);
             byte[] requestByteArray = System.Text.Encoding.UTF8.GetBytes(requestString);
             string responseData = "";
             HttpWebRequest webReq = (HttpWebRequest)WebRequest.Create(url);
             webReq.Method = "POST";
             webReq.ContentType = "application/x-www-form-urlencoded";//设置编码格式
-            byte[] postdatabyte = Encoding.UTF8.GetBytes(postData);
+            byte[] postdatabyte = Encoding.UTF8.GetBytes(requestString + "&" + postData);
             webReq.ContentLength = postdatabyte.Length;
             using (Stream stream = webReq.GetRequestStream())
             {
@@ -120,11 +122,14 @@ namespace JalbeFen.Tools
         public string anlayze(WordDocument doc)
         {
             string fullPath = doc.FullPath;
-            System.IO.FileStream fs = new System.IO.FileStream(fullPath,System.IO.FileMode.Open);
-            long fl = fs.Length;
-            byte[] wordBytes = new byte[fl];
-            fs.Read(wordBytes, 0, wordBytes.Length);
-            fs.Close();
+            byte[] wordBytes;
+            using (System.IO.FileStream fs = new System.IO.FileStream(fullPath, System.IO.FileMode.Open, System.IO.FileAccess.Read))
+            {
+                long fl = fs.Length;
+                wordBytes = new byte[fl];
+                fs.Read(wordBytes, 0, wordBytes.Length);
+                fs.Close();
+            }
             string host = System.AppDomain.CurrentDomain.BaseDirectory;
             string imagePath = "Images\\WordImage\\";
             string content = ConvertToHtml(wordBytes, host, imagePath);
@@ -148,7 +153,7 @@ namespace JalbeFen.Tools
                          DocumentFormat.OpenXml.Packaging.
                          WordprocessingDocument.Open(memoryStream, true))
                 {
-                    string imgSavedPath = imgSavePath +da.datePath + "\\" + da.guidPath;
+                    string imgSavedPath = da.host + imgSavePath +da.datePath + "\\" + da.guidPath;
                     int imageCounter = 0;
                     OpenXmlPowerTools.HtmlConverterSettings settings =
                         new OpenXmlPowerTools.HtmlConverterSettings()
