@@ -522,7 +522,7 @@ namespace JalbeFen.ZennoVo
             articleToCheck.RiskStatus = "检测中";
             try
             {
-                UpdateArticleStatus(articleToCheck);
+                Application.Current.Dispatcher.BeginInvoke(new Action(() => { UpdateArticleStatus(articleToCheck); }));
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {                   
                     UpdateImageControl(articleToCheck);

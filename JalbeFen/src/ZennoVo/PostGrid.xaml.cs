@@ -615,7 +615,7 @@ namespace JalbeFen.ZennoVo
 
             try
             {
-                UpdateArticleStatus(articleToCheck);
+                Application.Current.Dispatcher.BeginInvoke(new Action(() => { UpdateArticleStatus(articleToCheck); }));
                 Application.Current.Dispatcher.BeginInvoke(new Action(() => { UpdateImageControl(articleToCheck); }));
 
                 ArticleManager.Instance.Check(articleToCheck, CurrentCheckBatch);
