@@ -273,6 +273,8 @@ namespace JalbeFen.ZennoVo
             catch (Exception ex)
             {
                 LogManager.WriteLog(LogFile.Error, "审核文章上传文件出错：" + ex.Message);
+                MessageBox.Show("审核文章上传文件出错：" + ex.Message);
+                ReloadArticles();
             }
         }
 

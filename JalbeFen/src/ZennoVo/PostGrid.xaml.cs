@@ -302,6 +302,8 @@ namespace JalbeFen.ZennoVo
             catch (Exception ex)
             {
                 LogManager.WriteLog(LogFile.Error, "添加文章时出现异常：" + ex.Message);
+                MessageBox.Show("添加文章时出现异常：" + ex.Message);
+                ReloadArticles();
             }
         }
 
