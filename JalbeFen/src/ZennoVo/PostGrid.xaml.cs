@@ -285,6 +285,7 @@ namespace JalbeFen.ZennoVo
                         article.FilePath = fileName;
                         article.IdentityCode = GlobalData.Instance.IdentityCode;
                         article.EntryDate = DateTime.Now;
+                        article.UserId = GlobalData.Instance.CurrentUser.Id;
 
                         Articles.Add(article);
 
