@@ -632,9 +632,9 @@ namespace JalbeFen.Tools
                         if (article.IsCharged == "0" && article.ReCheckCount < 3)
                         {
                             article.ReCheckCount++;
-                            Check(article, checkBatch);
                             string title = article.Title;
-                            LogManager.WriteMethodLog(title, "重新检测第" + (article.ReCheckCount++).ToString() + "次");
+                            LogManager.WriteMethodLog(title, "重新检测第" + article.ReCheckCount.ToString() + "次");
+                            Check(article, checkBatch);
                         }
                     }
                 }
