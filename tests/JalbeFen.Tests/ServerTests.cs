@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using JalbeFen.Entity;
 using JalbeFen.Stubs;
 using JalbeFen.Tools;
@@ -126,9 +127,16 @@ namespace JalbeFen.Tests
         [Fact]
         public void RiskStatusIsOneOfTheGridsWords()
         {
-            Assert.Equal("违规", ArticleManager.Instance.getRiskCheckStatus(ArticleManager.Instance.CheckRiskEncrypt(Text, Posted("手机评测"))));
-            Assert.Equal("正常", ArticleManager.Instance.getRiskCheckStatus(ArticleManager.Instance.CheckRiskEncrypt("它的相机很优秀。", Posted("相机评测"))));
+            Article violating = ArticleManager.Instance.CheckRiskEncrypt(Text, Posted("手机评测"));
+            Article normal = ArticleManager.Instance.CheckRiskEncrypt("它的相机很优秀。", Posted("相机评测"));
+            Assert.Equal("违规", ArticleManager.Instance.getRiskCheckStatus(violating));
+            Assert.Equal("正常", ArticleManager.Instance.getRiskCheckStatus(normal));
             Assert.Equal("服务异常", ArticleManager.Instance.getRiskCheckStatus(new Article { RiskCheck = "{\"code\":-1,\"msg\":\"检测失败\"}" }));
+
+            // a bulk check works out the statuses of its articles at the same time
+            string[] statuses = new string[4000];
+            Parallel.For(0, statuses.Length, i => statuses[i] = ArticleManager.Instance.getRiskCheckStatus(i % 2 == 0 ? violating : normal));
+            Assert.All(Enumerable.Range(0, statuses.Length), i => Assert.Equal(i % 2 == 0 ? "违规" : "正常", statuses[i]));
         }
 
         [Fact]

@@ -576,7 +576,7 @@ namespace JalbeFen.Tools
                 }
                 article.Content = docContent;
 
-                articleToPost = CheckRiskEncrypt(docContent, article);
+                Article articleToPost = CheckRiskEncrypt(docContent, article);
                 if (articleToPost != null)
                 {
                     article.RiskCheck = articleToPost.RiskCheck;
@@ -677,10 +677,11 @@ namespace JalbeFen.Tools
             //违规检测结果是有结果，则认为接口检测已经返回，结果分成两类，未通过审核和已通过审核，只有已通过审核的文章才可以进行下一步的检测，未通过审核的文章，不收费。
             string code = ArticleCheckResult.Instance.getResultCode(article.RiskCheck);
 
-            HintList = article.ArticleCheckResult.getRiskCheckDetails();
+            List<Violation> hints = article.ArticleCheckResult.getRiskCheckDetails();
+            HintList = hints;
             RTypeList = article.ArticleCheckResult.getRiskCheckRtype();
 
-            if (HintList == null)
+            if (hints == null)
             {
                 //判断是否是未通过审核的情况
                 if (code == "1" || code == "-7")
@@ -694,7 +695,7 @@ namespace JalbeFen.Tools
             }
             else
             {
-                if (HintList.Count > 0)
+                if (hints.Count > 0)
                 {
                     return "违规";
                 }
