@@ -1224,7 +1224,7 @@ namespace JalbeFen.Tools
             bodyString = body;
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
 
-            httpWebRequest.BeginGetRequestStream(new AsyncCallback(RequestProcess), httpWebRequest);
+            httpWebRequest.BeginGetRequestStream(new AsyncCallback(asyncResult => RequestProcess(asyncResult, body)), httpWebRequest);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1260,21 +1260,26 @@ namespace JalbeFen.Tools
 
         //对发送请求的处理
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void RequestProcess(IAsyncResult asyncResult)
+        private void RequestProcess(IAsyncResult asyncResult, string body)
         {
             HttpWebRequest wbrq = ((HttpWebRequest)asyncResult.AsyncState);
             StreamWriter mydata = null;
             try
             {
                 mydata = new StreamWriter(wbrq.EndGetRequestStream(asyncResult));
-                mydata.Write(bodyString);
+                mydata.Write(body);
                 mydata.Close();
 
                 wbrq.BeginGetResponse(new AsyncCallback(ResponesProcess), wbrq);
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                LogManager.WriteLog(LogFile.Error, ex.Message);
+                if (bar != null)
+                {
+                    bar.Dispatcher.BeginInvoke(onStopProgress);
+                }
             }
         }
 
@@ -1284,13 +1289,20 @@ namespace JalbeFen.Tools
         {
             WebRequest wbrq = ((HttpWebRequest)asyncResult.AsyncState);
 
-            HttpWebResponse wbre = (HttpWebResponse)wbrq.EndGetResponse(asyncResult);
+            try
+            {
+                using (HttpWebResponse wbre = (HttpWebResponse)wbrq.EndGetResponse(asyncResult))
+                using (StreamReader sr = new StreamReader(wbre.GetResponseStream()))
+                {
+                    string allcnt = sr.ReadToEnd();
 
-            StreamReader sr = new StreamReader(wbre.GetResponseStream());
-
-            string allcnt = sr.ReadToEnd();
-
-            GlobalData.Instance.ArticleAsync.OriginalAnalysis = allcnt;
+                    GlobalData.Instance.ArticleAsync.OriginalAnalysis = allcnt;
+                }
+            }
+            catch (Exception ex)
+            {
+                LogManager.WriteLog(LogFile.Error, ex.Message);
+            }
 
             if (bar != null)
             {
