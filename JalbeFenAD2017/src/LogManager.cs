@@ -50,9 +50,11 @@ namespace JalbeFen.Entity
 
             try
             {
-                StreamWriter sw = File.AppendText(LogPath + LogFielPrefix + logFile + " " + DateTime.Now.ToString("yyyy-MM-dd") + ".txt");
-                sw.WriteLine(DateTime.Now.ToString("hh:mm:ss") + msg);
-                sw.Close();
+                using (StreamWriter sw = File.AppendText(LogPath + LogFielPrefix + logFile + " " + DateTime.Now.ToString("yyyy-MM-dd") + ".txt"))
+                {
+                    sw.WriteLine(DateTime.Now.ToString("HH:mm:ss") + msg);
+                    sw.Close();
+                }
             }
             catch (Exception)
             {

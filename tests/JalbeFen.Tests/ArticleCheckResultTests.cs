@@ -166,6 +166,7 @@ namespace JalbeFen.Tests
 
             string file = Directory.GetFiles(logs).Single(f => File.ReadAllText(f).Contains(msg));
             Assert.Equal("Error " + DateTime.Now.ToString("yyyy-MM-dd") + ".txt", Path.GetFileName(file));
+            Assert.StartsWith(DateTime.Now.ToString("HH:mm"), File.ReadLines(file).Single(line => line.Contains(msg)));
         }
     }
 }
