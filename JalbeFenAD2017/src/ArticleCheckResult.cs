@@ -605,7 +605,7 @@ namespace JalbeFen.Entity
                     LogManager.WriteLog(LogFile.Error, Constants.GET_ARTICLE_TAGS_METHOD_NAME + ex.Message);
                     return "";
                 }
-                return resultTags.Trim();
+                return resultTags.TrimEnd(',');
             }
             else
                 return "";

@@ -78,7 +78,7 @@ namespace JalbeFen.Tests
             Assert.Equal("积极", acr.getAnalysisTitleEmotion());
             Assert.Equal("标题含有极限词：最好", acr.getAnalysisTitleHints());
             Assert.True(acr.getAnalysisTitleSection());
-            Assert.Equal("<手机 - 0.5>,<数码 - 0.25>,", acr.getArticleTags());
+            Assert.Equal("<手机 - 0.5>,<数码 - 0.25>", acr.getArticleTags());
         }
 
         [Fact]
