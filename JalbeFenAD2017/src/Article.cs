@@ -61,7 +61,7 @@ namespace JalbeFen.Entity
             LabelExtractApiResult = new ApiResult(1, "", "");
             TitleAnalysisApiResult = new ApiResult(1, "", "");
         }
-        public Article(long id, string title, string RiskCheck, string OriginalAnalysis, string TitleAnalysis, string LabelExtract)
+        public Article(long id, string title, string RiskCheck, string OriginalAnalysis, string TitleAnalysis, string LabelExtract) : this()
         {
             Id = id;
             Title = title;

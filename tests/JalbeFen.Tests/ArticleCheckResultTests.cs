@@ -57,6 +57,9 @@ namespace JalbeFen.Tests
             Assert.Equal("标题含有极限词：最好正文含有敏感词：赌博", acr.getRiskCheckDetailDescription());
             Assert.Equal(Constants.JSON_RISK_CHECK_SENTENCES_ROW_HINT, acr.getRiskCheckContent());
             Assert.Equal(Constants.RISK_CHECK_RESULT_CHECKED, acr.RiskStatus);
+
+            // an article built from its stored results reads them the same way
+            Assert.Equal(2, new Article(1, "标题", RiskCheck, null, null, null).ArticleCheckResult.getRiskCheckDetails().Count);
         }
 
         [Fact]
