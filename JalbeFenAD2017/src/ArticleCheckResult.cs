@@ -694,8 +694,9 @@ namespace JalbeFen.Entity
                     else
                         return false;
                 }
-                catch
+                catch (Exception ex)
                 {
+                    LogManager.WriteMethodExceptionLog(labelExtractResult, Constants.GET_ANALYSIS_TITLE_SECTION_METHOD_NAME, ex);
                     return false;
                 }
             }

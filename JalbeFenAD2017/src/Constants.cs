@@ -128,6 +128,7 @@ namespace JalbeFen.Entity
         public const string GET_ORIGINAL_CHECK_BING_SCORE_METHOD_NAME = "ArticleCheckResult.getBingOriginScore, Parameter: ";
         public const string GET_ORIGINAL_CHECK_DAYU_SCORE_METHOD_NAME = "ArticleCheckResult.getDayuOriginScore, Parameter: ";
         public const string GET_ARTICLE_TAGS_METHOD_NAME = "ArticleCheckResult.getArticleTags: ";
+        public const string GET_ANALYSIS_TITLE_SECTION_METHOD_NAME = "ArticleCheckResult.getAnalysisTitleSection";
 
         // 日志：出错信息
         public const string GET_ANALYSIS_TITLE_CATEGORY_EXCEPTION_MSG = "读取标题分类出错：";

@@ -170,6 +170,11 @@ namespace JalbeFen.Tests
             string file = Directory.GetFiles(logs).Single(f => File.ReadAllText(f).Contains(msg));
             Assert.Equal("Error " + DateTime.Now.ToString("yyyy-MM-dd") + ".txt", Path.GetFileName(file));
             Assert.StartsWith(DateTime.Now.ToString("HH:mm"), File.ReadLines(file).Single(line => line.Contains(msg)));
+
+            // a title analysis that cannot be read is logged, not only read as no section
+            string unreadable = "{\"section\":\"" + Guid.NewGuid();
+            Assert.False(Result(null, unreadable, null, null).getAnalysisTitleSection());
+            Assert.Contains(unreadable, File.ReadAllText(file));
         }
     }
 }
