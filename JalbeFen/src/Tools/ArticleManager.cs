@@ -31,11 +31,9 @@ namespace JalbeFen.Tools
         private string connectString;
         private IdWorker idworker;
         private string defautSql;
-        private Article articleToPost;
         private List<Violation> hintList;
         private List<int> rTypeList;
         #region 异步检测使用
-        private string bodyString;
         public delegate void CloseWaitingWindow(Window win);       
 
         public CloseWaitingWindow onCloseWaitingWindows;
@@ -51,7 +49,6 @@ namespace JalbeFen.Tools
             connectString = GlobalData.Instance.SqliteConnectionString;
             idworker = new IdWorker(1);
             defautSql = "select * from Article where UserId=";
-            bodyString = "";
         }
 
         #region 单例
@@ -1221,7 +1218,6 @@ namespace JalbeFen.Tools
             httpWebRequest.ContentType = "application/x-www-form-urlencoded";
             httpWebRequest.KeepAlive = true;
             httpWebRequest.UserAgent = "Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.1; SV1; .NET CLR 1.1.4322)";
-            bodyString = body;
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
 
             httpWebRequest.BeginGetRequestStream(new AsyncCallback(asyncResult => RequestProcess(asyncResult, body)), httpWebRequest);
